@@ -1,0 +1,7 @@
+namespace EnterpriseLibraryLogging
+{
+    public class Constants
+    {
+        public const string NotAvailable = "Not Available.";
+    }
+}

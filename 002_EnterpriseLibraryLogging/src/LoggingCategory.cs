@@ -1,0 +1,8 @@
+namespace EnterpriseLibraryLogging
+{
+    public enum LoggingCategory
+    {
+        Error,
+        Event
+    }
+}

@@ -1,0 +1,10 @@
+namespace PipeCAD.CadObjects
+{
+    public class MinMax
+    {
+        public double MinVal;   //< Minimum value. >
+        public double MaxVal;   //< Maximum value. >
+    };
+	
+
+}

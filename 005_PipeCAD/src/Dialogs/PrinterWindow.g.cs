@@ -1,0 +1,356 @@
+using System;
+using System.ComponentModel;
+
+namespace PipeCAD.Dialogs {
+    
+    
+    /// <summary>
+    /// PrinterWindow
+    /// </summary>
+    public class PrinterWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector {
+        #region Variables
+
+        private System.Windows.Point StartPosition;
+        private System.Windows.Point _currentRectPos;
+        
+        private double _maxWidth;
+        private double _maxHeight;
+        private double _scale;
+        private System.Windows.FrameworkElement _fwkElement;
+        private System.Printing.PrintCapabilities _capabilities;
+        private System.Windows.Controls.PrintDialog _prntDlg;
+        
+        public bool isClosing;
+
+        private const double MAX_WINDOW_HEIGHT = 400.0;
+
+        #endregion
+        
+        
+        #line 45 "..\..\..\dialogs\printerwindow.xaml"
+        internal System.Windows.Controls.Grid mainGrid;
+        
+        #line default
+        #line hidden
+        
+        
+        #line 47 "..\..\..\dialogs\printerwindow.xaml"
+        internal System.Windows.Shapes.Rectangle rect_printableArea;
+        
+        #line default
+        #line hidden
+        
+        
+        #line 48 "..\..\..\dialogs\printerwindow.xaml"
+        internal System.Windows.Controls.Image img_renderedBitmap;
+        
+        #line default
+        #line hidden
+        
+        
+        #line 51 "..\..\..\dialogs\printerwindow.xaml"
+        internal System.Windows.Controls.Slider slider_Zoomer;
+        
+        #line default
+        #line hidden
+        
+        
+        #line 52 "..\..\..\dialogs\printerwindow.xaml"
+        internal System.Windows.Controls.Button btn_Print;
+        
+        #line default
+        #line hidden
+        
+        
+        #line 53 "..\..\..\dialogs\printerwindow.xaml"
+        internal System.Windows.Controls.Button btnCancel;
+        
+        #line default
+        #line hidden
+        
+        private bool _contentLoaded;
+        
+        #region Constructor
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public PrinterWindow() {
+            this.InitializeComponent();
+            UpdateStrings();
+            PipeCAD.Languages.Translator.Singleton.PropertyChanged += new PropertyChangedEventHandler(Singleton_OnLanguageChanged);
+        }
+
+        private void Singleton_OnLanguageChanged(object sender, PropertyChangedEventArgs e)
+        {
+            this.UpdateStrings();
+        }
+        
+        /// <summary>
+        /// UpdateStrings
+        /// </summary>
+        private void UpdateStrings() {
+            this.btn_Print.Content = PipeCAD.Languages.Translator.GetString("PRINTER_PRINT", "Print");
+            this.btnCancel.Content = PipeCAD.Languages.Translator.GetString("COMMON_CANCEL", "Cancel");
+        }
+        
+        
+        
+        /// <summary>
+        /// Constructor for selective view
+        /// </summary>
+        public PrinterWindow(System.Windows.Controls.Canvas grid, double left, double right, double up, double down) : this()
+        {
+            this._fwkElement = grid;
+
+            if (_fwkElement == null)
+                return ;
+
+            _prntDlg = new System.Windows.Controls.PrintDialog();
+            if (_prntDlg.ShowDialog() == true)
+            {
+                System.Windows.Media.Transform transform = _fwkElement.LayoutTransform;
+                _capabilities        = _prntDlg.PrintQueue.GetPrintCapabilities(_prntDlg.PrintTicket);
+
+                double width  = right - left;
+                double height = down - up;
+
+                _scale = Math.Min(_capabilities.PageImageableArea.ExtentWidth / width, _capabilities.PageImageableArea.ExtentHeight / height);
+
+                _fwkElement.LayoutTransform = new System.Windows.Media.ScaleTransform(_scale, _scale);
+                System.Windows.Size size = new System.Windows.Size(_capabilities.PageImageableArea.ExtentWidth, _capabilities.PageImageableArea.ExtentHeight);
+                _fwkElement.Measure(size);
+                _fwkElement.Arrange(new System.Windows.Rect(new System.Windows.Point(_capabilities.PageImageableArea.OriginWidth, _capabilities.PageImageableArea.OriginHeight), size));
+
+
+                System.Windows.Media.Imaging.RenderTargetBitmap rtb = new System.Windows.Media.Imaging.RenderTargetBitmap((int) _fwkElement.ActualWidth, (int)_fwkElement.ActualHeight, 96, 96, System.Windows.Media.PixelFormats.Default);
+                System.Windows.Media.DrawingVisual drawingVisual = new System.Windows.Media.DrawingVisual();
+                using (System.Windows.Media.DrawingContext dc = drawingVisual.RenderOpen())
+                {
+                    System.Windows.Media.VisualBrush activeVB = new System.Windows.Media.VisualBrush(_fwkElement);
+                    dc.DrawRectangle(activeVB, null, new System.Windows.Rect(new System.Windows.Point(left, up), new System.Windows.Size(width, height)));
+                }
+
+                rtb.Render(drawingVisual);
+                this.img_renderedBitmap.Source = rtb;
+                
+                _maxWidth  = _capabilities.PageImageableArea.ExtentWidth;
+                _maxHeight = _capabilities.PageImageableArea.ExtentHeight;
+
+                double ratio = Math.Max(_maxWidth, _maxHeight) / MAX_WINDOW_HEIGHT;
+
+                _maxHeight /= ratio;
+                _maxWidth  /= ratio;
+
+                this.rect_printableArea.Width = _maxWidth;
+                this.rect_printableArea.Height= _maxHeight;
+                
+                this.img_renderedBitmap.Width = _maxWidth;
+                this.img_renderedBitmap.Height= _maxHeight;
+
+                _fwkElement.LayoutTransform = transform;
+            }
+            else
+            {
+                isClosing = true;
+                this.Close();
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Slider Zoomer handlers. These methods will be performed when slider will change value
+        /// </summary>
+        private void slider_Zoomer_ValueChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<double> e)
+        {
+            this.img_renderedBitmap.Width  = _maxWidth  / ((100.0 - this.slider_Zoomer.Value) / 100);
+            this.img_renderedBitmap.Height = _maxHeight / ((100.0 - this.slider_Zoomer.Value) / 100);
+        }
+        
+        /// <summary>
+        /// Rect_printableArea_MouseLeftButtonUp
+        /// </summary>
+        private void rect_printableArea_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            this.img_renderedBitmap.MouseMove -= new System.Windows.Input.MouseEventHandler(this.rect_printableArea_MouseMove);
+            this.img_renderedBitmap.MouseLeftButtonUp -= new System.Windows.Input.MouseButtonEventHandler(this.rect_printableArea_MouseLeftButtonUp);
+        }
+        
+        /// <summary>
+        /// Rect_printableArea_MouseMove
+        /// </summary>
+        #region Manipulation in Canvas
+        private void rect_printableArea_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            System.Windows.Point currentPos = System.Windows.Input.Mouse.GetPosition(this.mainGrid);
+            
+            double left = _currentRectPos.X + currentPos.X - StartPosition.X;
+            double top = _currentRectPos.Y + currentPos.Y - StartPosition.Y;
+            
+            this.img_renderedBitmap.Margin = new System.Windows.Thickness(left, top, 0.0, 0.0);
+        }
+        
+        /// <summary>
+        /// Rect_printableArea_MouseLeftButtonDown
+        /// </summary>
+        private void rect_printableArea_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            StartPosition = System.Windows.Input.Mouse.GetPosition(this.mainGrid);
+            _currentRectPos = new System.Windows.Point(this.img_renderedBitmap.Margin.Left, this.img_renderedBitmap.Margin.Top);
+            
+            this.img_renderedBitmap.MouseMove += new System.Windows.Input.MouseEventHandler(this.rect_printableArea_MouseMove);
+            this.img_renderedBitmap.MouseLeftButtonUp += new System.Windows.Input.MouseButtonEventHandler(this.rect_printableArea_MouseLeftButtonUp);
+        }
+        #endregion
+        
+        /// <summary>
+        /// btnCancel_Click
+        /// </summary>
+        private void btnCancel_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            this.img_renderedBitmap.MouseMove -= new System.Windows.Input.MouseEventHandler(this.rect_printableArea_MouseMove);
+            this.img_renderedBitmap.MouseLeftButtonUp -= new System.Windows.Input.MouseButtonEventHandler(this.rect_printableArea_MouseLeftButtonUp);
+            this.Close();
+        }
+
+        /// <summary>
+        /// Print button click handler
+        /// </summary>
+        private void btn_Print_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            try
+            {
+                this.img_renderedBitmap.MouseMove -= new System.Windows.Input.MouseEventHandler(this.rect_printableArea_MouseMove);
+                this.img_renderedBitmap.MouseLeftButtonUp -= new System.Windows.Input.MouseButtonEventHandler(this.rect_printableArea_MouseLeftButtonUp);
+
+                System.Windows.Media.Imaging.RenderTargetBitmap rtb = new System.Windows.Media.Imaging.RenderTargetBitmap((int)_fwkElement.ActualWidth, (int)_fwkElement.ActualHeight, 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
+                System.Windows.Media.DrawingVisual drawingVisual = new System.Windows.Media.DrawingVisual();
+                using (System.Windows.Media.DrawingContext dc = drawingVisual.RenderOpen())
+                {
+                    System.Windows.Media.VisualBrush activeVB = new System.Windows.Media.VisualBrush(_fwkElement);
+                    dc.DrawRectangle(activeVB, null, new System.Windows.Rect(new System.Windows.Point(0, 0), new System.Windows.Size(_fwkElement.ActualWidth, _fwkElement.ActualHeight)));
+                }
+
+                rtb.Render(drawingVisual);
+                System.Windows.Controls.Image img = new System.Windows.Controls.Image();
+
+                double scale = rtb.Height / Math.Min(_capabilities.PageImageableArea.ExtentWidth, _capabilities.PageImageableArea.ExtentHeight);
+                double rat   = this.img_renderedBitmap.Height / MAX_WINDOW_HEIGHT;
+
+                img.Height = rtb.Height * rat / scale;
+                img.Width  = rtb.Width  * rat / scale;
+                double left = (this.img_renderedBitmap.Margin.Left) * rat;
+                double top = (this.img_renderedBitmap.Margin.Top ) * rat;
+                img.Source = rtb;
+                img.Margin = new System.Windows.Thickness(left, top, 0.0, 0.0);
+
+                System.Windows.Media.DrawingVisual drawing = new System.Windows.Media.DrawingVisual();
+                System.Windows.Media.DrawingContext VisualContext = drawing.RenderOpen();
+                System.Windows.Rect recta = new System.Windows.Rect(new System.Windows.Point(left, top), new System.Windows.Size(img.Width, img.Height));
+                VisualContext.DrawImage(rtb, recta);
+                VisualContext.Close();
+
+                if (_capabilities.PageImageableArea.ExtentWidth > _capabilities.PageImageableArea.ExtentHeight)
+                {
+                    this._prntDlg.PrintTicket.PageOrientation = System.Printing.PageOrientation.Landscape;
+                    if (this._prntDlg.PrintQueue.FullName.Contains("XPS"))
+                    {
+                        System.Windows.Xps.XpsDocumentWriter xdw = System.Printing.PrintQueue.CreateXpsDocumentWriter(this._prntDlg.PrintQueue);
+                        System.Printing.PrintTicket pt = new System.Printing.PrintTicket();
+                        pt.PageMediaSize = new System.Printing.PageMediaSize(_capabilities.PageImageableArea.ExtentWidth, _capabilities.PageImageableArea.ExtentHeight);
+                        xdw.Write(drawing, pt);
+                        this.Close();
+                        return ;
+                    }
+                }
+
+                this._prntDlg.PrintVisual(drawing, "PipeCAD print");
+            }
+            catch {}
+            this.Close();
+        }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            PipeCAD.Languages.Translator.Singleton.PropertyChanged -= new PropertyChangedEventHandler(this.Singleton_OnLanguageChanged);
+        }
+        
+        /// <summary>
+        /// InitializeComponent
+        /// </summary>
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        public void InitializeComponent() {
+            if (_contentLoaded) {
+                return;
+            }
+            _contentLoaded = true;
+            System.Uri resourceLocater = new System.Uri("/PipeCAD;component/dialogs/printerwindow.xaml", System.UriKind.Relative);
+            
+            #line 1 "..\..\..\dialogs\printerwindow.xaml"
+            System.Windows.Application.LoadComponent(this, resourceLocater);
+            
+            #line default
+            #line hidden
+        }
+        
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
+            switch (connectionId)
+            {
+            case 1:
+
+            #line 10 "..\..\..\dialogs\printerwindow.xaml"
+            ((PipeCAD.Dialogs.PrinterWindow)(target)).Closing += new System.ComponentModel.CancelEventHandler(this.Window_Closing);
+
+            #line default
+            #line hidden
+            return;
+            case 2:
+            this.mainGrid = ((System.Windows.Controls.Grid)(target));
+            return;
+            case 3:
+            this.rect_printableArea = ((System.Windows.Shapes.Rectangle)(target));
+            return;
+            case 4:
+            this.img_renderedBitmap = ((System.Windows.Controls.Image)(target));
+            
+            #line 48 "..\..\..\dialogs\printerwindow.xaml"
+            this.img_renderedBitmap.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.rect_printableArea_MouseLeftButtonDown);
+            
+            #line default
+            #line hidden
+            return;
+            case 5:
+            this.slider_Zoomer = ((System.Windows.Controls.Slider)(target));
+            
+            #line 51 "..\..\..\dialogs\printerwindow.xaml"
+            this.slider_Zoomer.ValueChanged += new System.Windows.RoutedPropertyChangedEventHandler<double>(this.slider_Zoomer_ValueChanged);
+            
+            #line default
+            #line hidden
+            return;
+            case 6:
+            this.btn_Print = ((System.Windows.Controls.Button)(target));
+            
+            #line 52 "..\..\..\dialogs\printerwindow.xaml"
+            this.btn_Print.Click += new System.Windows.RoutedEventHandler(this.btn_Print_Click);
+            
+            #line default
+            #line hidden
+            return;
+            case 7:
+            this.btnCancel = ((System.Windows.Controls.Button)(target));
+            
+            #line 53 "..\..\..\dialogs\printerwindow.xaml"
+            this.btnCancel.Click += new System.Windows.RoutedEventHandler(this.btnCancel_Click);
+            
+            #line default
+            #line hidden
+            return;
+            }
+            this._contentLoaded = true;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+/*
+ * Holds the Reset, Test and Isolate front-panel switches and treats two instances as equal when
+ * all three match.
+ */
+namespace ZensaVel
+{
+    public class DeviceFrontPanel
+    {
+        public bool Reset { get; set; }
+
+        public bool Test { get; set; }
+
+        public bool Isolate { get; set; }
+
+        #region Standard Methods
+
+        public override bool Equals(object obj)
+        {
+            // obj must be a non-null DeviceFrontPanel, or the first read of dev throws.
+            DeviceFrontPanel dev = obj as DeviceFrontPanel;
+            if (this.Reset == dev.Reset &&
+                this.Test == dev.Test &&
+                this.Isolate == dev.Isolate)
+                return true;
+            return false;
+        }
+
+        public override int GetHashCode() { return base.GetHashCode(); }
+
+        #endregion
+    }
+}

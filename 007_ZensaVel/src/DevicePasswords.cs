@@ -1,0 +1,9 @@
+namespace ZensaVel
+{
+    /// <summary>
+    /// Device passwords
+    /// </summary>
+    public class DevicePasswords
+    {
+    }
+}

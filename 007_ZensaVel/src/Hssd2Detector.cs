@@ -1,0 +1,15 @@
+/*
+ * Telrovex detector that sets four pipes and an HSSD2 chart record at construction.
+ */
+namespace ZensaVel
+{
+    public class Hssd2Detector : TelrovexDetector
+    {
+        public Hssd2Detector()
+            : base()
+        {
+            this.NumOfPipes = 4;
+            this.ChartRecord = new HSSD2ChartRecord();
+        }
+    }
+}
