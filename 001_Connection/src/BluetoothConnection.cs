@@ -11,6 +11,7 @@ using System.Net.Sockets;
 using InTheHand.Net.Sockets;
 using InTheHand.Net.Bluetooth;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace Connection
 {
@@ -33,7 +34,7 @@ namespace Connection
 		/// </summary>
 		private static bool _isPortConnected = false;
 
-		private static IAsyncResult _foundBluetoothDevicesResult;
+		private static Task<IReadOnlyCollection<BluetoothDeviceInfo>> _foundBluetoothDevicesResult;
 
 		public static List<string> AvailablePorts
 		{
@@ -41,8 +42,8 @@ namespace Connection
 			{
 				List<string> foundPorts = new List<string>();
 
-				// EndDiscoverDevices blocks until the running search completes.
-				foreach (BluetoothDeviceInfo deviceInfo in _bluetoothClient.EndDiscoverDevices(_foundBluetoothDevicesResult))
+				// Reading the search's result blocks until the running search completes.
+				foreach (BluetoothDeviceInfo deviceInfo in _foundBluetoothDevicesResult.GetAwaiter().GetResult())
 				{
 					foundPorts.Add(deviceInfo.DeviceName);
 				}
@@ -149,7 +150,7 @@ namespace Connection
 		{
 			// Picks the first discovered device whose name matches exactly; when none matches,
 			// _bluetoothDevice stays null.
-			foreach (BluetoothDeviceInfo deviceInfo in _bluetoothClient.EndDiscoverDevices(_foundBluetoothDevicesResult))
+			foreach (BluetoothDeviceInfo deviceInfo in _foundBluetoothDevicesResult.GetAwaiter().GetResult())
 			{
 				if (deviceName == deviceInfo.DeviceName)
 				{
@@ -176,7 +177,7 @@ namespace Connection
 						_bluetoothClient = new BluetoothClient();
 						// Searches in the background for up to 10 devices with no callback;
 						// completion is read through _foundBluetoothDevicesResult.
-						_foundBluetoothDevicesResult = _bluetoothClient.BeginDiscoverDevices(10, true, true, true, true, null, null);
+						_foundBluetoothDevicesResult = Task.Run(() => _bluetoothClient.DiscoverDevices(10));
 					}
 				}
 			}
