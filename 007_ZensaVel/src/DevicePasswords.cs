@@ -1,3 +1,6 @@
+/*
+ * Base type for device password sets; it holds no data of its own.
+ */
 namespace ZensaVel
 {
     /// <summary>
@@ -5,5 +8,9 @@ namespace ZensaVel
     /// </summary>
     public class DevicePasswords
     {
+        public DevicePasswords()
+        {
+
+        }
     }
 }

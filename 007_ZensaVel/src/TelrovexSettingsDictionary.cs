@@ -442,7 +442,7 @@ namespace ZensaVel
             settings.DevBusSetup = new DeviceBusSetupTelrovex();
             (settings.DevBusSetup as DeviceBusSetupTelrovex).CMMode = (CMMode)cmdSettings[FuncID.CMMode];
             (settings.DevBusSetup as DeviceBusSetupTelrovex).LoopedBus = ByteEnableDisableToBool(cmdSettings[FuncID.LoopBus]);
-            (settings.DevBusSetup as DeviceBusSetupTelrovex).PollTimeout = cmdSettings[FuncID.LoopTimeout];
+            (settings.DevBusSetup as DeviceBusSetupTelrovex).PollTimeout = cmdSettings[FuncID.LoopTimeout] * 16;
             (settings.DevBusSetup as DeviceBusSetupTelrovex).APICAddress = cmdSettings[FuncID.APICAddress];
             // Fills BusDevices from the Device1BusAddr to Device16BusAddr codes, with
             // Device1BusAddr at index 0.
@@ -458,7 +458,7 @@ namespace ZensaVel
 
             // The access code is rebuilt as B1 * 100 + B2.
             settings.DevPasswords = new DeviceTelrovexPasswords();
-            (settings.DevPasswords as DeviceTelrovexPasswords).AccessCode = (byte)(cmdSettings[FuncID.UserAccesCodeB1] * 100 + cmdSettings[FuncID.UserAccesCodeB2]);
+            (settings.DevPasswords as DeviceTelrovexPasswords).AccessCode = cmdSettings[FuncID.UserAccesCodeB1] * 100 + cmdSettings[FuncID.UserAccesCodeB2];
 
             return settings;
         }

@@ -305,11 +305,11 @@ namespace ZensaVel
         /// <returns></returns>
         public static int EncodeStringASCIIHexa(string value, byte[] buffer, int index)
         {
-            // Encoding.Default is the machine's ANSI code page, so characters outside ASCII may
-            // encode differently on different systems. A NUL terminator is appended first, and
+            // Latin-1 gives one byte per character, as the language buffers are sized, so "ü" is
+            // FC. Characters it cannot hold become '?'. A NUL terminator is appended first, and
             // every byte, the terminator included, becomes two hex digits. "AB" gives bytes 41 42
             // 00, written "414200", and the method returns 6.
-            byte[] bMgs = Encoding.Default.GetBytes(value + "\0");
+            byte[] bMgs = Encoding.Latin1.GetBytes(value + "\0");
             foreach (byte bitem in bMgs)
                 index += ZensaVelEncodingTools.EncodeByteASCIIHexa(bitem, buffer, index);
 

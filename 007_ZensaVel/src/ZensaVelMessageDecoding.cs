@@ -1564,7 +1564,7 @@ namespace ZensaVel
             DeviceSettings deviceSettings = null;
             if ((type == DeviceType.ModuLaserAdvancedDetector) || (type == DeviceType.ModuLaserStandardDetector))
             {
-                if (id == ProgrammableParameters.AllParameters)
+                if (id == ProgrammableParameters.All)
                 {
                     deviceSettings = DecodeMultisenseDetectorGetProgrammableFunctionsV324Response(extraData);
                 }
@@ -1575,7 +1575,7 @@ namespace ZensaVel
             }
             else if ((type == DeviceType.ModuLaserCMD) || (type == DeviceType.ModuLaserMIN) || (type == DeviceType.ModuLaserSTD))
             {
-                if (id == ProgrammableParameters.AllParameters)
+                if (id == ProgrammableParameters.All)
                 {
                     deviceSettings = DecodeMultisenseDisplayGetProgrammableFunctionsV324Response(extraData, type);
                 }
@@ -3440,7 +3440,7 @@ namespace ZensaVel
 
                 // Each sample is 8 + 6 * 2 + 4 = 24 characters: time, detector level, Fire1,
                 // Fire2, pre-alarm, aux, temperature and flow.
-                int total = ((segment1.Length - 18) / (8 + 2 + 2 + 2 + 2 + 2 + 2 + 4));
+                int total = ((segment1.Length - 20) / (8 + 2 + 2 + 2 + 2 + 2 + 2 + 4));
                 int i = 1;
                 for (; i <= total; i++)
                 {
@@ -4081,10 +4081,10 @@ namespace ZensaVel
 
         /// <summary>
         /// Reads 22 characters: alarm flags (2), fault flags (10), warning flags (8) and setup
-        /// flags (2). Each goes through DecodeLongASCIIHexa with true as its last argument, unlike
-        /// the segment ID reads elsewhere, which pass false. Alarm and setup flags are cut to a
-        /// byte and warning flags to Int32 before the enum cast; fault flags are cast from the full
-        /// 64-bit value.
+        /// flags (2). Fault and warning flags are read most significant byte first, as the
+        /// Create*StatusFlagsResponse builders write them; the one-byte alarm and setup fields read
+        /// the same in either byte order. Alarm and setup flags are cut to a byte and warning flags
+        /// to Int32 before the enum cast; fault flags are cast from the full 64-bit value.
         /// </summary>
         private static void DecodeStatusFlagsResponse(byte[] msg, out AlarmFlags alarmFlags, out FaultFlags faultFlags, out WarningFlags warningFlags, out SetupFlags setupFlags)
         {
@@ -4092,8 +4092,8 @@ namespace ZensaVel
             Int32 index = 0;
 
             alarmFlags = (AlarmFlags)(Byte)ZensaVelDecodingTools.DecodeLongASCIIHexa(extraData, ref index, 2, true);
-            faultFlags = (FaultFlags)ZensaVelDecodingTools.DecodeLongASCIIHexa(extraData, ref index, 10, true);
-            warningFlags = (WarningFlags)(Int32)ZensaVelDecodingTools.DecodeLongASCIIHexa(extraData, ref index, 8, true);
+            faultFlags = (FaultFlags)ZensaVelDecodingTools.DecodeLongASCIIHexa(extraData, ref index, 10);
+            warningFlags = (WarningFlags)(Int32)ZensaVelDecodingTools.DecodeLongASCIIHexa(extraData, ref index, 8);
             setupFlags = (SetupFlags)(Byte)ZensaVelDecodingTools.DecodeLongASCIIHexa(extraData, ref index, 2, true);
         }
 

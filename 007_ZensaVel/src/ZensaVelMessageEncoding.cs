@@ -118,8 +118,8 @@ namespace ZensaVel
         public static byte[] CreateQueryV2Response(byte address, DeviceType type, byte parent, string fwVersion, byte diagnostic, string deviceText )
         {
             // Builds a simulated query reply. The 26 payload bytes hold the two-character device
-            // type, the six characters written by the firmware-version branch, the two-character
-            // diagnostic and the 16-character device text.
+            // type, the two-character firmware or parent field, the two-character diagnostic and
+            // the 16-character device text.
             byte[] extraData = new byte[26];
             StartChar startChar;
             int index = 0;
@@ -160,9 +160,10 @@ namespace ZensaVel
                 case DeviceType.DefaultDetector:
                 case DeviceType.StratosMicra10:
                 default:
-                    // For all remaining types the firmware string fills the middle field between
-                    // the type and the diagnostic.
-                    index += ZensaVelEncodingTools.EncodeTelrovexFirmwareVersion(fwVersion, extraData, index);
+                    // For all remaining types the firmware version, in tenths as two hex characters
+                    // ("2.5" is sent as 25), fills the middle field between the type and the
+                    // diagnostic.
+                    index += ZensaVelEncodingTools.EncodeByteASCIIHexa((byte)Math.Round(double.Parse(fwVersion, System.Globalization.CultureInfo.InvariantCulture) * 10), extraData, index);
                     startChar = StartChar.StandardResponseV2;
                     break;
             }
@@ -234,7 +235,7 @@ namespace ZensaVel
             // poll goes out with an empty payload and a length field of zero.
             if (dateTime.HasValue)
             {
-                message = new byte[10];
+                message = new byte[12];
                 ZensaVelEncodingTools.EncodeDateTimeASCIIHexa(dateTime.Value,message,0);
             }
             else
@@ -749,7 +750,7 @@ namespace ZensaVel
                 // requested numberSamples in eight characters each, then the display window and a
                 // trailing zero.
                 case ChartMode.ID:
-                    extraData = new byte[19];
+                    extraData = new byte[20];
                     index += ZensaVelEncodingTools.EncodeByteASCIIHexa((byte)mode, extraData, index, 1);
                     index += ZensaVelEncodingTools.EncodeIntASCIIHexa(0, extraData, index, 8);
                     index += ZensaVelEncodingTools.EncodeIntASCIIHexa(numberSamples, extraData, index, 8);

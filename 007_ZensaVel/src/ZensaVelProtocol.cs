@@ -590,4 +590,647 @@ namespace ZensaVel
         Metric = 0,
         US = 1
     }
+
+    /// <summary>
+    /// Function codes of the legacy settings table. FuncID n is the byte at offset n - 1 of the
+    /// 181-byte table, so AccessCode 1 is the first byte and CMMode 180 the last read. Device text,
+    /// matrix masks and bus addresses are runs of consecutive codes, each with a second name for its
+    /// first member (DevText, MatrixMask1 to 14, BusMask). KsValue and HornSpeaker bound the logged
+    /// codes (FuncID - 1) of the device text. Codes above EndOfFuncs are the extension list.
+    /// </summary>
+    public enum FuncID : byte
+    {
+        AccessCode = 1,
+        AccessCode2 = 2,
+        FactoryDefault = 3,
+        NumDetectors = 4,
+        ReferenceEnable = 5,
+        RemoteReferenceEnable = 6,
+        ReferenceLevel = 7,
+        ReferenceBackoff = 8,
+        FastLearn = 9,
+        PrealarmLevel = 10,
+        AuxLevel = 11,
+        Fire1Delay = 12,
+        PreAlarmDelay = 13,
+        AuxDelay = 14,
+        Hour = 17,
+        Minute = 18,
+        Day = 19,
+        Month = 20,
+        Year = 21,
+        BatteryCheck = 22,
+        MainsCheck = 23,
+        FlowSensorEnabled = 24,
+        DemoMode = 25,
+        FlowDelay = 26,
+        AlarmLatch = 27,
+        RemoteReset = 28,
+        Cascading = 29,
+        TimeOverride = 30,
+        UserAccesCodeB1 = 31,
+        UserAccesCodeB2 = 32,
+        DayStart = 33,
+        NightStart = 34,
+        Isolate = 35,
+        Test = 36,
+        Reset = 37,
+        AlarmFactor = 38,
+        ClassiOverride = 39,
+        RemoteIsolate = 40,
+        ProgIsolate = 41,
+        BlowerSpeed = 42,
+        WatchdogCount = 43,
+        FlowSetup = 44,
+        DeviceType = 45,
+        FWNumber = 46,
+        ChartRate = 47,
+        FaultLatch = 48,
+        RemoteMimc = 49,
+        PowerSave = 50,
+        FilterStatus = 51,
+        AutoFastLearn = 52,
+        LaserDust = 53,
+        RemoteDayNight = 54,
+        Bargraph = 55,
+        FilterExpirMonth = 56,
+        FilterExpirYear = 57,
+        Runtime10000 = 58,
+        Runtime100 = 59,
+        Runtime1 = 60,
+        ReferDetector = 61,
+        OutputReferEnable = 62,
+        DetLevel = 63,
+        KsValue = 63,
+        DevText = 64,
+        DeviceText1 = 64,
+        DeviceText16 = 79,
+        HornSpeaker = 79,
+        CurrentFlow1 = 80,
+        LowFlow1 = 81,
+        HighFlow1 = 82,
+        CurrentFlow2 = 83,
+        LowFlow2 = 84,
+        HighFlow2 = 85,
+        CurrentFlow3 = 86,
+        LowFlow3 = 87,
+        HighFlow3 = 88,
+        CurrentFlow4 = 89,
+        LowFlow4 = 90,
+        HighFlow4 = 91,
+        F1AlarmLevel = 92,
+        F2AlarmLevelMSB = 93,
+        F2AlarmLevelLSB = 94,
+        F2AlarmDelay = 95,
+        NetworkingFaults = 96,
+        LoopBus = 141,
+        MatrixEnable = 142,
+        MatrixAddress = 143,
+        MatrixMask1 = 144,
+        MatrixMask2 = 145,
+        MatrixMask3 = 146,
+        MatrixMask4 = 147,
+        MatrixMask5 = 148,
+        MatrixMask6 = 149,
+        MatrixMask7 = 150,
+        MatrixMask8 = 151,
+        MatrixMask9 = 152,
+        MatrixMask10 = 153,
+        MatrixMask11 = 154,
+        MatrixMask12 = 155,
+        MatrixMask13 = 156,
+        MatrixMask14 = 157,
+        Det1Address = 144,
+        Det14Address = 157,
+        LoopTimeout = 159,
+        APICAddress = 161,
+        BusScanEnabled = 162,
+        BusScanProgress = 163,
+        BusMask = 164,
+        Device1BusAddr = 164,
+        Device16BusAddr = 179,
+        CMMode = 180,
+        EndOfFuncs = 181,
+    }
+
+    /// <summary>
+    /// Device model, sent as two hex characters. The code gives no numbers: members are numbered in
+    /// the order the query decoder lists them, after Unknown.
+    /// </summary>
+    public enum DeviceType : byte
+    {
+        Unknown = 0,
+        ModuLaserAdvancedDetector = 1,
+        ModuLaserCMD = 2,
+        ModuLaserSTD = 3,
+        ModuLaserMIN = 4,
+        ModuLaserStandardDetector = 5,
+        PCCMDModule = 6,
+        HSSD2PowerSupply = 7,
+        HSSD2CMDModule = 8,
+        VesdaE70D = 9,
+        VesdaLaserplus = 10,
+        StratosMicra25 = 11,
+        StratosMicra100 = 12,
+        Stamp25 = 13,
+        Stamp100 = 14,
+        StratosEx = 15,
+        VesdaLaserCompact = 16,
+        VesdaLaserFocus = 17,
+        VesdaOpenHLI = 18,
+        StratosNano = 19,
+        DefaultDetector = 20,
+        StratosMicra10 = 21,
+        StratosHSSD = 22,
+        StratosHSSD2 = 23,
+        StratosQuadra = 24,
+    }
+
+    /// <summary>
+    /// The command byte at frame position 2, numbered in the order the encoder uses them.
+    /// </summary>
+    public enum Command : byte
+    {
+        Reset = 0,
+        Query = 1,
+        Isolate = 2,
+        Histogram = 3,
+        EventLog = 4,
+        ChartRecord = 5,
+        GetFunction = 6,
+        PutFunction = 7,
+        LatchRelay = 8,
+        Language = 9,
+        GetFile = 10,
+        EraseFile = 11,
+        Status = 12,
+        ConfigurationSession = 13,
+        ExecuteOperation = 14,
+        GetDateTime = 15,
+        SetDateTime = 16,
+        ReadNetworkMaps = 17,
+        ProgrammedIsolate = 18,
+        UpgradeFile = 19,
+        WaitFileProcessed = 20,
+        WriteFile = 21,
+        NetworkStatus = 22,
+        GetStatusFlags = 23,
+        Diagnostics = 24,
+        SetNetworkAccessLevel = 25,
+    }
+
+    /// <summary>
+    /// File identifiers, two hex characters. None is 0; the rest are numbered in the order the code
+    /// lists them.
+    /// </summary>
+    public enum FileID : byte
+    {
+        None = 0,
+        ChartRecord = 1,
+        ChartGraphical = 2,
+        EventLog = 3,
+        DanishLanguageFile = 4,
+        DCUApplicationBinary = 5,
+        DCUBootloaderBinary = 6,
+        DCUManufacturingDataFile = 7,
+        DefaultLogoFile = 8,
+        DutchLanguageFile = 9,
+        English2LanguageFile = 10,
+        EnglishLanguageFile = 11,
+        FrenchLanguageFile = 12,
+        GermanLanguageFile = 13,
+        ItalianLanguageFile = 14,
+        MandarinLanguageFile = 15,
+        MCUApplicationBinary = 16,
+        MCUBootloader1Binary = 17,
+        MCUBootloader2Binary = 18,
+        MCUManufacturingDataFile = 19,
+        MCUManufacturingTestBinary = 20,
+        MCURecoveryBinary = 21,
+        NorwegianLanguageFile = 22,
+        PortugueseLanguageFile = 23,
+        RussianLanguageFile = 24,
+        SpanishLanguageFile = 25,
+        SPUApplicationBinary = 26,
+        SwedishLanguageFile = 27,
+        UserLogoFile = 28,
+    }
+
+    /// <summary>
+    /// Alarm bits of the status flags, two hex characters.
+    /// </summary>
+    [Flags]
+    public enum AlarmFlags
+    {
+        None = 0x0,
+    }
+
+    /// <summary>
+    /// Fault bits of the status flags, ten hex characters, so the set needs a long.
+    /// </summary>
+    [Flags]
+    public enum FaultFlags : long
+    {
+        None = 0x0,
+    }
+
+    /// <summary>
+    /// Status byte of a short response, two hex characters.
+    /// </summary>
+    [Flags]
+    public enum BasicStatusFlags
+    {
+        None = 0x0,
+    }
+
+    /// <summary>
+    /// Error code of a write-file or wait-processed reply; None is what a reply without an error
+    /// gives.
+    /// </summary>
+    public enum FileErrorCode
+    {
+        None = 0,
+    }
+
+    /// <summary>
+    /// Chart request mode, one hex character.
+    /// </summary>
+    public enum ChartMode
+    {
+        Graphical = 0,
+        Date = 1,
+        All = 2,
+        ID = 3,
+    }
+
+    /// <summary>
+    /// Event log request mode, one hex character. It shares the field with EventLogSearchMethod.
+    /// </summary>
+    public enum EventLogMode
+    {
+        Date = 0,
+        Id = 1,
+        All = 2,
+        DateTime = 3,
+        Erase = 4,
+    }
+
+    /// <summary>
+    /// The encoder's names for the event log modes it sends.
+    /// </summary>
+    public enum EventLogSearchMethod
+    {
+        SearchByTimestamp = EventLogMode.Date,
+        SearchByEventIndex = EventLogMode.Id,
+        AllEvents = EventLogMode.All,
+    }
+
+    /// <summary>
+    /// Operation of an execute-operation poll, two hex characters.
+    /// </summary>
+    public enum ExecuteOperationID
+    {
+    }
+
+    /// <summary>
+    /// Operation of a configuration-session poll, one hex character.
+    /// </summary>
+    public enum ConfigurationSessionOperation
+    {
+    }
+
+    /// <summary>
+    /// Event codes of the legacy event log, two hex characters.
+    /// </summary>
+    public enum TelrovexEventType : byte
+    {
+        E_UNKNOWN = 0,
+        E_NOEVENT = 1,
+        E_AUXAL = 2,
+        E_PREAL = 3,
+        E_FIRE1AL = 4,
+        E_FIRE2AL = 5,
+        E_FIRE2AL2 = 6,
+        E_ISOLATE = 7,
+        E_NOTISOLATE = 8,
+        E_REMISOLATEON = 9,
+        E_REMISOLATEOFF = 10,
+        E_PISOLATE = 11,
+        E_REFFAULT = 12,
+        E_FALARM = 13,
+        E_OVERRIDE = 14,
+        E_PISOLATEOFF = 15,
+        E_BUSISOLATEON = 16,
+        E_BUSISOLATEOFF = 17,
+        E_RESET = 18,
+        E_RRESET = 19,
+        E_BUSRESET = 20,
+        E_COMMSFAULT = 21,
+        E_TEST = 22,
+        E_FLOWSETUP = 23,
+        E_FLOWSETUPOFF = 24,
+        E_FLOWFAIL = 25,
+        E_DAYST = 26,
+        E_NIGHTST = 27,
+        E_REMDAYNIGHTON = 28,
+        E_REMDAYNIGHTOFF = 29,
+        E_FAST = 30,
+        E_FASTOFF = 31,
+        E_INTOVER = 32,
+        E_ACCESS = 33,
+        E_TIMEOUT = 34,
+        E_BADACCESS = 35,
+        E_FNCHANGE = 36,
+        E_FNDOWNLOAD = 37,
+        E_BADFNDOWNLOAD = 38,
+        E_WATCHDOG = 39,
+        E_POWER = 40,
+        E_POWEROFF = 41,
+        E_MAINS = 42,
+        E_BATT = 43,
+        E_HEADFAULT = 44,
+        E_FLOWLO = 45,
+        E_FLOWHI = 46,
+        E_RENEW = 47,
+        E_FILTER = 48,
+        E_LOOPFAULT = 49,
+        E_PROCESS = 50,
+        E_RTCFAIL = 51,
+        E_BMSCONNECT = 52,
+        E_BMSDISCONNECT = 53,
+        E_FLOWCAL = 54,
+        E_STANDBY = 55,
+        E_NORMAL = 56,
+        E_REMCLASSOVERON = 57,
+        E_REMCLASSOVEROFF = 58,
+        E_BLOWERROR = 59,
+        E_BLOWON = 60,
+        E_BLOWOFF = 61,
+        E_MS_AUX3 = 62,
+        E_MS_AUX4 = 63,
+        E_MS_AUX5 = 64,
+        E_MS_AUX6 = 65,
+        E_MS_AUX7 = 66,
+        E_WARNCOUNT = 67,
+        E_FLOWLOW = 68,
+        E_FLOWHIGH = 69,
+    }
+
+    /// <summary>
+    /// Legacy chart rates: the fire rates take 0 to 9 and the flow rates 10 to 19, in the same
+    /// period order.
+    /// </summary>
+    public enum TelrovexChartRate
+    {
+        Fire1Sec = 0,
+        Fire5Sec = 1,
+        Fire12Sec = 2,
+        Fire30Sec = 3,
+        Fire1Min = 4,
+        Fire2Min = 5,
+        Fire5Min = 6,
+        Fire10Min = 7,
+        Fire20Min = 8,
+        Fire50Min = 9,
+        Flow1Sec = 10,
+        Flow5Sec = 11,
+        Flow12Sec = 12,
+        Flow30Sec = 13,
+        Flow1Min = 14,
+        Flow2Min = 15,
+        Flow5Min = 16,
+        Flow10Min = 17,
+        Flow20Min = 18,
+        Flow50Min = 19,
+    }
+
+    /// <summary>
+    /// Chart recording rate, one hex character.
+    /// </summary>
+    public enum MultisenseChartRate
+    {
+        sec1 = 0,
+        sec5 = 1,
+        sec12 = 2,
+        sec30 = 3,
+        sec60 = 4,
+    }
+
+    /// <summary>
+    /// Device language, two hex characters.
+    /// </summary>
+    public enum Languages
+    {
+        English = 0,
+        English2 = 1,
+        Mandarin = 2,
+        Norwegian = 3,
+        Swedish = 4,
+        French = 5,
+        German = 6,
+        Spanish = 7,
+        Portuguese = 8,
+        Italian = 9,
+        Danish = 10,
+        Dutch = 11,
+    }
+
+    public enum DateFormat
+    {
+        US = 0,
+        European = 1,
+    }
+
+    public enum BacklightMode
+    {
+        Auto = 0,
+        AlwaysOn = 1,
+    }
+
+    /// <summary>
+    /// Input influence, one hex character.
+    /// </summary>
+    public enum InputInfluence
+    {
+        Local = 0,
+        Cluster = 1,
+    }
+
+    /// <summary>
+    /// Output influence, one hex character.
+    /// </summary>
+    public enum Influence
+    {
+        Local = 0,
+        Cluster = 1,
+        External = 2,
+    }
+
+    /// <summary>
+    /// Input function, two hex characters.
+    /// </summary>
+    public enum InputFunction
+    {
+        BatteryCheck = 0,
+        MainsCheck = 1,
+        RemoteReset = 2,
+        RemoteIsolate = 3,
+        RemoteDayNight = 4,
+        RemoteClassifireOverride = 5,
+        Unused = 6,
+    }
+
+    /// <summary>
+    /// APIC function, two hex characters.
+    /// </summary>
+    public enum ApicFunction
+    {
+        RemoteReset = 0,
+        Unused = 1,
+    }
+
+    public enum BMSProtocol
+    {
+        None = 0,
+        ModBus = 1,
+        BacNet = 2,
+    }
+
+    public enum BMSChannel
+    {
+        Ethernet = 0,
+        Serial = 1,
+    }
+
+    /// <summary>
+    /// Command module mode, written as its number to FuncID.CMMode.
+    /// </summary>
+    public enum CMMode
+    {
+        Primary = 0,
+        Secundary = 1,
+    }
+
+    public enum DiagnosticsType
+    {
+        Untested = 0,
+    }
+
+    /// <summary>
+    /// Special bus addresses. Frames to Temporary go out through the command module, at its
+    /// reserved address.
+    /// </summary>
+    public enum DeviceAddress
+    {
+        Temporary = 0,
+        ReservedForCommandModule = 1,
+    }
+
+    /// <summary>
+    /// Positions in the inputs list.
+    /// </summary>
+    public enum Inputs
+    {
+        Input1 = 0,
+        Input2 = 1,
+    }
+
+    /// <summary>
+    /// Positions in the outputs list.
+    /// </summary>
+    public enum Outputs
+    {
+        Output1 = 0,
+        Output2 = 1,
+        Output3 = 2,
+    }
+
+    /// <summary>
+    /// Display window of a chart request, two hex characters.
+    /// </summary>
+    public enum DisplayWindow
+    {
+        Full = 0,
+    }
+
+    public enum HexTable
+    {
+        Cr = 0x0D,
+    }
+
+    /// <summary>
+    /// Bus scan state at the head of a network maps reply, one hex character.
+    /// </summary>
+    public enum BusScanStatus
+    {
+        BusScanInProgress = 0,
+        BusScanFinished = 1,
+        NoBusScan = 2,
+    }
+
+    public enum ConfigOperationLogCode
+    {
+        Apply = 0,
+        Default = 1,
+        Discard = 2,
+    }
+
+    public enum IMLogCode
+    {
+        CodBootFault = 0,
+        CodeAppFault = 1,
+        FwCFGFault = 2,
+        MFGFault = 3,
+        FwCalFault = 4,
+        FwDataMonitorFault = 5,
+    }
+
+    public enum EMLogCode
+    {
+        EC_EXM_FLT_UNSUPPORT_FLASH = 0,
+        EC_EXM_FLT_WRITE_FAILURE = 1,
+        EC_EXM_FLT_READ_FAILURE = 2,
+        EC_EXM_FLT_INIT_CRC_ERROR = 3,
+        EC_EXM_FLT_INIT_CHECK_FAILED = 4,
+        EC_EXM_FLT_INIT_SYS_ERROR = 5,
+        EC_EXM_FLT_RAM_CODE_CHK_FAILED = 6,
+        EC_EXM_FLT_FLASH_CODE_CHK_FAILED = 7,
+        EC_EXM_FLT_RAM_DATA_CHK_FAILED = 8,
+        EC_EXM_FLT_FILESYSTEM_CHK_FAILED = 9,
+        EC_EXM_FLT_LANGUAGE_FILE_INVALID = 10,
+        EC_EXM_FLT_CONFIG_FILE_INVALID = 11,
+        EC_EXM_FLT_RAM_CONFIG_INVALID = 12,
+        EC_EXM_FLT_EVENTLOG_FILE_INVALID = 13,
+        EC_EXM_FLT_DATA_MONITOR_FAULT = 14,
+        EC_EXM_FLT_MANUFACT_FILE_INVALID = 15,
+        EC_EXM_FLT_RAM_MANUFACT_INVALID = 16,
+        EC_EXM_FLT_LOGO_FILE_INVALID = 17,
+    }
+
+    public enum TelrovexFilterType
+    {
+        Resets = 0,
+        Isolates = 1,
+        Tests = 2,
+        Alarms = 3,
+        DayNigth = 4,
+        FastLearn = 5,
+        FuntionChanges = 6,
+        FunctionDownloads = 7,
+        FlowSetup = 8,
+        AccessCode = 9,
+        Demo = 10,
+        PowerUps = 11,
+        Faults = 12,
+    }
+
+    public enum MultisenseFilterType
+    {
+        Alarms = 0,
+        Warnings = 1,
+        FlagsInformation = 2,
+        OtherInformation = 3,
+        TelrovexInformation = 4,
+        Faults = 5,
+    }
 }
