@@ -17,7 +17,17 @@ namespace ZensaVel
         /// <summary>
         /// Chart Record
         /// </summary>
-        public ChartRecord ChartRecord { get; set; }
+        public ChartRecord Chart { get; set; }
+
+        /// <summary>
+        /// Last histogram read from the detector
+        /// </summary>
+        public DeviceHistogram DevHistogram { get; set; }
+
+        /// <summary>
+        /// Last short poll answer of the detector
+        /// </summary>
+        public DeviceShortPoll ShortPoll { get; set; }
 
         /// <summary>
         /// Default object constructor
@@ -28,7 +38,9 @@ namespace ZensaVel
             // replaces its DeviceSettings.
             NumOfPipes = 1;
             Settings = new DetectorSettings();
-            ChartRecord = new ChartRecord();
+            Chart = new ChartRecord();
+            DevHistogram = new DeviceHistogram();
+            ShortPoll = new DeviceShortPoll();
         }
 
     }

@@ -13,7 +13,7 @@ namespace ZensaVel
         /// <summary>
         /// Address of a device (1-32 for Command Module and 33-247 for Detector)
         /// </summary>
-        public int Address { get; set; }
+        public byte Address { get; set; }
 
         /// <summary>
         /// Settings of a device
@@ -23,7 +23,7 @@ namespace ZensaVel
         /// <summary>
         /// Event log stored in a device
         /// </summary>
-        public EventLog EventLog { get; set; }
+        public EventLog DeviceEventLog { get; set; }
 
         /// <summary>
         /// Default object constructor
@@ -33,7 +33,7 @@ namespace ZensaVel
             // Derived constructors run after this one and overwrite Settings with their own type.
             // Sub-objects such as DevInfo are left null.
             Settings = new DeviceSettings();
-            EventLog = new EventLog();
+            DeviceEventLog = new EventLog();
         }
 
     }

@@ -8,6 +8,11 @@ namespace ZensaVel
     public abstract class DeviceInfo
     {
         /// <summary>
+        /// Bus address of the device
+        /// </summary>
+        public byte DeviceAddress { get; set; }
+
+        /// <summary>
         /// Type of device
         /// </summary>
         public DeviceType DeviceType { get; set; }

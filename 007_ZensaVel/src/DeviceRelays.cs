@@ -3,21 +3,27 @@
  * 2. Each relay sits behind a property with its own backing field. There is no Equals override, so
  * instances compare by reference.
  */
+using System.ComponentModel;
+
 namespace ZensaVel
 {
-    public class DeviceRelays
+    public class DeviceRelays : INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
         private bool _generalFault;
 
         public bool GeneralFault 
         { 
             get { return _generalFault; } 
-            // Writes the field only when the value differs; setting the same value leaves it
-            // untouched, and no notification is raised either way.
+            // Writes the field and raises PropertyChanged only when the value differs.
             set
             {
                 if (this._generalFault != value)
+                {
                     this._generalFault = value;
+                    OnPropertyChanged("GeneralFault");
+                }
             }
         }
 
@@ -29,7 +35,10 @@ namespace ZensaVel
             set
             {
                 if (this._auxAlarm != value)
+                {
                     this._auxAlarm = value;
+                    OnPropertyChanged("AuxAlarm");
+                }
             }
         }
 
@@ -41,7 +50,10 @@ namespace ZensaVel
             set
             {
                 if (this._preAlarm != value)
+                {
                     this._preAlarm = value;
+                    OnPropertyChanged("PreAlarm");
+                }
             }
         }
 
@@ -53,7 +65,10 @@ namespace ZensaVel
             set
             {
                 if (this._fire1Alarm != value)
+                {
                     this._fire1Alarm = value;
+                    OnPropertyChanged("Fire1Alarm");
+                }
             }
         }
 
@@ -65,9 +80,32 @@ namespace ZensaVel
             set
             {
                 if (this._fire2Alarm != value)
+                {
                     this._fire2Alarm = value;
+                    OnPropertyChanged("Fire2Alarm");
+                }
             }
         }
 
+        /// <summary>
+        /// Releases every relay (all off) without raising PropertyChanged.
+        /// </summary>
+        public void ResetValues()
+        {
+            _generalFault = false;
+            _auxAlarm = false;
+            _preAlarm = false;
+            _fire1Alarm = false;
+            _fire2Alarm = false;
+        }
+
+        private void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
     }
 }

@@ -9,18 +9,23 @@ namespace ZensaVel
 {
     public class EventLog
     {
-        public List<EventMsg> Collection {set; get;}
+        public List<EventMsg> EventsCollection {set; get;}
+
+        public bool AreEvents
+        {
+            get { return EventsCollection.Count > 0; }
+        }
 
         public DateTime StartDateTime { get; set; }
 
         public EventLog()
         {
-            this.Collection = new List<EventMsg>();
+            this.EventsCollection = new List<EventMsg>();
         }
 
         public void ClearList()
         {
-            Collection.Clear();
+            EventsCollection.Clear();
         }
         
         /// <summary>
@@ -28,7 +33,7 @@ namespace ZensaVel
         /// </summary>
         public void AddEventMsg(EventMsg eventMsg)
         {
-            this.Collection.Add(eventMsg);
+            this.EventsCollection.Add(eventMsg);
         }
     }
 }

@@ -10,11 +10,8 @@ namespace ZensaVel
     {
 
         private DateTime _oldestSample;
-        public DateTime OldestSample
-        {
-            get { return _oldestSample; }
-            set { _oldestSample = value; }
-        }
+
+        public GraphicalChartRecord() { }
 
         public GraphicalChartRecord(double oldestSampleSecondsLE, double newestSampleSecondsLE, int numberOfSamples)
         {
@@ -48,7 +45,7 @@ namespace ZensaVel
             {
                 for (int i = 0; i < (NumberOfSamples); i++)
                 {
-                    Time.Add(OldestSample.AddSeconds(ChartRate * (i)));
+                    Time.Add(_oldestSample.AddSeconds(ChartRate * (i)));
                 }
             }
         }

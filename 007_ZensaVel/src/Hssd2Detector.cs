@@ -9,7 +9,14 @@ namespace ZensaVel
             : base()
         {
             this.NumOfPipes = 4;
-            this.ChartRecord = new HSSD2ChartRecord();
+            this.Chart = new HSSD2ChartRecord();
+        }
+
+        public Hssd2Detector(byte address)
+            : this()
+        {
+            Address = address;
+            Settings.DevInfo = new DeviceInfoTelrovex { DeviceAddress = address };
         }
     }
 }

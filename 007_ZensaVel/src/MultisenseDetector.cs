@@ -14,12 +14,26 @@ namespace ZensaVel
 
         public DeviceStatus DevStatus { get; set; }
 
+        /// <summary>
+        /// Chart record that takes the samples of a download stored to file as it arrives,
+        /// instead of Chart.
+        /// </summary>
+        public ChartRecord OfflineChart { get; set; }
+
         
         public MultisenseDetector()
         {
             this.Settings = new MultisenseDetectorSettings();
-            this.ChartRecord = new MultisenseChartRecord();
+            this.Chart = new MultisenseChartRecord();
+            this.OfflineChart = new MultisenseChartRecord();
             this.DevStatus = new DeviceStatus();
+        }
+
+        public MultisenseDetector(byte address)
+            : this()
+        {
+            Address = address;
+            Settings.DevInfo = new DeviceInfoMultisense { DeviceAddress = address };
         }
 
        

@@ -19,5 +19,12 @@ namespace ZensaVel
             this.Settings = new MultisenseDisplaySettings();
 
         }
+
+        public MultisenseDisplay(byte address)
+            : this()
+        {
+            Address = address;
+            Settings.DevInfo = new DeviceInfoMultisense { DeviceAddress = address };
+        }
     }
 }

@@ -12,7 +12,11 @@ namespace ZensaVel
         {
             Flow1,
             Flow4,
-            Fire
+            Fire,
+            /// <summary>
+            /// Samples read one by one from the detector while the chart is shown
+            /// </summary>
+            Live
         }
         private SampleType _tracesType;
         public SampleType TracesType

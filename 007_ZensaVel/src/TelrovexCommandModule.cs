@@ -23,5 +23,12 @@ namespace ZensaVel
             Settings = new TelrovexCommandModuleSettings();
         }
 
+        public TelrovexCommandModule(byte address)
+            : this()
+        {
+            Address = address;
+            Settings.DevInfo = new DeviceInfoTelrovex { DeviceAddress = address };
+        }
+
     }
 }

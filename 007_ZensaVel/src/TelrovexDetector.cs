@@ -16,7 +16,14 @@ namespace ZensaVel
         {
             // Both assignments replace objects that the Detector constructor created first.
             Settings = new TelrovexDetectorSettings();
-            ChartRecord = new TelrovexChartRecord();
+            Chart = new TelrovexChartRecord();
+        }
+
+        public TelrovexDetector(byte address)
+            : this()
+        {
+            Address = address;
+            Settings.DevInfo = new DeviceInfoTelrovex { DeviceAddress = address };
         }
 
     }

@@ -20,5 +20,10 @@ namespace ZensaVel
         /// Device relay settings
         /// </summary>
         public DeviceRelays Relays { get; set; }
+
+        public TelrovexDetectorSettings()
+        {
+            Relays = new DeviceRelays();
+        }
     }
 }

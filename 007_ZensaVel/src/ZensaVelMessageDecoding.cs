@@ -1537,7 +1537,7 @@ namespace ZensaVel
             // starts with.
             if (total != 0)
             {
-                eventLog.StartDateTime = eventLog.Collection[eventLog.Collection.Count - 1].EventDateTime;
+                eventLog.StartDateTime = eventLog.EventsCollection[eventLog.EventsCollection.Count - 1].EventDateTime;
             }
             return eventLog;
         }
@@ -3057,7 +3057,7 @@ namespace ZensaVel
             {
                 // StartDateTime is the last event's time in this first segment; later segments
                 // return bare lists and do not update it.
-                eventLog.StartDateTime = eventLog.Collection[eventLog.Collection.Count - 1].EventDateTime;
+                eventLog.StartDateTime = eventLog.EventsCollection[eventLog.EventsCollection.Count - 1].EventDateTime;
             }
             return eventLog;
         }
@@ -4210,7 +4210,7 @@ namespace ZensaVel
             histogram.Fire1 = ((Double)ZensaVelDecodingTools.DecodeByteASCIIHexa(extraData, ref index, 2) / 2.55);
             histogram.PreAlarm = ((Double)ZensaVelDecodingTools.DecodeByteASCIIHexa(extraData, ref index, 2) / 2.55);
             histogram.AuxAlarm = ((Double)ZensaVelDecodingTools.DecodeByteASCIIHexa(extraData, ref index, 2) / 2.55);
-            histogram.DetectorLevel = ((Double)ZensaVelDecodingTools.DecodeByteASCIIHexa(extraData, ref index, 2) / 2.55);
+            histogram.DetectorOutput = ((Double)ZensaVelDecodingTools.DecodeByteASCIIHexa(extraData, ref index, 2) / 2.55);
             histogram.FastLearn = ZensaVelDecodingTools.DecodeByteASCIIHexa(extraData, ref index, 1);
             histogram.AlarmFactor = ZensaVelDecodingTools.DecodeByteASCIIHexa(extraData, ref index, 1);
             histogram.FixedAlarms = false;

@@ -890,13 +890,24 @@ namespace ZensaVel
     /// </summary>
     public enum ExecuteOperationID
     {
+        DeleteOverheatingTable,
+        DeleteStudDetectionFix,
+        SetCoolingStatus,
+        SaveParameters,
+        LoadParameters,
+        RebootDevice,
+        JaltatoTest
     }
 
     /// <summary>
-    /// Operation of a configuration-session poll, one hex character.
+    /// Operation of a configuration-session poll, one hex character: Start opens the session, the
+    /// puts that follow take effect when Apply ends it and are dropped when Discard ends it.
     /// </summary>
     public enum ConfigurationSessionOperation
     {
+        Start,
+        Apply,
+        Discard
     }
 
     /// <summary>

@@ -260,10 +260,10 @@ namespace ZensaVel.Tests
             string date = "0f" + "6" + "7e8" + "0a" + "14";
             string payload = date + date + "05" + "04" + "2a0102" + date + "05" + "1e" + "000000";
             EventLog log = ZensaVelMessageDecoding.DecodeTelrovexEventLogResponse(Frame(StartChar.StandardResponseV2, Command.EventLog, payload), out int length);
-            Assert.Equal((50, new DateTime(2024, 6, 15, 10, 20, 0), 2), (length, log.StartDateTime, log.Collection.Count));
-            var first = (TelrovexEventMsg)log.Collection[0];
-            Assert.Equal(((byte)5, TelrovexEventType.E_FIRE1AL, (byte)42, (byte)2), (first.Address, first.MsgType, first.Aux1, first.Aux3));
-            Assert.Equal(TelrovexEventType.E_FAST, ((TelrovexEventMsg)log.Collection[1]).MsgType);
+            Assert.Equal((50, new DateTime(2024, 6, 15, 10, 20, 0), 2), (length, log.StartDateTime, log.EventsCollection.Count));
+            var first = (TelrovexEventMsg)log.EventsCollection[0];
+            Assert.Equal(((byte)5, TelrovexEventType.E_FIRE1AL, (byte)42, (byte)2), (first.Address, first.EventType, first.Aux1, first.Aux3));
+            Assert.Equal(TelrovexEventType.E_FAST, ((TelrovexEventMsg)log.EventsCollection[1]).EventType);
         }
 
         [Fact]
@@ -272,10 +272,10 @@ namespace ZensaVel.Tests
             Assert.Equal(Command.ChartRecord, ZensaVelDecodingTools.DecodeMessageType(ZensaVelMessageEncoding.CreateTelrovexChartRecordPoll(5)));
             string header = "0000" + "0100" + "0f06180a141e";
             TelrovexChartRecord fire = ZensaVelMessageDecoding.DecodeTelrovexChartRecordResponse(Frame(StartChar.StandardResponseV2, Command.ChartRecord, header + "ff33" + "6633"), out _);
-            Assert.Equal((TelrovexChartRecord.SampleType.Fire, 2, When, 100.0, 40.0, 20.0), (fire.TracesType, fire.NumberOfSamples, fire.NewestSample, fire.Fire1[0], fire.Fire1[1], fire.DetectorLevel[1]));
+            Assert.Equal((TelrovexChartRecord.SampleType.Fire, 2, When, 100.0, 40.0, 20.0), (fire.TracesType, fire.NumberOfSamples, fire.NewestSample, fire.Fire1[0].Y, fire.Fire1[1].Y, fire.DetectorLevel[1].Y));
             // Bit 7 of the type selects flow samples; any low bits but 1 give four pipes.
             var hssd2 = (HSSD2ChartRecord)ZensaVelMessageDecoding.DecodeTelrovexChartRecordResponse(Frame(StartChar.StandardResponseV2, Command.ChartRecord, "84" + header.Substring(2) + "1033110012001300"), out _);
-            Assert.Equal((TelrovexChartRecord.SampleType.Flow4, 1, 16.0, 17.0, 19.0), (hssd2.TracesType, hssd2.NumberOfSamples, hssd2.Flow[0], hssd2.Flow2[0], hssd2.Flow4[0]));
+            Assert.Equal((TelrovexChartRecord.SampleType.Flow4, 1, 16.0, 17.0, 19.0), (hssd2.TracesType, hssd2.NumberOfSamples, hssd2.Flow[0].Y, hssd2.Flow2[0].Y, hssd2.Flow4[0].Y));
         }
 
         [Fact]
@@ -427,14 +427,14 @@ namespace ZensaVel.Tests
             string[] events = { LE(Epoch, 8) + "03" + "010203", LE(Epoch + 60, 8) + "05" + "000000", LE(Epoch + 120, 8) + "2e" + "0a0b0c" };
             EventLog log = ZensaVelMessageDecoding.DecodeELogFileSegment1Response(
                 Frame(StartChar.StandardResponseV3, Command.GetFile, "03" + "00000001" + "0000000300000000" + events[0] + events[1].Substring(0, 6)), out file, out segment, out byte[] rest, 5);
-            Assert.Equal((1, When, 6), (log.Collection.Count, log.StartDateTime, rest.Length));
-            var alarm = (MultisenseEventMsg)log.Collection[0];
-            Assert.Equal((MultisenseEventType.EV_F1_ALR, (byte)5, (byte)1, (byte)3), (alarm.MsgType, alarm.Address, alarm.Aux1, alarm.Aux3));
+            Assert.Equal((1, When, 6), (log.EventsCollection.Count, log.StartDateTime, rest.Length));
+            var alarm = (MultisenseEventMsg)log.EventsCollection[0];
+            Assert.Equal((MultisenseEventType.EV_F1_ALR, (byte)5, (byte)1, (byte)3), (alarm.EventType, alarm.Address, alarm.Aux1, alarm.Aux3));
 
             List<EventMsg> more = ZensaVelMessageDecoding.DecodeELogFileSegmentNResponse(
                 Frame(StartChar.StandardResponseV3, Command.GetFile, "03" + "00000002" + events[1].Substring(6) + events[2]), out file, out segment, ref rest, 5);
             Assert.Equal((2u, 0), (segment, rest.Length));
-            Assert.Equal(new[] { MultisenseEventType.EV_FLOW_LOW_FLT, MultisenseEventType.EV_FAST_LEARN }, more.Cast<MultisenseEventMsg>().Select(e => e.MsgType));
+            Assert.Equal(new[] { MultisenseEventType.EV_FLOW_LOW_FLT, MultisenseEventType.EV_FAST_LEARN }, more.Cast<MultisenseEventMsg>().Select(e => e.EventType));
             Assert.Equal(When.AddMinutes(1), more[0].EventDateTime);
         }
 
@@ -447,7 +447,7 @@ namespace ZensaVel.Tests
             MultisenseChartRecord record = ZensaVelMessageDecoding.DecodeGraphicalChartRecordFileSegment1Response(
                 Frame(StartChar.StandardResponseV3, Command.GetFile, "02" + "00000001" + header + Sample(0x33) + Sample(0x66).Substring(0, 10)), 9 + 3 * 8, out FileID file, out uint segment, out byte[] rest, out double total);
             var graphical = (GraphicalChartRecord)record;
-            Assert.Equal((FileID.ChartGraphical, 3.0, 1, 20.0, 25.0, 10), (file, total, graphical.DetectorLevel.Count, graphical.DetectorLevel[0], graphical.Temperature[0], rest.Length));
+            Assert.Equal((FileID.ChartGraphical, 3.0, 1, 20.0, 25.0, 10), (file, total, graphical.DetectorLevel.Count, graphical.DetectorLevel[0].Y, graphical.Temperature[0].Y, rest.Length));
 
             List<MultisenseChartSample> samples = ZensaVelMessageDecoding.DecodeGraphicalChartFileSegmentNResponse(
                 Frame(StartChar.StandardResponseV3, Command.GetFile, "02" + "00000002" + Sample(0x66).Substring(10) + Sample(0x99)), out file, out segment, ref rest);
