@@ -18,7 +18,7 @@ using Microsoft.Win32;
 using PipeCAD.Core;
 using PipeCAD.CadObjects;
 using PipeCAD.Languages;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using Xceed.Wpf.AvalonDock.Layout;
 namespace PipeCAD
 {

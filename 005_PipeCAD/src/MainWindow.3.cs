@@ -4,15 +4,12 @@ using System.Windows.Input;
 using System.Windows.Media;
 using PipeCAD.Core;
 using PipeCAD.CadObjects;
-using PipeCAD.Export;
 using PipeCAD.Drawings;
 using PipeCAD.Languages;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using PipeCAD.Misc;
-using Microsoft.Windows.Controls;
-using Xceed.Wpf.Toolkit.PropertyGrid;
 
 using System.Windows.Controls.Primitives;
 
@@ -34,7 +31,7 @@ namespace PipeCAD
                 {
                     ((CursorObject)_currentlyEditingObject).ClearObject();
                 }
-                DisplayReferences(null);
+                DisplayReferences(null, null, false, false);
 
                 var mousePos = Snapgrid.Singleton.GetCoordinateFromMouse(Mouse.GetPosition(grid_SnapGrid));
                 var nearestPosition = Snapgrid.Singleton.GetNearestPosition(mousePos);
@@ -176,7 +173,7 @@ namespace PipeCAD
         {
             try
             {
-                DisplayReferences(null);
+                DisplayReferences(null, null, false, false);
 
                 var previousPosition = Snapgrid.Singleton.GetCoordinateFromMouse(Mouse.GetPosition(grid_SnapGrid));
                 var mousePos = Snapgrid.Singleton.GetNearestPosition(previousPosition);

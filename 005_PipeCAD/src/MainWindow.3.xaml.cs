@@ -2,35 +2,19 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Microsoft.Windows.Controls.Ribbon;
-using fr.w3blog.widget.basics.treeview;
+using System.Windows.Controls.Ribbon;
 using Xceed.Wpf.AvalonDock.Layout;
 using PipeCAD.Core;
 using PipeCAD.Misc;
-using PipeCAD.Misc.Themes;
 using PipeCAD.Languages;
 using PipeCAD.Drawings;
-using PipeCAD.Drawings.GarroVik;
 using PipeCAD.CadObjects;
-using PipeCAD.Drawings.Treeview;
 using System.Runtime.CompilerServices;
 
 namespace PipeCAD
 {
     public partial class MainWindow : RibbonWindow
     {
-        public enum ObjectType
-        {
-            NONE_OBJECT_TYPE,
-            PIPE_OBJECT_TYPE,
-            BEAM_OBJECT_TYPE,
-            OUTLINE_OBJECT_TYPE,
-            ROOF_OBJECT_TYPE,
-            DESK_OBJECT_TYPE,
-            ENDCAP_OBJECT_TYPE,
-            BEZIER_OBJECT_TYPE,
-        }
-
         #region Mouse events
         //------------------ Mouse Events -------------------
 
@@ -70,7 +54,7 @@ namespace PipeCAD
                         //check new coordinate
                         DetectorObject singleDetector = x as DetectorObject;
                         ErrorMsg.ErrorType error = singleDetector.CheckNewCoordinate(singleDetector.StartPosition);
-                        if (error != ErrorMsg.ErrorType.OK)
+                        if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                             Coordinate delta = x.StartPosition.GetDelta(_detectorOldPosition);
@@ -137,7 +121,7 @@ namespace PipeCAD
                     {
                         bool selectedState = x.IsSelected;
                         ErrorMsg.ErrorType error = ((EndcapObject)x).CheckNumOfEndcaps(true);
-                        if (error != ErrorMsg.ErrorType.OK)
+                        if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                             Pipecad.Singleton.RemoveObject(x);
@@ -156,7 +140,7 @@ namespace PipeCAD
                         foreach (HoleObject hole in tempHoleList)
                         {
                             ErrorMsg.ErrorType error = hole.CheckNewCoordinate(hole.StartPosition, hole.Layer);
-                            if (error != ErrorMsg.ErrorType.OK)
+                            if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                             {
                                 ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                                 Pipecad.Singleton.RemoveObject(hole);

@@ -15,12 +15,9 @@ using PipeCAD.Core;
 using PipeCAD.CadObjects;
 using PipeCAD.Drawings;
 using PipeCAD.Misc;
-using PipeCAD.Printing;
 using PipeCAD.Languages;
-using PipeCAD.Pages;
 using System.Windows.Media.Imaging;
 using System.Data;
-using PipeCAD.ResultLoadScreen;
 using System.Windows.Controls.Primitives;
 using System.Windows.Resources;
 
@@ -29,7 +26,7 @@ namespace PipeCAD
     /// <summary>
     /// Interaction logic for MainWindow.xaml
     /// </summary>
-    public partial class MainWindow : Microsoft.Windows.Controls.Ribbon.RibbonWindow
+    public partial class MainWindow : System.Windows.Controls.Ribbon.RibbonWindow
     {
         #region Layout
 
@@ -184,7 +181,7 @@ namespace PipeCAD
                         menuItem_AspiratorSpeed.IsEnabled = false;
                     }
 
-                    foreach (Microsoft.Windows.Controls.Ribbon.RibbonApplicationMenuItem mic in menuItem_AspiratorSpeed.Items)
+                    foreach (System.Windows.Controls.Ribbon.RibbonApplicationMenuItem mic in menuItem_AspiratorSpeed.Items)
                     {
                         mic.Click -= menuItem_AspiratorSpeed_Click;
                     }
@@ -194,7 +191,7 @@ namespace PipeCAD
                     for (int i = 0; i < detector.GetAspiratorSpeeds(); i++)
                     {
 
-                        Microsoft.Windows.Controls.Ribbon.RibbonApplicationMenuItem spdMenuItem = new Microsoft.Windows.Controls.Ribbon.RibbonApplicationMenuItem();
+                        System.Windows.Controls.Ribbon.RibbonApplicationMenuItem spdMenuItem = new System.Windows.Controls.Ribbon.RibbonApplicationMenuItem();
                         spdMenuItem.IsCheckable = true;
                         spdMenuItem.Header = (i + 1).ToString();
                         if (i + 1 == detector.AspiratorSpeed)

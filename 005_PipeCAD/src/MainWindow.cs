@@ -17,7 +17,7 @@ using PipeCAD.ControlForms;
 
 namespace PipeCAD
 {
-    public partial class MainWindow : Microsoft.Windows.Controls.Ribbon.RibbonWindow
+    public partial class MainWindow : System.Windows.Controls.Ribbon.RibbonWindow
     {
         private const int MAX_NUM_OF_TREEVIEW_CHARS = 32;
         private const int MAX_NUM_OF_FLOORS = 12;

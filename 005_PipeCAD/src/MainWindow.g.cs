@@ -1,9 +1,7 @@
 using HelixToolkit.Wpf;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using Xceed.Wpf.AvalonDock;
-using Xceed.Wpf.AvalonDock.Controls;
 using Xceed.Wpf.AvalonDock.Layout;
-using Xceed.Wpf.AvalonDock.Layout.Serialization;
 using System;
 using System.ComponentModel;
 using System.Windows;
@@ -29,16 +27,13 @@ using PipeCAD.CadObjects;
 using PipeCAD.Misc;
 using PipeCAD.Core;
 using PipeCAD.Drawings;
-using PipeCAD.CadObjects.Ancillaries;
-using PipeCAD.Core.Command;
-using PipeCAD.DXF_Import;
 
 namespace PipeCAD
 {
     /// <summary>
     /// MainWindow
     /// </summary>
-    public partial class MainWindow : Microsoft.Windows.Controls.Ribbon.RibbonWindow, System.Windows.Markup.IComponentConnector
+    public partial class MainWindow : System.Windows.Controls.Ribbon.RibbonWindow, System.Windows.Markup.IComponentConnector
     {
         #region Translation
 

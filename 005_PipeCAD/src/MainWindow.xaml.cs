@@ -681,7 +681,7 @@ namespace PipeCAD
                 if (saveFileDialog.ShowDialog() == true)
                 {
                     if (new HtmlReport().Generate(saveFileDialog.FileName))
-                        System.Diagnostics.Process.Start(saveFileDialog.FileName);
+                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(saveFileDialog.FileName) { UseShellExecute = true });
                 }
 
             }

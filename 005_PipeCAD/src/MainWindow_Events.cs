@@ -18,6 +18,9 @@ namespace PipeCAD
 {
     public partial class MainWindow
     {
+        private TreeViewItem treeSelectedItem;
+        private bool popUpchecked;
+
         #region AutoHole TreeView
         private void AutoHoleTreeTree()
         {

@@ -82,7 +82,7 @@ namespace PipeCAD
 
                         ErrorMsg.ErrorType positionError = endcapNew.CheckNewCoordinate(positionOut, PiperunManager.Singleton.CurrentPipe);
 
-                        if (positionError != ErrorMsg.ErrorType.E_NOERROR)
+                        if (positionError != ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             ErrorMsg.ShowError(positionError, MessageBoxImage.Hand);
                             return;
@@ -117,7 +117,7 @@ namespace PipeCAD
                         }
                         HoleObject holeNew = new HoleObject(positionOut, pipeObject);
                         ErrorMsg.ErrorType errorType = holeNew.CheckNewCoordinate(positionOut, PiperunManager.Singleton.CurrentPipe);
-                        if (errorType != ErrorMsg.ErrorType.E_NOERROR)
+                        if (errorType != ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             ErrorMsg.ShowError(errorType, MessageBoxImage.Hand);
                             return;
@@ -153,7 +153,7 @@ namespace PipeCAD
 
                         CapillaryObject capillaryNew = new CapillaryObject(positionOut, pipeObject);
                         ErrorMsg.ErrorType capillaryErrorType = capillaryNew.CheckNewCoordinate(positionOut, PiperunManager.Singleton.CurrentPipe);
-                        if (capillaryErrorType != ErrorMsg.ErrorType.E_NOERROR)
+                        if (capillaryErrorType != ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             ErrorMsg.ShowError(capillaryErrorType, MessageBoxImage.Hand);
                             return;
@@ -196,7 +196,7 @@ namespace PipeCAD
 
                         HeaterBoxObject heaterBoxNew = new HeaterBoxObject(positionOut, pipeObject);
                         ErrorMsg.ErrorType heaterBoxError = heaterBoxNew.CheckNewCoordinate(positionOut, PiperunManager.Singleton.CurrentPipe);
-                        if (heaterBoxError != ErrorMsg.ErrorType.E_NOERROR)
+                        if (heaterBoxError != ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             ErrorMsg.ShowError(heaterBoxError, MessageBoxImage.Hand);
                             return;
@@ -231,7 +231,7 @@ namespace PipeCAD
 
                         CondensationTrapObject condensationTrapNew = new CondensationTrapObject(positionOut, pipeObject);
                         ErrorMsg.ErrorType errorType1 = condensationTrapNew.CheckNewCoordinate(positionOut, PiperunManager.Singleton.CurrentPipe);
-                        if (errorType1 != ErrorMsg.ErrorType.E_NOERROR)
+                        if (errorType1 != ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             ErrorMsg.ShowError(errorType1, MessageBoxImage.Hand);
                             return;
@@ -266,7 +266,7 @@ namespace PipeCAD
 
                         ExternalFilterObject externalFilterNew = new ExternalFilterObject(positionOut, pipeObject);
                         ErrorMsg.ErrorType externalFilterError = externalFilterNew.CheckNewCoordinate(positionOut, PiperunManager.Singleton.CurrentPipe);
-                        if (externalFilterError != ErrorMsg.ErrorType.E_NOERROR)
+                        if (externalFilterError != ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             ErrorMsg.ShowError(externalFilterError, MessageBoxImage.Hand);
                             return;

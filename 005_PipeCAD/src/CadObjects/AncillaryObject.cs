@@ -7,7 +7,6 @@ using System.Windows.Shapes;
 using PipeCAD.Core;
 using PipeCAD.Misc;
 using PipeCAD.Languages;
-using PipeCAD.TreeViewChange;
 using System.Linq;
 using System.Windows.Controls;
 

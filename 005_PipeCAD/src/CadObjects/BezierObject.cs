@@ -6,10 +6,8 @@ using System.Windows.Shapes;
 using PipeCAD.Core;
 using PipeCAD.Misc;
 using PipeCAD.Languages;
-using PipeCAD.ConvexHull;
 
 using System.Windows.Controls;
-using PipeCAD.TreeViewChange;
 
 namespace PipeCAD.CadObjects
 {

@@ -6,7 +6,7 @@ using System.Windows;
 
 using PipeCAD.Core;
 using PipeCAD.Misc;
-using PipeCAD.Core.Common;
+using static PipeCAD.Core.Common;
 using PipeCAD.Drawings;
 
 using System.Windows.Shapes;

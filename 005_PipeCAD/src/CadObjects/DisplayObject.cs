@@ -6,7 +6,6 @@ using PipeCAD.Core;
 using System.Windows;
 using PipeCAD.Misc;
 using PipeCAD.Drawings;
-using PipeCAD.ObjectsDatabase;
 
 namespace PipeCAD.CadObjects
 {

@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using PipeCAD.Misc;
-using PipeCAD.Misc.Command;
-using PipeCAD.PlantSpotUI;
 using PipeCAD.Drawings;
 using System.Windows;
 using System.Runtime.CompilerServices;

@@ -8,10 +8,10 @@ namespace PipeCAD.CadObjects
     using System.Windows.Media.Media3D;
     using System.Windows.Shapes;
     using Core;
-    using Core.Common;
+    using static Core.Common;
     using Drawings;
     using Languages;
-    using Languages.ErrorMsg;
+    using static Languages.ErrorMsg;
     using Misc;
 
     /// <summary>

@@ -5,10 +5,9 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Media.Media3D;
 using PipeCAD.Core;
-using PipeCAD.Core.Common;
+using static PipeCAD.Core.Common;
 using PipeCAD.Misc;
 using PipeCAD.Drawings;
-using PipeCAD.Helix3.CadObjects;
 
 namespace PipeCAD.CadObjects
 {

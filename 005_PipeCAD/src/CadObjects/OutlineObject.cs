@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using PipeCAD.Misc;
-using PipeCAD.Core.Common;
+using PipeCAD.Core;
 using PipeCAD.Drawings;
 
 namespace PipeCAD.CadObjects

@@ -8,8 +8,7 @@ using System.Windows.Media.Media3D;
 using PipeCAD.Core;
 using PipeCAD.Misc;
 using PipeCAD.Drawings;
-using PipeCAD.Core.Common;
-using PipeCAD.Helix3.CadObjects;
+using static PipeCAD.Core.Common;
 
 namespace PipeCAD.CadObjects
 {

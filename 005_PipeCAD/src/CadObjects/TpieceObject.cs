@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using System.Windows.Media.Media3D;
 using PipeCAD.Misc;
-using PipeCAD.Core.Common;
+using static PipeCAD.Core.Common;
 using PipeCAD.Languages;
 using PipeCAD.Core;
 
@@ -64,7 +64,7 @@ namespace PipeCAD.CadObjects
 			try {
                 double secondSectionLength = sectionLength;
                 ErrorMsg.ErrorType ret = explode.SectionPipeRun(HoleDatabase1, PipeDatabase1, piperun, sectionLength, numHoles);
-                if(ret != ErrorMsg.ErrorType.ERR_SUCCESS) {
+                if(ret != ErrorMsg.ErrorType.ERR_NOERROR) {
                     return ret;
                 }
                 return explode.SectionPipeRun(HoleDatabase2, PipeDatabase2, piperun, secondSectionLength,

@@ -515,7 +515,7 @@ namespace PipeCAD.ControlForms
                     return;
                 }
                 Languages.ErrorMsg.ErrorType err = Misc.HoleSizes.CheckPointRadius(pointRadius);
-                if (err != Languages.ErrorMsg.ErrorType.NO_ERROR)
+                if (err != Languages.ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     _step--;
                     Languages.ErrorMsg.ShowError(err, System.Windows.MessageBoxImage.Hand);

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using WinForms = System.Windows.Forms;
 using PipeCAD.Drawings;
 using System.Windows.Media.Media3D;
 

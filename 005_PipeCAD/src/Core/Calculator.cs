@@ -9,7 +9,6 @@ namespace PipeCAD.Core
 
     using PipeCAD.CadObjects;
     using PipeCAD.Drawings;
-    using PipeCAD.HeaterBox;
     using PipeCAD.Languages;
     using PipeCAD.Misc;
     using System.ComponentModel;

@@ -12,9 +12,7 @@ using PipeCAD.Misc;
 using PipeCAD.CadObjects;
 using PipeCAD.Drawings;
 using PipeCAD.Core;
-using PipeCAD.Gfx;
 using PipeCAD.Languages;
-using PipeCAD.FluidNetwork;
 using System.Reflection;
 
 using HelixToolkit.Wpf;
@@ -865,7 +863,7 @@ namespace PipeCAD.Core
 
                 // project settings
                 ProjProperties.Singleton = properties;
-                if (convert == Save.ConvertUnits.NO_CONVERT)
+                if (convert == Save.ConvertUnits.NO_CONVERSION)
                 {
                     Zoomer.Singleton.Granularity = snapGrid.Granularity;
                 }
@@ -953,7 +951,7 @@ namespace PipeCAD.Core
                     AddBatteries(storedFloor, tvi, convert);
                     AddBurners(storedFloor, tvi, convert);
                 }
-                if ((resultsDatabase != null) && (convert==Save.ConvertUnits.NO_CONVERT))
+                if ((resultsDatabase != null) && (convert==Save.ConvertUnits.NO_CONVERSION))
                 {
                     AddResultsDatabase();
                 }

@@ -77,7 +77,7 @@ namespace PipeCAD.Dialogs
 
 		private void hlnk_RequestNavigate(object sender, RequestNavigateEventArgs e)
 		{
-			Process.Start (new ProcessStartInfo (e.Uri.AbsoluteUri));
+			Process.Start (new ProcessStartInfo (e.Uri.AbsoluteUri) { UseShellExecute = true });
 			e.Handled = true;
 		}
 		#endregion

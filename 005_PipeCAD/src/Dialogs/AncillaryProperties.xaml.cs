@@ -88,7 +88,7 @@ namespace PipeCAD.Dialogs
             Coordinate startPosition = _ancillary.StartPosition;
             startPosition = new Coordinate(x, y, z);
             ErrorMsg.ErrorType error = Zoomer.Singleton.IsCoordinateValid(ref startPosition);
-            if(error != ErrorMsg.ErrorType.ERR_NONE)
+            if(error != ErrorMsg.ErrorType.ERR_NOERROR)
             {
                 ErrorMsg.ShowError(error, MessageBoxImage.Error);
                 return;
@@ -96,7 +96,7 @@ namespace PipeCAD.Dialogs
             else
             {
                 error = _ancillary.CheckNewCoordinate(startPosition, _ancillary.Layer);
-                if(error != ErrorMsg.ErrorType.ERR_NONE)
+                if(error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;

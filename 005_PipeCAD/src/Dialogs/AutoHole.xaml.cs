@@ -106,7 +106,7 @@ namespace PipeCAD.Dialogs
                 var detector = database.GetDetector(layer);
                 if (detector == null) return false;
 
-                if (database.GetNumOfHoles(PiperunManager.Singleton.CurrentPipe) >= detector.GetNumberOfHoles())
+                if (database.GetNumOfHoles(PiperunManager.Singleton.CurrentPipe) >= detector.GetNumberOfHoles(0))
                 {
                     ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_MAXHOLES, MessageBoxImage.Hand);
                     return false;
@@ -145,7 +145,7 @@ namespace PipeCAD.Dialogs
                     {
                         bnObj = new EndcapObject(pipe.EndPosition, pipe);
                         var detector = database.GetDetector(layer);
-                        if (database.GetNumOfHoles(PiperunManager.Singleton.CurrentPipe) >= detector.GetNumberOfHoles())
+                        if (database.GetNumOfHoles(PiperunManager.Singleton.CurrentPipe) >= detector.GetNumberOfHoles(0))
                         {
                             (bnObj as EndcapObject).HoleSize = 0.0;
                         }
@@ -192,7 +192,7 @@ namespace PipeCAD.Dialogs
                     holeCoordinate = new Coordinate(sCoord.X + newPos.X, sCoord.Y + newPos.Y, sCoord.Z + newPos.Z);
 
                     var detector = database.GetDetector();
-                    if (detector != null && database.GetNumOfHoles(PiperunManager.Singleton.CurrentPipe) >= detector.GetNumberOfHoles())
+                    if (detector != null && database.GetNumOfHoles(PiperunManager.Singleton.CurrentPipe) >= detector.GetNumberOfHoles(0))
                     {
                         ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_MAXHOLES, MessageBoxImage.Hand);
                         return false;
@@ -332,7 +332,7 @@ namespace PipeCAD.Dialogs
                         }
                         var errResult = holeObj.CheckNewCoordinate(holeObj.StartPosition, layer);
 
-                        if (errResult != ErrorMsg.ErrorType.NO_ERROR)
+                        if (errResult != ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             if (errResult == ErrorMsg.ErrorType.ERR_CADOBJECT_ONEOBJECTONPOS )
                                 _atleastOneRemoved = true;

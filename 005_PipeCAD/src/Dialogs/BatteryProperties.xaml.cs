@@ -4,7 +4,6 @@ using PipeCAD.Core;
 using PipeCAD.Helpers;
 using PipeCAD.Languages;
 using PipeCAD.Misc;
-using PipeCAD.Constants;
 
 namespace PipeCAD.Dialogs
 {
@@ -52,7 +51,7 @@ namespace PipeCAD.Dialogs
                 return;
             Coordinate p = new Coordinate(x, y, z);
             ErrorMsg.ErrorType error = Zoomer.Singleton.IsCoordinateValid(ref p);
-            if (error != ErrorMsg.ErrorType.NONE)
+            if (error != ErrorMsg.ErrorType.ERR_NOERROR)
             {
                 ErrorMsg.ShowError(error);
                 return;

@@ -5,7 +5,6 @@ using PipeCAD.Helpers;
 using PipeCAD.Misc;
 using PipeCAD.CadObjects;
 using PipeCAD.Languages;
-using PipeCAD.Math;
 using ErrorType = PipeCAD.Languages.ErrorMsg.ErrorType;
 using System.Windows.Controls;
 
@@ -106,19 +105,19 @@ namespace PipeCAD.Dialogs
                 Coordinate c2 = new Coordinate(x2, y2, z2);
                 Coordinate c3 = new Coordinate(x3, y3, z3);
                 ErrorType err = Zoomer.Singleton.IsCoordinateValid(ref c1);
-                if (err != ErrorType.NONE)
+                if (err != ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(err, MessageBoxImage.Error);
                     return;
                 }
                 err = Zoomer.Singleton.IsCoordinateValid(ref c2);
-                if (err != ErrorType.NONE)
+                if (err != ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(err, MessageBoxImage.Error);
                     return;
                 }
                 err = Zoomer.Singleton.IsCoordinateValid(ref c3);
-                if (err != ErrorType.NONE)
+                if (err != ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(err, MessageBoxImage.Error);
                     return;

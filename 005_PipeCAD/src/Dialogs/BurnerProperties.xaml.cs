@@ -135,7 +135,7 @@ namespace PipeCAD.Dialogs
                 ErrorType err;
                 Coordinate c = new Coordinate(x, y, z);
                 err = Zoomer.Singleton.IsCoordinateValid(ref c);
-                if (err != ErrorType.NONE)
+                if (err != ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(err, MessageBoxImage.Error);
                     return;

@@ -11,9 +11,7 @@ using PipeCAD.Drawings;
 using System.Windows.Input;
 
 using HelixToolkit.Wpf;
-using PipeCAD.Forms;
 using System.Windows.Media;
-using PipeCAD.Operations;
 
 namespace PipeCAD.Dialogs
 {
@@ -272,55 +270,55 @@ namespace PipeCAD.Dialogs
                     return false;
                 }
                 ErrorMsg.ErrorType error = CalcOptions.Singleton.CheckBalanceMin(balance_min);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                     return false;
                 }
                 error = CalcOptions.Singleton.CheckHoleSizeChange(change_size);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                     return false;
                 }
                 error = CalcOptions.Singleton.CheckMinHoleSize(min_size);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                     return false;
                 }
                 error = CalcOptions.Singleton.CheckMaxHoleSize(max_size);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                     return false;
                 }
                 error = CalcOptions.Singleton.CheckMinMaxHoleSize(min_size, max_size);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                     return false;
                 }
                 error = CalcOptions.Singleton.CheckTransitTime(max_transit);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                     return false;
                 }
                 error = CalcOptions.Singleton.CheckTemperature(temperature);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                     return false;
                 }
                 error = CalcOptions.Singleton.CheckPressure(pressure);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                     return false;
                 }
                 error = CalcOptions.Singleton.CheckSensitivity(sensitivity, DetectorObject.detectorType.MULTISENSE);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                     return false;

@@ -158,21 +158,21 @@ namespace PipeCAD.Dialogs
                 ErrorMsg.ErrorType error;
 
                 error = HoleSizes.CheckCapillaryLength(capLength);
-                if (error != ErrorMsg.ErrorType.NO_ERROR)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;
                 }
 
                 error = HoleSizes.CheckCapillarySize(capHoleSize);
-                if (error != ErrorMsg.ErrorType.NO_ERROR)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;
                 }
 
                 error = HoleSizes.CheckCapillaryBore(capBoreSize);
-                if (error != ErrorMsg.ErrorType.NO_ERROR)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;
@@ -181,14 +181,14 @@ namespace PipeCAD.Dialogs
                 Coordinate new_position = new Coordinate(capX, capY, capZ);
 
                 error = Zoomer.Singleton.IsCoordinateValid(ref new_position);
-                if (error != ErrorMsg.ErrorType.NO_ERROR)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;
                 }
 
                 error = _capillary.CheckNewCoordinate(new_position, _capillary.Layer);
-                if (error != ErrorMsg.ErrorType.NO_ERROR)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;
@@ -231,7 +231,7 @@ namespace PipeCAD.Dialogs
 
                         ErrorMsg.ErrorType err = calculator.Calculate( Calculator.OptionsType.USE_DEFINED_HOLES);
 
-                        if (err != ErrorMsg.ErrorType.NO_ERROR)
+                        if (err != ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             Mouse.OverrideCursor = Cursors.Arrow;
 

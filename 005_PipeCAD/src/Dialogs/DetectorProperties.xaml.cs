@@ -127,7 +127,7 @@ namespace PipeCAD.Dialogs
                 var newCoordinate = new Coordinate(x, y, z);
 
                 var error = Zoomer.Singleton.IsCoordinateValid(ref newCoordinate);
-                if (error != ErrorMsg.ErrorType.NO_ERROR)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error);
                     return;
@@ -135,7 +135,7 @@ namespace PipeCAD.Dialogs
 
 
                 error = _detector.CheckNewCoordinate(newCoordinate);
-                if (error != ErrorMsg.ErrorType.NO_ERROR)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error);
                     return;

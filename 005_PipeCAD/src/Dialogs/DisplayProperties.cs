@@ -65,7 +65,7 @@ namespace PipeCAD.Dialogs
 
             Coordinate point = new Coordinate(x, y, z);
             ErrorMsg.ErrorType result = Zoomer.Singleton.IsCoordinateValid(ref point);
-            if (result != ErrorMsg.ErrorType.NO_ERROR)
+            if (result != ErrorMsg.ErrorType.ERR_NOERROR)
             {
                 ErrorMsg.ShowError(result, System.Windows.MessageBoxImage.Error);
                 return;

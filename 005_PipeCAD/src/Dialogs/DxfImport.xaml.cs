@@ -14,7 +14,7 @@ using CustomDXF.Entities;
 using CustomDXF.Blocks;
 using PipeCAD.CadObjects;
 using PipeCAD.Core;
-using PipeCAD.Core.Common;
+using static PipeCAD.Core.Common;
 
 namespace PipeCAD.Dialogs
 {

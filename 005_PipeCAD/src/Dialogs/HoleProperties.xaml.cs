@@ -107,7 +107,7 @@ namespace PipeCAD.Dialogs
                     err = PipeCAD.Misc.HoleSizes.CheckHoleSize(holeSize);
 
 
-                if (err != ErrorMsg.ErrorType.OK)
+                if (err != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(err, MessageBoxImage.Hand);
                     return;
@@ -135,14 +135,14 @@ namespace PipeCAD.Dialogs
                 newPos = new Coordinate(posX, posY, posZ);
                 err = Zoomer.Singleton.IsCoordinateValid(ref newPos);
 
-                if (err != ErrorMsg.ErrorType.OK)
+                if (err != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(err, MessageBoxImage.Hand);
                     return;
                 }
                 err = _hole.CheckNewCoordinate(newPos, _hole.Layer);
 
-                if (err != ErrorMsg.ErrorType.OK)
+                if (err != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(err, MessageBoxImage.Hand);
                     return;
@@ -154,7 +154,7 @@ namespace PipeCAD.Dialogs
                 {
                     EndcapObject endCap = (EndcapObject) _hole;
                     err = endCap.CheckNumOfEndcaps(true);
-                    if (err != ErrorMsg.ErrorType.OK)
+                    if (err != ErrorMsg.ErrorType.ERR_NOERROR)
                     {
                         endCap.MoveStartPosition(oldPos);
                         ErrorMsg.ShowError(err, MessageBoxImage.Hand);
@@ -176,7 +176,7 @@ namespace PipeCAD.Dialogs
                         Calculator calculator = new Calculator(Pipecad.Singleton.ResultsDatabaseList[i], null);
                         Mouse.OverrideCursor = Cursors.Wait;
                         ErrorMsg.ErrorType e1 = calculator.Calculate(Calculator.OptionsType.USE_DEFINED_HOLES);
-                        if (e1 != ErrorMsg.ErrorType.OK)
+                        if (e1 != ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             Mouse.OverrideCursor = Cursors.Arrow;
                             ErrorMsg.ShowError(e1, MessageBoxImage.Hand);

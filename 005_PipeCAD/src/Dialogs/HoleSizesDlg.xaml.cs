@@ -143,49 +143,49 @@ namespace PipeCAD.Dialogs
                 }
 
                 ErrorMsg.ErrorType error = HoleSizes.CheckHoleSize(holesize);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;
                 }
 
                 error = HoleSizes.CheckEndcapSize(endcap);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;
                 }
 
                 error = HoleSizes.CheckCapillarySize(capillaryDiameter);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;
                 }
 
                 error = HoleSizes.CheckCapillaryLength(capillaryLength);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;
                 }
 
                 error = HoleSizes.CheckCapillaryBore(capillaryBore);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;
                 }
 
                 error = HoleSizes.CheckBendRadius(bendradius);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;
                 }
 
                 error = HoleSizes.CheckPointRadius(pointradius);
-                if (error != ErrorMsg.ErrorType.ERR_NONE)
+                if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Error);
                     return;

@@ -73,7 +73,7 @@ namespace PipeCAD.Dialogs
                         outsideDiameter = Translator.Singleton.DoubleParse(comma[1]);
                         pipeLength = Translator.Singleton.DoubleParse(comma[2]);
 
-                        if (PipeTypeManager.pipeTypeManager.CheckInsideDiameter(insideDiameter) == ErrorMsg.ErrorType.NONE)
+                        if (PipeTypeManager.pipeTypeManager.CheckInsideDiameter(insideDiameter) == ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             if (Translator.Singleton.IsUSLanguage)
                             {
@@ -95,7 +95,7 @@ namespace PipeCAD.Dialogs
                                 tbx_insideDiameter.Text = 16.ToString("0.00");
                             }
                         }
-                        if (PipeTypeManager.pipeTypeManager.CheckOutsideDiameter(outsideDiameter) == ErrorMsg.ErrorType.NONE)
+                        if (PipeTypeManager.pipeTypeManager.CheckOutsideDiameter(outsideDiameter) == ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             if (Translator.Singleton.IsUSLanguage)
                             {
@@ -117,7 +117,7 @@ namespace PipeCAD.Dialogs
                                 tbx_outsideDiameter.Text = 32.ToString("0.00");
                             }
                         }
-                        if (PipeTypeManager.pipeTypeManager.CheckPipeLength(pipeLength) == ErrorMsg.ErrorType.NONE)
+                        if (PipeTypeManager.pipeTypeManager.CheckPipeLength(pipeLength) == ErrorMsg.ErrorType.ERR_NOERROR)
                         {
                             tbx_length.Text = pipeLength.ToString("0.00");
                         }
@@ -186,7 +186,7 @@ namespace PipeCAD.Dialogs
                         return;
                     }
                     ErrorMsg.ErrorType ret = PipeTypeManager.pipeTypeManager.CheckInsideDiameter(insideDiameter);
-                    if (ret != ErrorMsg.ErrorType.NONE)
+                    if (ret != ErrorMsg.ErrorType.ERR_NOERROR)
                     {
                         ErrorMsg.ShowError(ret, MessageBoxImage.Hand);
                         return;
@@ -196,7 +196,7 @@ namespace PipeCAD.Dialogs
                         return;
                     }
                     ret = PipeTypeManager.pipeTypeManager.CheckOutsideDiameter(outsideDiameter);
-                    if (ret != ErrorMsg.ErrorType.NONE)
+                    if (ret != ErrorMsg.ErrorType.ERR_NOERROR)
                     {
                         ErrorMsg.ShowError(ret, MessageBoxImage.Hand);
                         return;
@@ -211,7 +211,7 @@ namespace PipeCAD.Dialogs
                         return;
                     }
                     ret = PipeTypeManager.pipeTypeManager.CheckPipeLength(pipeLength);
-                    if (ret != ErrorMsg.ErrorType.NONE)
+                    if (ret != ErrorMsg.ErrorType.ERR_NOERROR)
                     {
                         ErrorMsg.ShowError(ret, MessageBoxImage.Hand);
                         return;

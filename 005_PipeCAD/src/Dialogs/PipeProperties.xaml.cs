@@ -180,13 +180,13 @@ namespace PipeCAD.Dialogs {
 
       ErrorMsg.ErrorType error = 
         Zoomer.Singleton.IsCoordinateValid(ref localStart);
-      if (error != ErrorMsg.ErrorType.ERR_NONE) {
+      if (error != ErrorMsg.ErrorType.ERR_NOERROR) {
         ErrorMsg.ShowError(error, MessageBoxImage.Hand);
         return;
       }
 
       error = Zoomer.Singleton.IsCoordinateValid(ref localEnd);
-      if (error != ErrorMsg.ErrorType.ERR_NONE) {
+      if (error != ErrorMsg.ErrorType.ERR_NOERROR) {
         ErrorMsg.ShowError(error, MessageBoxImage.Hand);
         return;
       }
@@ -265,7 +265,7 @@ namespace PipeCAD.Dialogs {
           localStart.Z + newSize.Z);
 
         error = Zoomer.Singleton.IsCoordinateValid(ref newEnd);
-        if (error != ErrorMsg.ErrorType.ERR_NONE) {
+        if (error != ErrorMsg.ErrorType.ERR_NOERROR) {
           ErrorMsg.ShowError(error, MessageBoxImage.Hand);
           return;
         }
@@ -328,7 +328,7 @@ namespace PipeCAD.Dialogs {
             Mouse.OverrideCursor = Cursors.Wait;
             ErrorMsg.ErrorType ErrType = calc.Calculate(
               Calculator.OptionsType.USE_DEFINED_HOLES);
-            if (ErrType != ErrorMsg.ErrorType.ERR_NONE) {
+            if (ErrType != ErrorMsg.ErrorType.ERR_NOERROR) {
               Mouse.OverrideCursor = Cursors.Arrow;
               ErrorMsg.ShowError(ErrType, MessageBoxImage.Hand);
               Close();

@@ -3,7 +3,6 @@ using PipeCAD.Languages;
 using PipeCAD.Core;
 using PipeCAD.Helpers;
 using PipeCAD.Misc;
-using PipeCAD.Constants;
 
 namespace PipeCAD.Dialogs
 {

@@ -51,13 +51,13 @@ namespace PipeCAD.Dialogs
 						{ return; }
 
 				ErrorMsg.ErrorType iResult = Zoomer.Singleton.IsResolutionValid(iGranularity);
-				if (iResult != ErrorMsg.ErrorType.ERR_NONE)
+				if (iResult != ErrorMsg.ErrorType.ERR_NOERROR)
 				{
 					ErrorMsg.ShowError(iResult, MessageBoxImage.Hand);
 					return;
 				}
 				iResult = Zoomer.Singleton.IsAreaValid(iPerSide);
-				if (iResult != ErrorMsg.ErrorType.ERR_NONE)
+				if (iResult != ErrorMsg.ErrorType.ERR_NOERROR)
 				{
 					ErrorMsg.ShowError(iResult, MessageBoxImage.Hand);
 					return;

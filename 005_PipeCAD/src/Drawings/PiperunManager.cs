@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using PipeCAD.Core.Common;
+using static PipeCAD.Core.Common;
 using PipeCAD.CadObjects;
 
 namespace PipeCAD.Drawings

@@ -7,7 +7,7 @@ using System.Windows.Media;
 
 using PipeCAD.Core;
 using PipeCAD.CadObjects;
-using PipeCAD.Core.Common;
+using static PipeCAD.Core.Common;
 using PipeCAD.Misc;
 
 namespace PipeCAD.Drawings

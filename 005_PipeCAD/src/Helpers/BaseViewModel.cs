@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Practices.Prism.ViewModel;
 
 using System.Windows;
 

@@ -18,17 +18,17 @@ namespace PipeCAD.Languages
 			"The entered position is not valid.", /* ERR_CADOBJECT_BADCOORDINATE */
 			"Holes, endcaps and capillaries must be placed on pipes.", /* ERR_CADOBJECT_BADHOLEPOSITION */
 			"You need to place a burner on the floor previous to exporting to FDS", /* ERR_CADOBJECT_BURNERMISSING */
-			"Too many ancillaries.", /* ERR_CADOBJECT_BURNERSIZE */
-			"Incorrect burner size.", /* ERR_CADOBJECT_HRRPUA */
-			"Incorrect value in Heat Release Rate per Unit Area (HRRPUA).", /* ERR_CADOBJECT_CAPILLARYDIAMETER */
-			"The capillary diameter should be in the range 1mm to 8mm.", /* ERR_CADOBJECT_CAPILLARYLENGTH */
-			"The maximum capillary tube length is 6 metres.", /* ERR_CADOBJECT_DETECTORINPLACE */
-			"There is a detector placed on that exact position.", /* ERR_CADOBJECT_ENDCAPPOSITION */
-			"Incorrect endcap position. Please, verify your design.", /* ERR_CADOBJECT_ENDCAP_WITH_MAX_HOLES */
-			"Too many sampling holes. Endcap should be closed.", /* ERR_CADOBJECT_EXHAUST */
-			"Holes, endcaps and capillaries can not be placed on exhaust pipes.", /* ERR_CADOBJECT_HOLEATTHEEND */
-			"You cannot place holes at the beginning or at the end of pipes.", /* ERR_CADOBJECT_HOLESIZE */
-			"The sampling hole diameter should be in the range 1.0mm to 8mm. The size entered will be ignored.", /* ERR_CADOBJECT_MAXANCILLARIES */
+			"Incorrect burner size.", /* ERR_CADOBJECT_BURNERSIZE */
+			"Incorrect value in Heat Release Rate per Unit Area (HRRPUA).", /* ERR_CADOBJECT_HRRPUA */
+			"The capillary diameter should be in the range 1mm to 8mm.", /* ERR_CADOBJECT_CAPILLARYDIAMETER */
+			"The maximum capillary tube length is 6 metres.", /* ERR_CADOBJECT_CAPILLARYLENGTH */
+			"There is a detector placed on that exact position.", /* ERR_CADOBJECT_DETECTORINPLACE */
+			"Incorrect endcap position. Please, verify your design.", /* ERR_CADOBJECT_ENDCAPPOSITION */
+			"Too many sampling holes. Endcap should be closed.", /* ERR_CADOBJECT_ENDCAP_WITH_MAX_HOLES */
+			"Holes, endcaps and capillaries can not be placed on exhaust pipes.", /* ERR_CADOBJECT_EXHAUST */
+			"You cannot place holes at the beginning or at the end of pipes.", /* ERR_CADOBJECT_HOLEATTHEEND */
+			"The sampling hole diameter should be in the range 1.0mm to 8mm. The size entered will be ignored.", /* ERR_CADOBJECT_HOLESIZE */
+			"Too many ancillaries.", /* ERR_CADOBJECT_MAXANCILLARIES */
 			"Only one burner is allowed per floor", /* ERR_CADOBJECT_MAXBURNERS */
 			"Too many capillaries.", /* ERR_CADOBJECT_MAXCAPILLARIES */
 			"Too many detectors on layout (configurable from xml)", /* ERR_CADOBJECT_MAXDETECTORS */
@@ -54,8 +54,8 @@ namespace PipeCAD.Languages
 			"Too many T-pieces", /* ERR_CALC_MAXTPIECES */
 			"One or more holes are not connected to the main pipe run.", /* ERR_CALC_NCHOLES */
 			"One or more pipes are not connected to the main pipe run.", /* ERR_CALC_NCPIPES */
-			"The hole balance cannot be improved any further using the hole calculation options that are set. To improve the balance further try changing the 'Change hole size by' option in the Hole Calculation Options dialog box.", /* ERR_CALC_NOENDCAP */
-			"No endcap hole is defined or the endcap is not at the end of the pipe run.", /* ERR_CALC_NOCLOSER */
+			"No endcap hole is defined or the endcap is not at the end of the pipe run.", /* ERR_CALC_NOENDCAP */
+			"The hole balance cannot be improved any further using the hole calculation options that are set. To improve the balance further try changing the 'Change hole size by' option in the Hole Calculation Options dialog box.", /* ERR_CALC_NOCLOSER */
 			"The transit time cannot be reduced any further using the hole calculation options that are set. To reduce the transit time, try increasing the aspirator speed and the 'Max hole size' option in the Hole Calculation Options dialog box.", /* ERR_CALC_NOFASTER */
 			"Could not calculate the results: No objects defined. Check the design and calculate again.", /* ERR_CALC_NOOBJECTSDEFINED */
 			"No pipes are defined. The pipe run must start from the center of the detector.", /* ERR_CALC_NOPIPES */

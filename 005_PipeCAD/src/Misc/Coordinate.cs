@@ -1,6 +1,6 @@
 using PipeCAD.Drawings;
 using System;
-using PipeCAD.Core.Common;
+using static PipeCAD.Core.Common;
 
 namespace PipeCAD.Misc
 {

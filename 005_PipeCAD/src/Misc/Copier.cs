@@ -640,13 +640,13 @@ namespace PipeCAD.Misc
                                     }
 
                                     ErrorMsg.ErrorType newPositionCoordinate = newEndcap.CheckNewCoordinate(currentPosition, layer);
-                                    if (newPositionCoordinate != ErrorMsg.ErrorType.NO_ERROR)
+                                    if (newPositionCoordinate != ErrorMsg.ErrorType.ERR_NOERROR)
                                     {
                                         currentPosition.X = p1.X;
                                         currentPosition.Y = p1.Y;
                                         currentPosition.Z = p1.Z;
                                         newPositionCoordinate = newEndcap.CheckNewCoordinate(currentPosition, layer);
-                                        if (newPositionCoordinate != ErrorMsg.ErrorType.NO_ERROR)
+                                        if (newPositionCoordinate != ErrorMsg.ErrorType.ERR_NOERROR)
                                         {
                                             ErrorMsg.ShowError(newPositionCoordinate, MessageBoxImage.Hand);
                                             continue;
@@ -701,13 +701,13 @@ namespace PipeCAD.Misc
                                     }
 
                                     ErrorMsg.ErrorType newPositionCoordinate = newHole.CheckNewCoordinate(currentPosition, layer);
-                                    if (newPositionCoordinate != ErrorMsg.ErrorType.NO_ERROR)
+                                    if (newPositionCoordinate != ErrorMsg.ErrorType.ERR_NOERROR)
                                     {
                                         currentPosition.X = p1.X;
                                         currentPosition.Y = p1.Y;
                                         currentPosition.Z = p1.Z;
                                         newPositionCoordinate = newHole.CheckNewCoordinate(currentPosition, layer);
-                                        if (newPositionCoordinate != ErrorMsg.ErrorType.NO_ERROR)
+                                        if (newPositionCoordinate != ErrorMsg.ErrorType.ERR_NOERROR)
                                         {
                                             ErrorMsg.ShowError(newPositionCoordinate, MessageBoxImage.Hand);
                                             continue;
@@ -761,13 +761,13 @@ namespace PipeCAD.Misc
                                     }
 
                                     ErrorMsg.ErrorType newPositionCoordinate = newAncillary.CheckNewCoordinate(currentPosition, layer);
-                                    if (newPositionCoordinate != ErrorMsg.ErrorType.NO_ERROR)
+                                    if (newPositionCoordinate != ErrorMsg.ErrorType.ERR_NOERROR)
                                     {
                                         currentPosition.X = p1.X;
                                         currentPosition.Y = p1.Y;
                                         currentPosition.Z = p1.Z;
                                         newPositionCoordinate = newAncillary.CheckNewCoordinate(currentPosition, layer);
-                                        if (newPositionCoordinate != ErrorMsg.ErrorType.NO_ERROR)
+                                        if (newPositionCoordinate != ErrorMsg.ErrorType.ERR_NOERROR)
                                         {
                                             ErrorMsg.ShowError(newPositionCoordinate, MessageBoxImage.Hand);
                                             continue;

@@ -107,7 +107,7 @@ namespace PipeCAD.Misc
         private void WriteDetectors()
         {
             _sw.WriteLine("/ Detectors");
-            DetectorObject[] detectors = Pipecad.Singleton.ObjectsDatabase.GetDetectorsOnFloor(_burner.Layer);
+            DetectorObject[] detectors = Pipecad.Singleton.ObjectsDatabase.GetDetectorsOnFloor(_burner.Layer).ToArray();
             foreach (DetectorObject det in detectors)
             {
                 _sw.WriteLine("&OBST XB=" + DoubleFormat(det.StartPosition.X - 0.2 - _startPosition.X) + "," + DoubleFormat(det.StartPosition.X + 0.2 - _startPosition.X)
@@ -121,7 +121,7 @@ namespace PipeCAD.Misc
         private void WritePipes()
         {
             _sw.WriteLine("/ Pipes");
-            PipeObject[] pipes = Pipecad.Singleton.ObjectsDatabase.GetPipesOnFloor(_burner.Layer);
+            PipeObject[] pipes = Pipecad.Singleton.ObjectsDatabase.GetPipesOnFloor(_burner.Layer).ToArray();
             foreach (PipeObject pipe in pipes)
             {
                 int constCount = 0;
@@ -171,7 +171,7 @@ namespace PipeCAD.Misc
             _sw.WriteLine();
 
             _sw.WriteLine("/ Holes");
-            HoleObject[] holes = Pipecad.Singleton.ObjectsDatabase.GetHolesOnFloor(_burner.Layer);
+            HoleObject[] holes = Pipecad.Singleton.ObjectsDatabase.GetHolesOnFloor(_burner.Layer).ToArray();
             foreach (HoleObject hole in holes)
             {
                 _sw.WriteLine("&DEVC ID='" + hole.Identifier + "', XYZ=" + DoubleFormat(hole.StartPosition.X - _startPosition.X) + "," + DoubleFormat(hole.StartPosition.Z - _startPosition.Z) + "," + DoubleFormat(hole.StartPosition.Y-0.2 - _startPosition.Y) + ", PROP_ID='" + hole.Identifier + "', QUANTITY='DENSITY',SPEC_ID='SOOT', FLOWRATE=" + DoubleFormat(hole.FlowRate) + ", DELAY=" + DoubleFormat(hole.HoleTransitTime) + ", DEVC_ID='asd1' /");

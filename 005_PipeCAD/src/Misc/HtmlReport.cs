@@ -490,7 +490,7 @@ namespace PipeCAD.Misc
             legend.Children.Add(heater);
 
             TextBlock lblHeater = new TextBlock();
-            lblHeater.Text = Translator.GetString("MENUITEM_EXTERNALFILTER", "Heater Box");
+            lblHeater.Text = Translator.GetString("MENUITEM_HEATERBOX", "Heater Box");
             lblHeater.Margin = new Thickness(40, 130, 0, 0);
             lblHeater.HorizontalAlignment = HorizontalAlignment.Left;
             lblHeater.VerticalAlignment = VerticalAlignment.Top;
@@ -1000,16 +1000,16 @@ namespace PipeCAD.Misc
 
 					switch (PipeTypeManager.pipeTypeManager.Material)
 					{
-						case PipeTypeManager.eType.ABS:
+						case 0:
 							material = " (" + Translator.GetString("PIPETYPE_ABS", "ABS") + ") ";
 							break;
-						case PipeTypeManager.eType.CPVC:
+						case 1:
 							material = " (" + Translator.GetString("PIPETYPE_CPVC", "CPVC") + ") ";
 							break;
-						case PipeTypeManager.eType.STAINLESS:
+						case 2:
 							material = " (" + Translator.GetString("PIPETYPE_STAINLESS", "Stainless steel") + ") ";
 							break;
-						case PipeTypeManager.eType.COPPER:
+						case 3:
 							material = " (" + Translator.GetString("PIPETYPE_COPPER", "Copper") + ") ";
 							break;
 					}

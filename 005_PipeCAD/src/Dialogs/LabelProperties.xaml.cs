@@ -5,14 +5,10 @@ using System.Windows.Media.TextFormatting;
 
 using PipeCAD.Helpers;
 using PipeCAD.CadObjects;
-using PipeCAD.BasicPipingElements;
 using PipeCAD.Languages;
-using PipeCAD.Serializer;
 using PipeCAD.Core;
 using PipeCAD.Misc;
 using PipeCAD.Drawings;
-using PipeCAD.Components;
-using PipeCAD.ImportData;
 
 namespace PipeCAD.Dialogs
 {

@@ -7,7 +7,7 @@ namespace PipeCAD.Dialogs {
     /// <summary>
     /// PrinterWindow
     /// </summary>
-    public class PrinterWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector {
+    public partial class PrinterWindow : System.Windows.Window {
         #region Variables
 
         private System.Windows.Point StartPosition;
@@ -26,49 +26,6 @@ namespace PipeCAD.Dialogs {
 
         #endregion
         
-        
-        #line 45 "..\..\..\dialogs\printerwindow.xaml"
-        internal System.Windows.Controls.Grid mainGrid;
-        
-        #line default
-        #line hidden
-        
-        
-        #line 47 "..\..\..\dialogs\printerwindow.xaml"
-        internal System.Windows.Shapes.Rectangle rect_printableArea;
-        
-        #line default
-        #line hidden
-        
-        
-        #line 48 "..\..\..\dialogs\printerwindow.xaml"
-        internal System.Windows.Controls.Image img_renderedBitmap;
-        
-        #line default
-        #line hidden
-        
-        
-        #line 51 "..\..\..\dialogs\printerwindow.xaml"
-        internal System.Windows.Controls.Slider slider_Zoomer;
-        
-        #line default
-        #line hidden
-        
-        
-        #line 52 "..\..\..\dialogs\printerwindow.xaml"
-        internal System.Windows.Controls.Button btn_Print;
-        
-        #line default
-        #line hidden
-        
-        
-        #line 53 "..\..\..\dialogs\printerwindow.xaml"
-        internal System.Windows.Controls.Button btnCancel;
-        
-        #line default
-        #line hidden
-        
-        private bool _contentLoaded;
         
         #region Constructor
         /// <summary>
@@ -272,85 +229,6 @@ namespace PipeCAD.Dialogs {
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             PipeCAD.Languages.Translator.Singleton.PropertyChanged -= new PropertyChangedEventHandler(this.Singleton_OnLanguageChanged);
-        }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/PipeCAD;component/dialogs/printerwindow.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\dialogs\printerwindow.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 1:
-
-            #line 10 "..\..\..\dialogs\printerwindow.xaml"
-            ((PipeCAD.Dialogs.PrinterWindow)(target)).Closing += new System.ComponentModel.CancelEventHandler(this.Window_Closing);
-
-            #line default
-            #line hidden
-            return;
-            case 2:
-            this.mainGrid = ((System.Windows.Controls.Grid)(target));
-            return;
-            case 3:
-            this.rect_printableArea = ((System.Windows.Shapes.Rectangle)(target));
-            return;
-            case 4:
-            this.img_renderedBitmap = ((System.Windows.Controls.Image)(target));
-            
-            #line 48 "..\..\..\dialogs\printerwindow.xaml"
-            this.img_renderedBitmap.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.rect_printableArea_MouseLeftButtonDown);
-            
-            #line default
-            #line hidden
-            return;
-            case 5:
-            this.slider_Zoomer = ((System.Windows.Controls.Slider)(target));
-            
-            #line 51 "..\..\..\dialogs\printerwindow.xaml"
-            this.slider_Zoomer.ValueChanged += new System.Windows.RoutedPropertyChangedEventHandler<double>(this.slider_Zoomer_ValueChanged);
-            
-            #line default
-            #line hidden
-            return;
-            case 6:
-            this.btn_Print = ((System.Windows.Controls.Button)(target));
-            
-            #line 52 "..\..\..\dialogs\printerwindow.xaml"
-            this.btn_Print.Click += new System.Windows.RoutedEventHandler(this.btn_Print_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 7:
-            this.btnCancel = ((System.Windows.Controls.Button)(target));
-            
-            #line 53 "..\..\..\dialogs\printerwindow.xaml"
-            this.btnCancel.Click += new System.Windows.RoutedEventHandler(this.btnCancel_Click);
-            
-            #line default
-            #line hidden
-            return;
-            }
-            this._contentLoaded = true;
         }
     }
 }
