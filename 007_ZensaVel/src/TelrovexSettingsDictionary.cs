@@ -455,6 +455,7 @@ namespace ZensaVel
             settings.DevFrontPanel.Isolate = ByteEnableDisableToBool(cmdSettings[FuncID.Isolate]);
             settings.DevFrontPanel.Test = ByteEnableDisableToBool(cmdSettings[FuncID.Test]);
             settings.DevFrontPanel.Reset = ByteEnableDisableToBool(cmdSettings[FuncID.Reset]);
+            settings.DevTime = new DeviceTime();
 
             // The access code is rebuilt as B1 * 100 + B2.
             settings.DevPasswords = new DeviceTelrovexPasswords();

@@ -199,6 +199,7 @@ namespace ZensaVel.Tests
             Dictionary<FuncID, byte> read = ZensaVelMessageDecoding.DecodeTelrovexGetFunctionByIdResponse(reply, out _);
             var back = (TelrovexCommandModuleSettings)TelrovexSettingsDictionary.GetSettingsFromDictionary(read);
             Assert.Equal((1234, 160), (((DeviceTelrovexPasswords)back.DevPasswords).AccessCode, ((DeviceBusSetupTelrovex)back.DevBusSetup).PollTimeout));
+            Assert.Equal(read[FuncID.AlarmLatch], new TelrovexSettingsDictionary(back).FunctionSettings[FuncID.AlarmLatch]);
             var module = (TelrovexCommandModuleSettings)ZensaVelMessageDecoding.DecodeTelrovexGetFunctionResponse(reply, false);
 
             var written = new TelrovexSettingsDictionary(module);
