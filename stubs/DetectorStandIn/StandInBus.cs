@@ -292,6 +292,11 @@ namespace DetectorStandIn
                     }
                     return null;
                 }
+                if (command == Command.Language && IsBroadcast(poll))
+                {
+                    TakeLanguage(poll);
+                    return null;
+                }
                 if (!_devices.TryGetValue(ZensaVelDecodingTools.GetDeviceAddress(poll), out device))
                 {
                     return null;

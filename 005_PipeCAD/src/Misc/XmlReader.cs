@@ -526,6 +526,7 @@ namespace PipeCAD.Misc
 
                 var xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(stringWriter.ToString());
+                Directory.CreateDirectory(Path.GetDirectoryName(_internalConfigFile));
                 xmlDoc.Save(_internalConfigFile);
 
                 stringWriter.Dispose();

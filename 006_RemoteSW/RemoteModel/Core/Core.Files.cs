@@ -46,6 +46,7 @@ namespace RemoteModel.Core
             Begin(MainState.ReadingEventLog, () =>
             {
                 OnAbort(() => Finish(Cancelled(FileID.EventLog)));
+                device.DeviceEventLog = new EventLog();
                 if (!IsMultisense(device))
                 {
                     Send(ZensaVelMessageEncoding.CreateTelrovexEventLogPoll(device.Address, startDate), (int)ResponseTimeout.GetEventLog, response =>
@@ -245,12 +246,13 @@ namespace RemoteModel.Core
                 }
                 ReadTable(device, settings =>
                 {
-                    DeviceFlowTelrovex flow = (DeviceFlowTelrovex)settings.DevFlow;
+                    DetectorSettings table = (DetectorSettings)settings;
+                    DeviceFlowTelrovex flow = (DeviceFlowTelrovex)table.DevFlow;
                     chart.Time.Add(DateTime.Now);
                     chart.NewestSample = chart.Time.Last();
                     chart.NumberOfSamples = chart.Time.Count;
                     chart.DetectorLevel.Add(flow.DetLevel / 2.55);
-                    chart.Fire1.Add(settings.DevLevels.Fire1Level / 2.55);
+                    chart.Fire1.Add(table.DevLevels.Fire1Level / 2.55);
                     chart.Flow.Add(flow.FlowRate[0].FlowRate);
                     HSSD2ChartRecord hssd2 = chart as HSSD2ChartRecord;
                     if (hssd2 != null)
