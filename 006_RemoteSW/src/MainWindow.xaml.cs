@@ -10,7 +10,7 @@
  * window reports a file.
  */
 using Microsoft.Win32;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using RemoteSW.HelpSystem;
 using RemoteSW.Languages;
 using RemoteSW.ViewModels;
@@ -117,7 +117,7 @@ namespace RemoteSW
         private void MenuButton_OpenClick(object sender, RoutedEventArgs e)
         {
             OpenFileDialog ofd = new OpenFileDialog();
-            if (_core.CurrentState != DeviceState.Offline && _core.ConnectionInfo.DeviceConnection == DeviceConnection.Telrovex)
+            if (_core.CurrentState != MainState.Disconnected && _core.ConnectionInfo.DeviceConnection == DeviceConnection.Telrovex)
             {
                 // The first two branches build the same six-entry filter; only the third drops
                 // *.ilt.
@@ -682,8 +682,8 @@ namespace RemoteSW
                     RecentFilesManager.AddFileToRecentFiles(filePath);
                     UpdateRecentFiles();
                 }
-                else if ((_core.CurrentState != DeviceState.Offline && (filePath.EndsWith(".ral") || filePath.EndsWith(".RAL")) && _core.ConnectionInfo.DeviceConnection == DeviceConnection.Telrovex) ||
-                    (_core.CurrentState != DeviceState.Offline && (filePath.EndsWith(".rl") || filePath.EndsWith(".RL")) && _core.ConnectionInfo.DeviceConnection == DeviceConnection.Modilaser))
+                else if ((_core.CurrentState != MainState.Disconnected && (filePath.EndsWith(".ral") || filePath.EndsWith(".RAL")) && _core.ConnectionInfo.DeviceConnection == DeviceConnection.Telrovex) ||
+                    (_core.CurrentState != MainState.Disconnected && (filePath.EndsWith(".rl") || filePath.EndsWith(".RL")) && _core.ConnectionInfo.DeviceConnection == DeviceConnection.Modilaser))
                 {
                     // Reached only when online and the extension matches the connection: .ral with
                     // Telrovex, .rl with Modilaser.
@@ -859,7 +859,7 @@ namespace RemoteSW
                             // soon as the core leaves the Offline state.
                             if (file.EndsWith(".ral") || file.EndsWith(".rl"))
                             {
-                                if (_core.CurrentState == DeviceState.Offline)
+                                if (_core.CurrentState == MainState.Disconnected)
                                 {
                                     menuItem.IsEnabled = false;
                                 }

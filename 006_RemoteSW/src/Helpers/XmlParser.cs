@@ -16,6 +16,19 @@ namespace RemoteSW.Helpers
         public static string ConfigFile = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + "/Remote/Settings.xml";
         private static string _parentNode = "Remote";
 
+        /// <summary>
+        /// Copies defaultFile (the settings with their defaults) to ConfigFile when ConfigFile does
+        /// not exist yet.
+        /// </summary>
+        public static void CreateConfigFile(string defaultFile)
+        {
+            if (!File.Exists(ConfigFile))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(ConfigFile));
+                File.Copy(defaultFile, ConfigFile);
+            }
+        }
+
         public static string GetData(string title, string defValue = "")
         {
             try

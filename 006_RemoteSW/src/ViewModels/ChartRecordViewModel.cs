@@ -15,10 +15,8 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 using Microsoft.Win32;
 using RemoteModel.Business;
 using RemoteModel.Core;
@@ -27,7 +25,7 @@ using RemoteModel.Helpers;
 using RemoteModel.Model;
 using RemoteSW.Helpers;
 using RemoteSW.Languages;
-using Device = RemoteModel.Model.Device;
+using ZensaVel;
 
 namespace RemoteSW.ViewModels
 {
@@ -519,7 +517,7 @@ namespace RemoteSW.ViewModels
                 // indexes 1 to 3, so FlowRate must hold at least four entries.
                 if (_currentDevice is Hssd2Detector && ((DetectorSettings)_currentDevice.Settings).DevFlow != null)
                 {
-                    if (((DeviceFlowHSSD2)((DetectorSettings)_currentDevice.Settings).DevFlow).FlowRate[0].EnableSensor)
+                    if (((DeviceFlowTelrovex)((DetectorSettings)_currentDevice.Settings).DevFlow).FlowRate[0].EnableSensor)
                         return "(" + _translator["EV_DISABLED_WRN_OFF"] + ")";
                     else
                         return "(" + _translator["EV_DISABLED_WRN_ON"] + ")";
@@ -535,7 +533,7 @@ namespace RemoteSW.ViewModels
             {
                 if (_currentDevice is Hssd2Detector && ((DetectorSettings)_currentDevice.Settings).DevFlow != null)
                 {
-                    if (((DeviceFlowHSSD2)((DetectorSettings)_currentDevice.Settings).DevFlow).FlowRate[1].EnableSensor)
+                    if (((DeviceFlowTelrovex)((DetectorSettings)_currentDevice.Settings).DevFlow).FlowRate[1].EnableSensor)
                         return "(" + _translator["EV_DISABLED_WRN_OFF"] + ")";
                     else
                         return "(" + _translator["EV_DISABLED_WRN_ON"] + ")";
@@ -551,7 +549,7 @@ namespace RemoteSW.ViewModels
             {
                 if (_currentDevice is Hssd2Detector && ((DetectorSettings)_currentDevice.Settings).DevFlow != null)
                 {
-                    if (((DeviceFlowHSSD2)((DetectorSettings)_currentDevice.Settings).DevFlow).FlowRate[2].EnableSensor)
+                    if (((DeviceFlowTelrovex)((DetectorSettings)_currentDevice.Settings).DevFlow).FlowRate[2].EnableSensor)
                         return "(" + _translator["EV_DISABLED_WRN_OFF"] + ")";
                     else
                         return "(" + _translator["EV_DISABLED_WRN_ON"] + ")";
@@ -567,7 +565,7 @@ namespace RemoteSW.ViewModels
             {
                 if (_currentDevice is Hssd2Detector && ((DetectorSettings)_currentDevice.Settings).DevFlow != null)
                 {
-                    if (((DeviceFlowHSSD2)((DetectorSettings)_currentDevice.Settings).DevFlow).FlowRate[3].EnableSensor)
+                    if (((DeviceFlowTelrovex)((DetectorSettings)_currentDevice.Settings).DevFlow).FlowRate[3].EnableSensor)
                         return "(" + _translator["EV_DISABLED_WRN_OFF"] + ")";
                     else
                         return "(" + _translator["EV_DISABLED_WRN_ON"] + ")";

@@ -14,7 +14,6 @@ using System.Collections.ObjectModel;
 using RemoteSW.Helpers;
 using RemoteModel.Core;
 using RemoteModel.Communications;
-using RemoteModel.DataTypes;
 using Microsoft.Practices.Prism.Commands;
 using System.Net.NetworkInformation;
 using System.Windows;

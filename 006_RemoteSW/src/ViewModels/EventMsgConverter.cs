@@ -9,7 +9,7 @@
  */
 using ZensaVel;
 using System;
-using Sockets = RemoteModel.Model;
+using Sockets = ZensaVel;
 
 
 namespace RemoteSW.ViewModels

@@ -248,7 +248,7 @@ namespace RemoteSW.ViewModels
         {
             // Enabled only when the core is idle and the connection endpoint is of type Client;
             // any other state, including a running upgrade, disables it.
-            if (_core.CurrentState == MainState.Idle && _core.ConnectionInfo.Type == EndPointType.Client)
+            if (_core.CurrentState == MainState.Idle && _core.ConnectionInfo.EndPoint == EndPointType.Client)
                 return true;
             else
                 return false;

@@ -14,7 +14,7 @@ using Microsoft.Practices.Prism.Commands;
 using RemoteModel;
 using RemoteModel.Business;
 using RemoteModel.Core;
-using RemoteModel.Model;
+using ZensaVel;
 using RemoteSW.Helpers;
 using RemoteSW.Languages;
 using System;
@@ -1080,7 +1080,7 @@ namespace RemoteSW.ViewModels
 
         public double Sensitivity
         {
-            get { return UnitsConverter.ConvertObs2Feet((_currentDevice as Detector).DevHistogram.Sensitivity); }
+            get { return UnitsConverter.ConvertObs2Feet((_currentDevice as Detector).DevHistogram.Obscuration); }
         }
 
         public double Mean
@@ -1130,7 +1130,7 @@ namespace RemoteSW.ViewModels
         {
             get
             {
-                if ((_currentDevice as Detector).DevHistogram.DemoModeValue == RemoteModel.Model.DemoMode.Off)
+                if ((_currentDevice as Detector).DevHistogram.DemoModeValue == ZensaVel.DemoMode.Off)
                 {
                     return _translator["COMMON_OFF"];
                 }
@@ -1261,7 +1261,7 @@ namespace RemoteSW.ViewModels
         {
             get
             {
-                Histogram h = (_currentDevice as Detector).DevHistogram;
+                DeviceHistogram h = (_currentDevice as Detector).DevHistogram;
                 // During pipe calibration the first channel's high limit is shown as "--", and no
                 // conversion is attempted. Otherwise it follows the same Multisense and en-US rule
                 // as Flow1.
@@ -1320,7 +1320,7 @@ namespace RemoteSW.ViewModels
         {
             get
             {
-                Histogram h = (_currentDevice as Detector).DevHistogram;
+                DeviceHistogram h = (_currentDevice as Detector).DevHistogram;
                 // Same rules as Flow1High, applied to the low limit of the first channel.
                 if (h.IsPipeCalibrationActive)
                 {
@@ -1825,7 +1825,7 @@ namespace RemoteSW.ViewModels
             }
             else
             {
-                OnWindowAction(new WindowActionEventArgs(WindowAction.Close, RemoteWindowType.Timer, destroyWindow: true));
+                OnWindowAction(new WindowActionEventArgs(WindowAction.Close, RemoteWindowType.Timer, true));
             }
         }
 
@@ -1905,7 +1905,7 @@ namespace RemoteSW.ViewModels
                 case MainState.Disconnecting:
                     // A finish reported as Idle, Connecting or Disconnecting closes and destroys
                     // the histogram window. Any other finished operation leaves it open.
-                    OnWindowAction(new WindowActionEventArgs(WindowAction.Close, RemoteWindowType.Histogram, destroyWindow: true));
+                    OnWindowAction(new WindowActionEventArgs(WindowAction.Close, RemoteWindowType.Histogram, true));
                     break;
                 case MainState.ReadingShortPoll:
                     if (!e.IsFinishedCorrectly)
@@ -2295,7 +2295,7 @@ namespace RemoteSW.ViewModels
             // instant.
             TimeSpan ts = _stopWatch.Elapsed;
 
-            Histogram histogram = (_currentDevice as Detector).DevHistogram;
+            DeviceHistogram histogram = (_currentDevice as Detector).DevHistogram;
 
             // For each level, while the output is at or below the threshold and the level has not
             // latched, the shown time follows the stopwatch. The first tick with output above the

@@ -13,7 +13,7 @@ using System.ComponentModel;
 using Microsoft.Practices.Prism.Commands;
 using RemoteModel.Business;
 using RemoteModel.Core;
-using RemoteModel.Model;
+using ZensaVel;
 using RemoteSW.Languages;
 
 namespace RemoteSW.ViewModels

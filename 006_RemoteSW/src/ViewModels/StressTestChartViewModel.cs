@@ -9,11 +9,9 @@
  */
 using Microsoft.Practices.Prism.Commands;
 using RemoteModel.Business;
-using RemoteModel.Components;
 using RemoteModel.Core;
 using RemoteModel.Exceptions;
-using RemoteModel.Model;
-using RemoteSW.DataFormatters;
+using ZensaVel;
 using RemoteSW.Views;
 using System;
 using System.Diagnostics;

@@ -15,7 +15,7 @@ using RemoteModel.Business;
 using RemoteModel.Core;
 using RemoteModel.Exceptions;
 using RemoteModel.Helpers;
-using RemoteModel.Model;
+using ZensaVel;
 using RemoteSW.Languages;
 
 namespace RemoteSW.ViewModels

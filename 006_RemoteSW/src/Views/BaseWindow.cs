@@ -12,7 +12,6 @@ using RemoteSW.ViewModels;
 using System.Windows.Interop;
 using System.Windows.Input;
 using System.Windows.Controls;
-using RemoteSW.Properties;
 using RemoteSW.Languages;
 
 

@@ -1212,7 +1212,7 @@ namespace RemoteSW.Views
             // span follows however many events were present.
             ZensaVel.EventLog events = ZensaVel.ZensaVelMessageDecoding.DecodeTelrovexEventLogResponse(message, out eventsExtraData);
 
-            FieldTreeNode totalOfNodes = new FieldTreeNode(Translator["BV_NUM_EVENTS"], events.Collection.Count.ToString(), startIndex, eventsExtraData, offset);
+            FieldTreeNode totalOfNodes = new FieldTreeNode(Translator["BV_NUM_EVENTS"], events.EventsCollection.Count.ToString(), startIndex, eventsExtraData, offset);
 
             extraDataNode = new FieldTreeNode(Translator["BV_EXTRADATA"], ZensaVel.Command.EventLog.ToString(), startIndex, eventsExtraData, offset);
             extraDataNode.Subfields.Add(totalOfNodes);
@@ -1753,7 +1753,7 @@ namespace RemoteSW.Views
             FieldTreeNode fire1Node = new FieldTreeNode(Translator["DS_LEVELS_FIRE1"], histogram.Fire1.ToString("0.00"), innerIndex = innerIndex + 2, 2, offset);
             FieldTreeNode prealarmNode = new FieldTreeNode(Translator["DS_LEVELS_PREALARM"], histogram.PreAlarm.ToString("0.00"), innerIndex = innerIndex + 2, 2, offset);
             FieldTreeNode auxAlarmNode = new FieldTreeNode(Translator["DS_LEVELS_AUX"], histogram.AuxAlarm.ToString("0.00"), innerIndex = innerIndex + 2, 2, offset);
-            FieldTreeNode detectorLevelNode = new FieldTreeNode(Translator["DS_LEVELS_LEVEL"], histogram.DetectorLevel.ToString("0.00"), innerIndex = innerIndex + 2, 2, offset);
+            FieldTreeNode detectorLevelNode = new FieldTreeNode(Translator["DS_LEVELS_LEVEL"], histogram.DetectorOutput.ToString("0.00"), innerIndex = innerIndex + 2, 2, offset);
             FieldTreeNode fastLearnNode = new FieldTreeNode(Translator["DS_LEVELS_FASTLEARN"], histogram.FastLearn.ToString() + " " + Translator["COMMON_MINS"], innerIndex = innerIndex + 2, 1, offset);
             FieldTreeNode alarmFactorNode = new FieldTreeNode(Translator["DS_LEVELS_FACTOR"], histogram.AlarmFactor.ToString(), innerIndex = innerIndex + 1, 1, offset);
             // The fast block starts at startIndex + 29, right after the one-position alarm factor.

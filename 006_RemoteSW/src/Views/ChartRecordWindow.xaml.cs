@@ -13,11 +13,7 @@ using Microsoft.Research.DynamicDataDisplay.Charts;
 using Microsoft.Research.DynamicDataDisplay.Charts.Axes.DateTime;
 using Microsoft.Research.DynamicDataDisplay.Charts.Axes.Numeric;
 using Microsoft.Research.DynamicDataDisplay.Charts.Navigation;
-using Microsoft.Research.DynamicDataDisplay.Common.Auxiliary;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using Microsoft.Research.DynamicDataDisplay.Filters;
-using Microsoft.Research.DynamicDataDisplay.Mathematics.Interpolation;
-using Microsoft.Research.DynamicDataDisplay.PlotterPartEventModel;
 using Microsoft.Research.DynamicDataDisplay.ViewportRestrictions;
 using Microsoft.Win32;
 using RemoteSW.HelpSystem;
@@ -169,6 +165,7 @@ namespace RemoteSW.Views {
         /// window decides where the cursors go.
         /// </summary>
         private void ChartWindow_Loaded(object sender, RoutedEventArgs e) {
+            _viewModel.LoadedCommand.Execute();
             FitPlotterYAxis();
 
             _cursorGraph1 = new CursorCoordinateGraph();
@@ -708,7 +705,7 @@ namespace RemoteSW.Views {
         /// is set back to the arrow.
         /// </summary>
         public virtual void ShowMessageInformation(object sender, MessageEventArgs e) {
-            Views.Dialogs.MessageBoxWindow messageBoxWin = new MessageBoxWindow(_translator, e.Message, MessageBoxWindow.ButtonType.Ok, MessageBoxWindow.MessageBoxType.Information);
+            MessageBoxWindow messageBoxWin = new MessageBoxWindow(_translator, e.Message, MessageBoxWindow.ButtonType.Ok, MessageBoxWindow.MessageBoxType.Information);
             messageBoxWin.ShowModal();
             System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
 

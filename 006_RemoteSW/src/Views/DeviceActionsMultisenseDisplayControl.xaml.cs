@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using RemoteSW.ViewModels;
-using AspirationCommunications.DataLayer;
 
 namespace RemoteSW.Views
 {

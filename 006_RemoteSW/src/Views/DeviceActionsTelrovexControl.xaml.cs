@@ -5,7 +5,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using RemoteSW.ViewModels;
-using AspirationCommunications.DataLayer;
 
 namespace RemoteSW.Views
 {

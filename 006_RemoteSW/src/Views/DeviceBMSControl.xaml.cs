@@ -2,7 +2,6 @@
  * Code-behind for the building-management settings control; the constructor only loads the markup
  * and adds no behaviour.
  */
-using AspirationCommunications.DataLayer;
 using RemoteSW.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

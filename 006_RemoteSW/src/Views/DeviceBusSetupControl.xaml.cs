@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
-using AspirationCommunications.DataLayer;
 
 namespace RemoteSW.Views
 {

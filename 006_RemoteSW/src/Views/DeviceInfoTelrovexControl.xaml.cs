@@ -5,7 +5,6 @@
 using System.Windows.Controls;
 using System.Windows.Input;
 using RemoteSW.ViewModels;
-using AspirationCommunications.DataLayer;
 using System.Windows.Media.Converters;
 
 namespace RemoteSW.Views

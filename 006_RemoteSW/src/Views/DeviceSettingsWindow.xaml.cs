@@ -20,7 +20,6 @@ using System.Windows.Interop;
 using System.Windows.Media;
 
 using RemoteSW.ViewModels;
-using RemoteSW.Communications;
 using RemoteSW.Languages;
 using RemoteSW.HelpSystem;
 

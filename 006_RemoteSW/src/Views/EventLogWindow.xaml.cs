@@ -8,7 +8,7 @@
  * six-column table. Closing disposes the view model and clears the locator's reference.
  */
 using Microsoft.Win32;
-using RemoteModel.Model;
+using ZensaVel;
 using RemoteSW.HelpSystem;
 using RemoteSW.Languages;
 using RemoteSW.ViewModels;
@@ -58,6 +58,7 @@ namespace RemoteSW.Views
             _viewModel.Initialize();
             ((EventLogViewModel)_viewModel).CurrentDeviceAddress = deviceAddress;
             InitializeComponent();
+            Loaded += (sender, e) => _viewModel.LoadedCommand.Execute();
         }
 
 
@@ -76,6 +77,7 @@ namespace RemoteSW.Views
             ((EventLogViewModel)_viewModel).InitializeOffline();
             ((EventLogViewModel)_viewModel).OpenEventLogFile(filePath);
             InitializeComponent();
+            Loaded += (sender, e) => _viewModel.LoadedCommand.Execute();
         }
         #endregion
         #endregion

@@ -61,6 +61,7 @@ namespace RemoteSW.Views
             InitializeComponent();
             // Bindings in the window read the histogram view model through this DataContext.
             this.DataContext = _viewModel;
+            Loaded += (sender, e) => _viewModel.LoadedCommand.Execute();
         }
         #endregion
         #endregion

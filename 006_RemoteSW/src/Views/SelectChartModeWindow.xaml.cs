@@ -58,7 +58,7 @@ namespace RemoteSW.Views
 
       switch (e.Action)
       {
-        case WindowActionType.Open:
+        case WindowAction.Open:
           switch (e.WindowType)
           {
             case RemoteWindowType.ChartRecord:
@@ -88,7 +88,7 @@ namespace RemoteSW.Views
           }
           break;
 
-        case WindowActionType.Close:
+        case WindowAction.Close:
           switch (e.WindowType)
           {
             // The model closes this window by sending a Close request tagged SelectedChartMode.

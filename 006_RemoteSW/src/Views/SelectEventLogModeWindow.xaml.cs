@@ -58,7 +58,7 @@ namespace RemoteSW.Views
 
       switch (e.Action)
       {
-        case WindowActionType.Open:
+        case WindowAction.Open:
           switch (e.WindowType)
           {
             case RemoteWindowType.EventLog:
@@ -87,7 +87,7 @@ namespace RemoteSW.Views
             }
           }
           break;
-        case WindowActionType.Close:
+        case WindowAction.Close:
           switch (e.WindowType)
           {
             // Only a close request tagged SelectedEventLogMode closes this window. Any other

@@ -7,10 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Connection;
 using Microsoft.Win32;
-using NLogWriter;
-using PCILib;
-using RibbonControlsLibrary;
-using RemoteSW.Services;
 using RemoteSW.ViewModels;
 using System.Printing;
 using System.Windows.Documents.Serialization;
@@ -31,7 +27,7 @@ namespace RemoteSW.Views
         #endregion
 
         #region Public Properties
-        public DeviceEventsControl(DeviceEventsViewModel dataContext)
+        public DeviceEventsControl(EventLogViewModel dataContext)
         {
             // Assigned before InitializeComponent so the elements it creates inherit this view
             // model as their data context while they are built.

@@ -1,0 +1,118 @@
+using System.IO;
+using System.Linq;
+using RemoteModel.Core;
+using RemoteSW.ViewModels;
+using Xunit;
+using ZensaVel;
+
+namespace RemoteSW.Tests
+{
+    public class FileJobTests : ProgramLink
+    {
+        [Fact]
+        public void SettingsAreReadChangedAndAppliedAfterTheAccessCode()
+        {
+            ConnectAndScan();
+            DeviceSettingsViewModel settings = ReadSettings(3);
+            byte auxLevel = (byte)(settings.DeviceLevels.AuxLevel == 5 ? 6 : 5);
+            settings.DeviceLevels.AuxLevel = auxLevel;
+            settings.UserRequest += (sender, e) =>
+            {
+                // The window's password dialog: the code typed matches the one the device sent.
+                Assert.Equal(SettingsUserRequest.QueryPassword, e.UserRequest);
+                settings.UserRequestResponse(true, e.UserRequest, e.ExtraData);
+            };
+            settings.DoApply(true);
+            Finished(MainState.SendingPutCommand);
+            settings.OnDispose();
+
+            Assert.Equal(auxLevel, ReadSettings(3).DeviceLevels.AuxLevel);
+        }
+
+        [Fact]
+        public void InvalidTabAppliesNothing()
+        {
+            DeviceSettingsViewModel settings = new DeviceSettingsViewModel(Core, ComManager, Repository, 2, Translator);
+            string error = null;
+            settings.Error += (sender, e) => error = e.Message;
+            settings.DoApply(false);
+            Assert.Equal(Translator["PUT_ERR_INVALID"], error);
+        }
+
+        [Fact]
+        public void OfflineSettingsFileIsOpenedChangedAndSaved()
+        {
+            ConnectAndScan();
+            DeviceSettingsViewModel online = ReadSettings(5);
+            string file = Path.Combine(Folder, "detector.dfs");
+            Assert.True(online.WriteSettingsFile(file));
+
+            DeviceSettingsViewModel offline = new DeviceSettingsViewModel(Core, ComManager, Repository, 2, Translator);
+            offline.InitializeOffline();
+            offline.OpenDeviceSettingsFile(file);
+            Assert.True(offline.IsMultisenseDetector);
+            Assert.Equal(5, offline.CurrentDeviceAddress);
+            offline.DeviceLevels.Fire1Delay = 42;
+            offline.DoApply(true);
+
+            DeviceSettingsViewModel reopened = new DeviceSettingsViewModel(Core, ComManager, Repository, 2, Translator);
+            reopened.InitializeOffline();
+            reopened.OpenDeviceSettingsFile(file);
+            Assert.Equal(42, reopened.DeviceLevels.Fire1Delay);
+        }
+
+        [Fact]
+        public void EventLogIsReadAndSavedAsEvt()
+        {
+            ConnectAndScan();
+            EventLogViewModel eventLog = new EventLogViewModel(Core, Repository, 1, Translator);
+            eventLog.InitializeMode();
+            eventLog.CurrentDeviceAddress = 3;
+            eventLog.IsAllModeChecked = true;
+            // DoOK stores the mode and asks for the event log window (WPF: the window's steps follow).
+            eventLog.DoOK();
+            eventLog.Initialize();
+            eventLog.CurrentDeviceAddress = 3;
+            eventLog.HandlerLoadedEvent();
+            eventLog.ComboSelectionChangedCommand.Execute();
+            Finished(MainState.ReadingEventLog, 30000);
+            WaitFor(() => eventLog.AreEvents);
+            // The rows (EventMsgConverter) use the WPF description converter, so the model is read.
+            int count = Repository.GetDevice(3).DeviceEventLog.EventsCollection.Count;
+            Assert.True(count > 0);
+
+            string file = Path.Combine(Folder, "log.evt");
+            eventLog.SaveEvtEventLogFile(file);
+            eventLog.OnDispose();
+            Assert.Equal(count, new RemoteModel.Model.EventLogSerializer().Deserialize(file).EventLog.EventsCollection.Count);
+            // Opening the file again lists its rows through the WPF converter: followed in the code.
+        }
+
+        [Fact]
+        public void ChartRecordIsReadAndSavedAsRcwAndCsv()
+        {
+            ConnectAndScan();
+            ChartRecordViewModel chart = new ChartRecordViewModel(Core, Repository, 1, Translator);
+            // The chart window opened with the default (graphical) mode; DoOK asks WPF's file
+            // dialog for Multisense detectors, so the selection form's step is not taken here.
+            chart.Initialize();
+            chart.CurrentDeviceAddress = 3;
+            chart.HandlerLoadedEvent();
+            Finished(MainState.ReadingChartRecord, 30000);
+            WaitFor(() => chart.AreSamples);
+            int samples = chart.LineGraphs1[0].Count;
+
+            string rcw = Path.Combine(Folder, "chart.rcw");
+            string csv = Path.Combine(Folder, "chart.csv");
+            chart.SaveChartRecordFile(rcw);
+            chart.SaveChartRecordFile(csv);
+            chart.OnDispose();
+            Assert.True(File.ReadAllLines(csv).Length > samples);
+
+            ChartRecordViewModel offline = new ChartRecordViewModel(Core, Repository, 1, Translator);
+            offline.InitializeOffline();
+            offline.OpenChartRecordFile(rcw);
+            Assert.Equal(samples, offline.LineGraphs1[0].Count);
+        }
+    }
+}
