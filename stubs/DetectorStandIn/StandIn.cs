@@ -82,11 +82,12 @@ namespace DetectorStandIn
                 {
                     TcpClient client = _listener.AcceptTcpClient();
                     client.NoDelay = true;
+                    Session session = new Session(this, client);
                     lock (_clients)
                     {
                         _clients.Add(client);
                     }
-                    new Thread(() => new Session(this, client).Run()) { IsBackground = true }.Start();
+                    new Thread(session.Run) { IsBackground = true }.Start();
                 }
             }
             catch (SocketException)
@@ -95,6 +96,10 @@ namespace DetectorStandIn
             }
             catch (ObjectDisposedException)
             {
+            }
+            catch (InvalidOperationException)
+            {
+                // Stopped before the first accept.
             }
         }
 
