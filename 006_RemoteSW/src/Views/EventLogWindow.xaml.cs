@@ -160,6 +160,11 @@ namespace RemoteSW.Views
         #endregion
         #endregion
 
+        private void DevicesCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ((EventLogViewModel)_viewModel).ComboSelectionChangedCommand.Execute();
+        }
+
         #region MENU EVENTS
         #region MenuItem_Exit_Click(object sender, RoutedEventArgs e)
         private void MenuItem_Exit_Click(object sender, RoutedEventArgs e)
