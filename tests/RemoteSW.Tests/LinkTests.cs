@@ -183,7 +183,6 @@ namespace RemoteSW.Tests
         public void HistogramIsReadOnLoad()
         {
             ConnectAndScan();
-            ReadSettings(3);
             HistogramViewModel histogram = new HistogramViewModel(Core, Repository, 1, Translator);
             histogram.Initialize();
             histogram.CurrentDeviceAddress = 3;

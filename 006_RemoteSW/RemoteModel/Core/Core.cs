@@ -460,8 +460,8 @@ namespace RemoteModel.Core
 
         /// <summary>
         /// Queries address with the V2 query, which every device answers (a Multisense device is
-        /// then queried with V3 for its whole identity), up to retries times, then goes on with
-        /// the next address.
+        /// then queried with V3 for its whole identity), up to retries times, reads the settings
+        /// of a device found, then goes on with the next address.
         /// </summary>
         private void ScanAddress(int address, int from, int to, int retries, int timeout, int attempt)
         {
@@ -473,22 +473,35 @@ namespace RemoteModel.Core
             }
             ReceptionProgress = 100.0 * (address - from) / (to - from + 1);
             Action next = () => Next(() => ScanAddress(address + 1, from, to, retries, timeout, 1));
+            Action<Device> add = device =>
+            {
+                // A detector's windows open on its settings; a display's are read by its settings window.
+                Action found = () =>
+                {
+                    _repository.AddDevice(device);
+                    next();
+                };
+                if (device is MultisenseDisplay)
+                {
+                    found();
+                    return;
+                }
+                ReadSettings(device, found);
+            };
             Send(ZensaVelMessageEncoding.CreateQueryV2Poll((byte)address), timeout, response =>
             {
                 DeviceInfo info = ZensaVelMessageDecoding.DecodeQueryResponse(response);
                 info.DeviceAddress = ZensaVelDecodingTools.GetDeviceAddress(response);
                 if (!(info is DeviceInfoMultisense))
                 {
-                    _repository.AddDevice(CreateDevice(info));
-                    next();
+                    add(CreateDevice(info));
                     return;
                 }
                 Send(ZensaVelMessageEncoding.CreateQueryV3Poll(info.DeviceAddress), timeout, identity =>
                 {
                     DeviceInfo infoV3 = ZensaVelMessageDecoding.DecodeQueryV3Response(identity);
                     infoV3.DeviceAddress = info.DeviceAddress;
-                    _repository.AddDevice(CreateDevice(infoV3));
-                    next();
+                    add(CreateDevice(infoV3));
                 });
             }, error =>
             {
@@ -746,30 +759,36 @@ namespace RemoteModel.Core
 
         public void StartReadSettings(Device device)
         {
-            Begin(MainState.SendingGetCommand, () =>
+            Begin(MainState.SendingGetCommand, () => ReadSettings(device, () => Finish()));
+        }
+
+        /// <summary>
+        /// Reads device's settings into device.Settings (the legacy FuncID table, or the Multisense
+        /// parameters), then goes on with next.
+        /// </summary>
+        private void ReadSettings(Device device, Action next)
+        {
+            if (!IsMultisense(device))
             {
-                if (!IsMultisense(device))
+                ReadTable(device, settings =>
                 {
-                    ReadTable(device, settings =>
+                    TelrovexDetectorSettings held = device.Settings as TelrovexDetectorSettings;
+                    if (held != null && settings is TelrovexDetectorSettings)
                     {
-                        TelrovexDetectorSettings held = device.Settings as TelrovexDetectorSettings;
-                        if (held != null && settings is TelrovexDetectorSettings)
-                        {
-                            // The relays are not in the table; the relays window keeps working on them.
-                            ((TelrovexDetectorSettings)settings).Relays = held.Relays;
-                        }
-                        Keep(device, settings);
-                        Finish();
-                    });
-                    return;
-                }
-                Send(ZensaVelMessageEncoding.CreateMultisenseProgrammableFunctionPoll(device.Address, ProgrammableParameters.All), (int)ResponseTimeout.GetConfiguration, response =>
-                {
-                    DeviceSettings settings = ZensaVelMessageDecoding.DecodeMultisenseGetProgrammableFunctionsResponse(response, ProgrammableParameters.All, device.Settings.DevInfo.DeviceType);
-                    settings.DevTime = device.Settings.DevTime;
+                        // The relays are not in the table; the relays window keeps working on them.
+                        ((TelrovexDetectorSettings)settings).Relays = held.Relays;
+                    }
                     Keep(device, settings);
-                    Finish();
+                    next();
                 });
+                return;
+            }
+            Send(ZensaVelMessageEncoding.CreateMultisenseProgrammableFunctionPoll(device.Address, ProgrammableParameters.All), (int)ResponseTimeout.GetConfiguration, response =>
+            {
+                DeviceSettings settings = ZensaVelMessageDecoding.DecodeMultisenseGetProgrammableFunctionsResponse(response, ProgrammableParameters.All, device.Settings.DevInfo.DeviceType);
+                settings.DevTime = device.Settings.DevTime;
+                Keep(device, settings);
+                next();
             });
         }
 
