@@ -122,5 +122,16 @@ namespace PipeCAD.Tests
             Assert.Equal(new[] { E.ERR_CALCOPTIONS_TEMPERATURE, E.ERR_NOERROR, E.ERR_NOERROR, E.ERR_CALCOPTIONS_TEMPERATURE },
                 new[] { o.CheckTemperature(13), o.CheckTemperature(14), o.CheckTemperature(122), o.CheckTemperature(123) });
         }
+
+        [Fact]
+        public void ZoomerKeepsATypedCoordinateInsideTheDrawingArea()
+        {
+            Env.Fresh();
+            Coordinate c = new Coordinate(12.4, 0.6, -37.5);
+            Assert.Equal(E.ERR_NOERROR, Zoomer.Singleton.IsCoordinateValid(ref c));
+            Assert.Equal((12.4, 0.6, -37.5), (c.X, c.Y, c.Z));
+            c = new Coordinate(0, Zoomer.Singleton.Area + 0.1, 0);
+            Assert.Equal(E.ERR_CADOBJECT_BADCOORDINATE, Zoomer.Singleton.IsCoordinateValid(ref c));
+        }
     }
 }

@@ -40,6 +40,7 @@ namespace PipeCAD.Misc
             _undoList.Clear();
             _redoList.Clear();
             undoer = null;
+            RefreshButtons();
         }
 
         /// <summary>
@@ -64,6 +65,7 @@ namespace PipeCAD.Misc
                 Push(_undoList, snapshot);
                 _redoList.Clear();
             }
+            RefreshButtons();
         }
 
         public void Undo()
@@ -74,6 +76,7 @@ namespace PipeCAD.Misc
             }
             ManageUndo(true);
             Restore(Pop(_undoList));
+            RefreshButtons();
         }
 
         public void Redo()
@@ -88,6 +91,16 @@ namespace PipeCAD.Misc
                 Push(_undoList, current);
             }
             Restore(Pop(_redoList));
+            RefreshButtons();
+        }
+
+        /// <summary>
+        /// Undo and redo are enabled while their lists hold a layout
+        /// </summary>
+        private void RefreshButtons()
+        {
+            MainWindow.Singleton.menuItem_Undo.IsEnabled = _undoList.Count > 0;
+            MainWindow.Singleton.menuItem_Redo.IsEnabled = _redoList.Count > 0;
         }
 
         private static void Push(List<Snapshot> list, Snapshot snapshot)

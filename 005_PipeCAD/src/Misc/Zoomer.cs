@@ -94,8 +94,7 @@ namespace PipeCAD.Misc
         }
 
         /// <summary>
-        /// Checks a typed coordinate: it is moved onto the nearest snap grid point, as every point
-        /// placed with the mouse is, and must then lie inside the drawing area.
+        /// Checks a typed coordinate: it is kept as typed and must lie inside the drawing area.
         /// </summary>
         public ErrorMsg.ErrorType IsCoordinateValid(ref Coordinate coordinate)
         {
@@ -104,7 +103,6 @@ namespace PipeCAD.Misc
                 return ErrorMsg.ErrorType.ERR_CADOBJECT_BADCOORDINATE;
             }
 
-            coordinate = new Coordinate(Snap(coordinate.X), Snap(coordinate.Y), Snap(coordinate.Z));
             if (!IsInArea(coordinate, Area))
             {
                 return ErrorMsg.ErrorType.ERR_CADOBJECT_BADCOORDINATE;
@@ -196,11 +194,6 @@ namespace PipeCAD.Misc
             {
                 scroll.ScrollToVerticalOffset(scroll.VerticalOffset + step);
             }
-        }
-
-        private double Snap(double value)
-        {
-            return Math.Round(value / Granularity) * Granularity;
         }
 
         private static bool IsInArea(Coordinate coordinate, double area)
