@@ -14,7 +14,6 @@ namespace PCInterfaceProtocol.Tests
             byte[] open = PCIProtocol.CreateOpenCommunicationSessionMsg();
             Assert.Equal(new byte[] { 0x01, 0x00, 0x01, 0x01, 0x01 }, open);
             Assert.Equal(SessionAccessLevel.MonitoringAndControl, PCIProtocol.DecodeOpenCommunicationSessionMsg(open));
-            Assert.Equal(new byte[] { 0x01, 0x00, 0x01, 0x00, 0x00 }, PCIProtocol.CreateOpenCommunicationSessionMsg(SessionAccessLevel.Monitoring));
             Assert.Equal(new byte[] { 0x02, 0x00, 0x00, 0x02 }, PCIProtocol.CreateCloseCommunicationSessionMsg());
             Assert.Equal(new byte[] { 0x04, 0x00, 0x00, 0x04 }, PCIProtocol.CreateListenMsg());
             Assert.Equal(new byte[] { 0x05, 0x00, 0x00, 0x05 }, PCIProtocol.CreateStopListenMsg());

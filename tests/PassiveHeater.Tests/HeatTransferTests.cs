@@ -53,10 +53,15 @@ namespace PassiveHeater.Tests
         public void LaminarFlowAndPipeMaterials()
         {
             Assert.Equal(3.66, new Tube(PipeType.ABS).CalculateNusselt(0.05, 1999));
-            Assert.Equal((2.0E-6, 14.4), (new Tube(PipeType.STAINLESS).Rugosity, new Tube(PipeType.STAINLESS).ThermicConductivity));
-            // An index outside the enum, as from an empty pipe-type list, keeps the plastic values.
-            Tube unknown = new Tube((PipeType)(-1));
-            Assert.Equal((1.5E-6, 0.17), (unknown.Rugosity, unknown.ThermicConductivity));
+            // Stainless steel conducts heat as the segment loop takes it; an index outside the enum, as
+            // from an empty pipe-type list, keeps the plastic wall and roughness.
+            Tube stainless = new Tube(PipeType.STAINLESS) { InnerDiameter = 0.02, OuterDiameter = 0.025 };
+            stainless.CalcTubeConductivity();
+            Near(0.0246628, stainless.TubeConductivity);
+            Tube unknown = new Tube((PipeType)(-1)) { InnerDiameter = 0.02, OuterDiameter = 0.025 };
+            unknown.CalcTubeConductivity();
+            Near(2.08908, unknown.TubeConductivity);
+            Near(0.0403361, unknown.CalculateFriction(4042));
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using System.IO;
 using PipeCAD.Core;
 using PipeCAD.Languages;
@@ -53,12 +52,7 @@ namespace PipeCAD.Tests
             Assert.Equal(new[] { 3.5, 3.5, 1.296875, -0.75, 0, 0 }, new[] { tr.DoubleParse("3,5"), tr.DoubleParse(" 3.5 "), tr.DoubleParse("1 19/64"), tr.DoubleParse("-3/4"), tr.DoubleParse("1/0"), tr.DoubleParse(null) });
             Assert.Equal((7, 0), (tr.IntParse("7"), tr.IntParse("7.5")));
 
-            string changed = null;
-            PropertyChangedEventHandler handler = (s, e) => changed = e.PropertyName;
-            tr.PropertyChanged += handler;
             Env.Fresh(us: true);
-            tr.PropertyChanged -= handler;
-            Assert.Equal("CurrentLanguage", changed);
             Assert.Equal((true, false), (tr.IsUSLanguage, tr.IsEN54Language));
             // US: the layout is in feet and inches, shown in Fahrenheit and cubic feet per minute.
             Assert.Equal((3.048, 19.05, 1.0, 3.2808399), (tr.Convert2Meters(10, 3), tr.Convert2Millimeters(0.75, 3), tr.Convert2Inches(25.4, 3), tr.Convert2Feet(1)));

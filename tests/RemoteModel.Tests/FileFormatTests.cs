@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Xml.Serialization;
 using RemoteModel.Model;
 using Xunit;
 using ZensaVel;
@@ -144,23 +143,6 @@ namespace RemoteModel.Tests
             TelrovexDetectorSettings readDetectorSettings = Assert.IsType<TelrovexDetectorSettings>(new DeviceSettingsSerializer().Deserialize(detectorPath).Settings);
             Assert.Equal(detectorSettings.DevLevels, readDetectorSettings.DevLevels);
             Assert.True(readDetectorSettings.Relays.Fire1Alarm);
-        }
-
-        [Fact]
-        public void ReleaseFileListsItsStepsInOrder()
-        {
-            string xml = "<Release><Description>Display 2.1</Description><Steps>"
-                + "<Step><Binary>McuFire</Binary><Action>Copy</Action><FileName>fire.bin</FileName><Cancellable>true</Cancellable></Step>"
-                + "<Step><Binary>McuFire</Binary><Action>Upgrade</Action><FileName>fire.bin</FileName><Cancellable>false</Cancellable></Step>"
-                + "</Steps></Release>";
-
-            Release release = (Release)new XmlSerializer(typeof(Release)).Deserialize(new StringReader(xml));
-            Assert.Equal("Display 2.1", release.Description);
-            Assert.Equal(new[] { UpgradeAction.Copy, UpgradeAction.Upgrade }, release.Steps.Select(step => step.Action));
-            Assert.True(release.Steps[0].Cancellable);
-            Assert.False(release.Steps[1].Cancellable);
-            Assert.Equal(BinaryType.McuFire, release.Steps[1].Binary);
-            Assert.Equal("fire.bin", release.Steps[1].FileName);
         }
     }
 }

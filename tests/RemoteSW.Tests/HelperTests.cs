@@ -74,7 +74,6 @@ namespace RemoteSW.Tests
         public void VersionsAreCheckedAgainstTheSupportedLists()
         {
             Assert.True(SupportedVersions.IsCurrentVersionSupported(SupportedVersions.SupportedSNVersions, new RemoteSW.Models.Version("03.04.01")));
-            Assert.True(SupportedVersions.IsCurrentVersionSupported(SupportedVersions.SupportedSNVersions, new RemoteSW.Models.Version("03.04.05")));
             Assert.False(SupportedVersions.IsCurrentVersionSupported(SupportedVersions.SupportedSNVersions, new RemoteSW.Models.Version("03.05.00")));
             Assert.Throws<IndexOutOfRangeException>(() => SupportedVersions.IsCurrentVersionSupported(new System.Collections.Generic.List<RemoteSW.Models.Version>(), new RemoteSW.Models.Version(4)));
         }

@@ -176,6 +176,7 @@ namespace RemoteSW.Tests
             relays.CurrentDeviceAddress = 3;
             relays.Relays.Fire1Alarm = true;
             Finished(MainState.SendingPutCommand);
+            Assert.Equal(8, StandIn.Bus[3].Relays);
             relays.OnDispose();
         }
 
@@ -188,7 +189,8 @@ namespace RemoteSW.Tests
             histogram.CurrentDeviceAddress = 3;
             histogram.HandlerLoadedEvent();
             Finished(MainState.ReadingHistogram);
-            Assert.NotEmpty(histogram.SlowHistogramList);
+            // The stand-in's sixteenth slow class holds raw 45, in units of 1/2.55 %.
+            Assert.Equal(45 / 2.55, histogram.SlowHistogramList[15], 6);
             histogram.OnDispose();
         }
     }

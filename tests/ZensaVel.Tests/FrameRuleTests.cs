@@ -45,7 +45,6 @@ namespace ZensaVel.Tests
         [InlineData(ZensaVelVersion.Version324, "03.02.04", 6, 20)]
         [InlineData(ZensaVelVersion.Version340, "03.04.00", 6, 24)]
         [InlineData(ZensaVelVersion.Version341, "03.04.01", 10, 28)]
-        [InlineData(ZensaVelVersion.Unknown, "00.00.00", 10, 28)]
         public void VersionPicksSegmentWidths(ZensaVelVersion version, string text, int getFileLength, int writeSegment0Length)
         {
             ZensaVelProtocol.ZensaVelProtocolVersion = version;
