@@ -58,12 +58,12 @@ namespace Connection
 		/// <summary>
 		/// Indicates that search for the Bluetooth Port is finished or not.</summary>
 		/// <value>
-		/// <c>true</c> if Search is finished; <c>false</c> if Search is not finished; <c>null</c> if Search was not started</value>
+		/// <c>true</c> if Search is finished; <c>false</c> if Search is not finished; <c>null</c> if Search was not started or failed (see BluetoothException)</value>
 		public static bool? IsSearchFinished
 		{
 			get
 			{
-				if (_foundBluetoothDevicesResult != null)
+				if (_foundBluetoothDevicesResult != null && !_foundBluetoothDevicesResult.IsFaulted)
 					return _foundBluetoothDevicesResult.IsCompleted;
 
 				return null;
@@ -176,8 +176,13 @@ namespace Connection
 					{
 						_bluetoothClient = new BluetoothClient();
 						// Searches in the background for up to 10 devices with no callback;
-						// completion is read through _foundBluetoothDevicesResult.
-						_foundBluetoothDevicesResult = Task.Run(() => _bluetoothClient.DiscoverDevices(10));
+						// completion is read through _foundBluetoothDevicesResult. Its error is stored
+						// before the search ends.
+						_foundBluetoothDevicesResult = Task.Run(() =>
+						{
+							try { return _bluetoothClient.DiscoverDevices(10); }
+							catch (Exception ex) { BluetoothException = ex; throw; }
+						});
 					}
 				}
 			}

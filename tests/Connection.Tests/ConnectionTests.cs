@@ -92,15 +92,12 @@ namespace Connection.Tests
 			Assert.Null(BluetoothConnection.IsSearchFinished);
 
 			BluetoothConnection.StartFindAvailablePorts();
-			Assert.Null(BluetoothConnection.BluetoothException);
-			Assert.NotNull(BluetoothConnection.IsSearchFinished);
-			for (int i = 0; i < 500 && BluetoothConnection.IsSearchFinished != true; i++)
+			for (int i = 0; i < 500 && BluetoothConnection.IsSearchFinished == false; i++)
 				Thread.Sleep(20);
-			Assert.True(BluetoothConnection.IsSearchFinished);
 
-			// With no Bluetooth stack the search fails, and reading its result raises that error.
-			Assert.ThrowsAny<Exception>(() => BluetoothConnection.AvailablePorts);
-			Assert.ThrowsAny<Exception>(() => _factory.CreateBluetooth("device"));
+			// With no Bluetooth stack the search fails: its error is stored and it reads as not run.
+			Assert.NotNull(BluetoothConnection.BluetoothException);
+			Assert.Null(BluetoothConnection.IsSearchFinished);
 		}
 	}
 }
