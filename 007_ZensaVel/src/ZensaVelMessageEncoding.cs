@@ -117,10 +117,10 @@ namespace ZensaVel
         /// <returns></returns>
         public static byte[] CreateQueryV2Response(byte address, DeviceType type, byte parent, string fwVersion, byte diagnostic, string deviceText )
         {
-            // Builds a simulated query reply. The 26 payload bytes hold the two-character device
+            // Builds a simulated query reply. The 22 payload bytes hold the two-character device
             // type, the two-character firmware or parent field, the two-character diagnostic and
             // the 16-character device text.
-            byte[] extraData = new byte[26];
+            byte[] extraData = new byte[22];
             StartChar startChar;
             int index = 0;
             // The device type is written first as two hex characters; the same value then drives

@@ -57,6 +57,8 @@ namespace ZensaVel.Tests
 
             byte[] legacy = ZensaVelMessageEncoding.CreateQueryV2Response(7, DeviceType.StratosNano, 0, "2.5", 0, "Nano in room 12A");
             Assert.True(ZensaVelDecodingTools.IsQueryV2(legacy));
+            Assert.Equal(22, ZensaVelProtocol.DataLength(legacy));
+            Assert.DoesNotContain((byte)0, legacy);
             DeviceInfo info = ZensaVelMessageDecoding.DecodeQueryResponse(legacy);
             Assert.IsType<DeviceInfoTelrovex>(info);
             Assert.Equal((DeviceType.StratosNano, "2.5", "Nano in room 12A"), (info.DeviceType, info.FwVersion, info.DeviceText));
