@@ -53,8 +53,8 @@ namespace ZensaVel
             get
             {
                 return ChartLines(new ChartLine(ChartLineType.DetectorLevel, DetectorLevel), new ChartLine(ChartLineType.Fire1Level, Fire1),
-                    new ChartLine(ChartLineType.Flow1, Flow), new ChartLine(ChartLineType.Flow2, Flow2),
-                    new ChartLine(ChartLineType.Flow3, Flow3), new ChartLine(ChartLineType.Flow4, Flow4));
+                    new ChartLine(ChartLineType.Flow1, Flow), new ChartLine(ChartLineType.Flow2, Flow2 ?? new ChartLine()),
+                    new ChartLine(ChartLineType.Flow3, Flow3 ?? new ChartLine()), new ChartLine(ChartLineType.Flow4, Flow4 ?? new ChartLine()));
             }
         }
     }

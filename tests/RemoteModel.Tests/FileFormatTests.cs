@@ -92,6 +92,12 @@ namespace RemoteModel.Tests
         }
 
         [Fact]
+        public void Hssd2DetectorPlotsNoTracesBeforeItsChartIsRead()
+        {
+            Assert.Empty(new Hssd2Detector(3).Chart.ChartRecordPercentageList);
+        }
+
+        [Fact]
         public void EventLogKeepsEventsWithTheirTypes()
         {
             TelrovexDetector detector = new TelrovexDetector(35);
