@@ -192,6 +192,17 @@ namespace RemoteModel.Tests
         }
 
         [Fact]
+        public void LegacyCommandModuleRelaysAreLatched()
+        {
+            ConnectConverter();
+            // The stand-in latches the relays of whichever of its devices a poll addresses.
+            TelrovexCommandModule module = new TelrovexCommandModule(3);
+            ((TelrovexCommandModuleSettings)module.Settings).Relays.Fire2Alarm = true;
+            Succeeds(MainState.SendingPutCommand, () => Core.LatchRelays(module));
+            Assert.Equal(16, StandIn.Bus[3].Relays);
+        }
+
+        [Fact]
         public void LegacySettingsAreReadChangedAndReadBack()
         {
             ConnectConverter();

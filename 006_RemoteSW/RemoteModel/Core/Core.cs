@@ -680,11 +680,13 @@ namespace RemoteModel.Core
         public void LatchRelays(Device device)
         {
             TelrovexDetectorSettings settings = device.Settings as TelrovexDetectorSettings;
-            if (settings == null)
+            TelrovexCommandModuleSettings moduleSettings = device.Settings as TelrovexCommandModuleSettings;
+            if (settings == null && moduleSettings == null)
             {
                 throw new InvalidOperationException(DeviceKey);
             }
-            Begin(MainState.SendingPutCommand, () => Send(ZensaVelMessageEncoding.CreateLatchRelayPoll(device.Address, settings.Relays), (int)ResponseTimeout.QuickQuery, response => Finish()));
+            DeviceRelays relays = settings != null ? settings.Relays : moduleSettings.Relays;
+            Begin(MainState.SendingPutCommand, () => Send(ZensaVelMessageEncoding.CreateLatchRelayPoll(device.Address, relays), (int)ResponseTimeout.QuickQuery, response => Finish()));
         }
 
         private static Detector AsDetector(Device device)
