@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using RemoteModel.Core;
-using RemoteModel.Model;
 using RemoteSW.ViewModels;
 using Xunit;
 using ZensaVel;
@@ -60,23 +59,6 @@ namespace RemoteSW.Tests
             reopened.InitializeOffline();
             reopened.OpenDeviceSettingsFile(file);
             Assert.Equal(42, reopened.DeviceLevels.Fire1Delay);
-        }
-
-        [Fact]
-        public void OfflineBusDevicesTickedAreSavedInTheMask()
-        {
-            string file = Path.Combine(Folder, "module.dfs");
-            TelrovexCommandModule module = new TelrovexCommandModule(0);
-            ((CommandModuleSettings)module.Settings).DevBusSetup = new DeviceBusSetupTelrovex();
-            new DeviceSettingsSerializer().Serialize(file, new SerializableDeviceSettings(module));
-            DeviceSettingsViewModel offline = new DeviceSettingsViewModel(Core, ComManager, Repository, 2, Translator);
-            offline.InitializeOffline();
-            offline.OpenDeviceSettingsFile(file);
-            offline.DeviceBusSetup.BusDevices[9] = true;
-            offline.DoApply(true);
-
-            CommandModuleSettings saved = (CommandModuleSettings)new DeviceSettingsSerializer().Deserialize(file).Settings;
-            Assert.Equal(0x02, ((DeviceBusSetupTelrovex)saved.DevBusSetup).BusDevices[1]);
         }
 
         [Fact]

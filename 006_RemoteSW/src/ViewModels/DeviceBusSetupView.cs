@@ -27,15 +27,6 @@ namespace RemoteSW.ViewModels
             {
                 BusDevices.Add(mask != null && i / 8 < mask.Length && (mask[i / 8] & (1 << (i % 8))) != 0);
             }
-            // A ticked or cleared box replaces its flag; the change goes back into the mask.
-            BusDevices.CollectionChanged += (sender, e) =>
-            {
-                int i = e.NewStartingIndex;
-                if (mask != null && i >= 0 && i / 8 < mask.Length)
-                {
-                    mask[i / 8] = (byte)(BusDevices[i] ? mask[i / 8] | (1 << (i % 8)) : mask[i / 8] & ~(1 << (i % 8)));
-                }
-            };
         }
     }
 }
