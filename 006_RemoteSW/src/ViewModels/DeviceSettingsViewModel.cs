@@ -16,6 +16,7 @@ using RemoteModel.Business;
 using RemoteModel.Communications;
 using RemoteModel.Core;
 using RemoteModel.Model;
+using RemoteSW.Helpers;
 using RemoteSW.Languages;
 using ZensaVel;
 
@@ -108,6 +109,14 @@ namespace RemoteSW.ViewModels
         public DeviceLevels DeviceLevels
         {
             get { return _settings is DetectorSettings ? ((DetectorSettings)_settings).DevLevels : null; }
+        }
+
+        /// <summary>
+        /// Fire2Level in display units, as the levels tab steps it (UnitsConverter).
+        /// </summary>
+        public double DisplayFire2Level
+        {
+            get { return DeviceLevels != null ? UnitsConverter.ConvertObs2Feet(DeviceLevels.Fire2Level) : 0; }
         }
 
         public DeviceBusSetupView DeviceBusSetup
@@ -559,6 +568,7 @@ namespace RemoteSW.ViewModels
         {
             OnPropertyChanged(() => Settings);
             OnPropertyChanged(() => DeviceLevels);
+            OnPropertyChanged(() => DisplayFire2Level);
             OnPropertyChanged(() => DeviceBusSetup);
             OnPropertyChanged(() => DeviceDate);
             OnPropertyChanged(() => IsOffline);

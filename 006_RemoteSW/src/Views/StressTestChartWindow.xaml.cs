@@ -64,7 +64,7 @@ namespace RemoteSW.Views
     private void BaseWindow_Closing(object sender, CancelEventArgs e)
     {
       ((StressTestChartViewModel)_viewModel).OnDispose();
-      _locator.StressTestLogWin = null;            
+      _locator.StressTestChartWin = null;            
     }
   }
 }
