@@ -114,5 +114,60 @@ namespace RemoteSW.Tests
             offline.OpenChartRecordFile(rcw);
             Assert.Equal(samples, offline.LineGraphs1[0].Count);
         }
+
+        [Fact]
+        public void CancelledChartModeLeavesTheNextReadWorking()
+        {
+            ConnectAndScan();
+            ChartRecordViewModel chart = new ChartRecordViewModel(Core, Repository, 1, Translator);
+            chart.InitializeMode();
+            chart.CurrentDeviceAddress = 5;
+            chart.CancelButtonCommand.Execute();
+            // Detector 5's event log comes in segments, as a Multisense chart record does.
+            Core.StartReadEventLog(Repository.GetDevice(5));
+            Finished(MainState.ReadingEventLog, 30000);
+        }
+
+        [Fact]
+        public void FailedSettingsFileShowsItsErrorAndLeavesTheWindowOpen()
+        {
+            string file = Path.Combine(Folder, "broken.dfs");
+            File.WriteAllText(file, "not a settings file");
+            DeviceSettingsViewModel offline = new DeviceSettingsViewModel(Core, ComManager, Repository, 2, Translator);
+            string error = null;
+            WindowActionEventArgs action = null;
+            offline.Error += (sender, e) => error = e.Message;
+            offline.WindowActionRequested += (sender, e) => action = e;
+            offline.InitializeOffline();
+            offline.OpenDeviceSettingsFile(file);
+            Assert.Equal(Translator["ERR_SAVE_OPENFILE"], error);
+            Assert.Null(action);
+        }
+
+        [Fact]
+        public void LegacyClockYearIsShownAndStoredInTwoDigits()
+        {
+            ConnectAndScan();
+            DeviceSettingsViewModel settings = ReadSettings(3);
+            Assert.Equal(new System.DateTime(2020, 6, 1), settings.DeviceDate);
+            settings.DeviceDate = new System.DateTime(2031, 2, 3);
+            Assert.Equal(31, settings.Settings.DevTime.Year);
+            settings.OnDispose();
+        }
+
+        [Fact]
+        public void ResetSuccessIsShownAsANotice()
+        {
+            ConnectAndScan();
+            DeviceSettingsViewModel settings = ReadSettings(3);
+            ErrorMessageEventArgs notice = null;
+            settings.Error += (sender, e) => notice = e;
+            settings.ResetCommand.Execute();
+            Finished(MainState.MasterReset);
+            WaitFor(() => notice != null);
+            Assert.Equal(Translator["DIAG_SUCCESS"], notice.Message);
+            Assert.False(notice.IsError);
+            settings.OnDispose();
+        }
     }
 }

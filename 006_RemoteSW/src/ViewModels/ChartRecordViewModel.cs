@@ -5,8 +5,9 @@
  * OperationFinished events, which refresh the bound properties and estimate the remaining time.
  * For Multisense detectors saving on the fly, the same events write each arriving segment into
  * numbered CSV part files. A polling timer keeps Live mode going, and opening a saved recording
- * switches the model to offline. Each Initialize variant re-subscribes the core events and clears
- * the current device, and RestoreChartDownloadProperties ends a download by closing any open CSV
+ * switches the model to offline. Initialize and InitializeOffline re-subscribe the core events
+ * (InitializeMode drops them), each variant clears the current device, and
+ * RestoreChartDownloadProperties ends a download by closing any open CSV
  * writer and deleting the temporary first-part file.
  */
 using System;
@@ -875,14 +876,12 @@ namespace RemoteSW.ViewModels
 
         public void InitializeMode()
         {
-            // The unsubscribe-then-subscribe pair leaves exactly one handler for each event, even
-            // when initialization runs more than once on this instance.
+            // The selection form needs no core events, and a cancelled choice leaves none behind;
+            // the chart window's Initialize subscribes.
             if (_core != null)
             {
                 _core.PropertyChanged -= _core_PropertyChanged;
                 _core.OperationFinished -= _core_OperationFinished;
-                _core.PropertyChanged += _core_PropertyChanged;
-                _core.OperationFinished += _core_OperationFinished;
             }
 
             _currentDevice = null;

@@ -125,24 +125,26 @@ namespace RemoteSW.ViewModels
         }
 
         /// <summary>
-        /// Date part of the settings' clock, for the date picker.
+        /// Date part of the settings' clock, for the date picker; a legacy device keeps the year
+        /// in two digits (as Core.StartSetDateTime sets it).
         /// </summary>
         public DateTime? DeviceDate
         {
             get
             {
                 DeviceTime time = _settings != null ? _settings.DevTime : null;
-                if (time == null || time.Year < 1 || time.Month < 1 || time.Month > 12 || time.Day < 1 || time.Day > DateTime.DaysInMonth(time.Year, time.Month))
+                int year = time == null ? 0 : IsLegacy ? time.Year + 2000 : time.Year;
+                if (time == null || year < 1 || time.Month < 1 || time.Month > 12 || time.Day < 1 || time.Day > DateTime.DaysInMonth(year, time.Month))
                 {
                     return null;
                 }
-                return new DateTime(time.Year, time.Month, time.Day);
+                return new DateTime(year, time.Month, time.Day);
             }
             set
             {
                 if (value.HasValue && _settings != null && _settings.DevTime != null)
                 {
-                    _settings.DevTime.Year = (ushort)value.Value.Year;
+                    _settings.DevTime.Year = (ushort)(IsLegacy ? value.Value.Year % 100 : value.Value.Year);
                     _settings.DevTime.Month = (byte)value.Value.Month;
                     _settings.DevTime.Day = (byte)value.Value.Day;
                     OnPropertyChanged(() => DeviceDate);
@@ -315,7 +317,6 @@ namespace RemoteSW.ViewModels
             catch (Exception)
             {
                 OnError(new ErrorMessageEventArgs(_translator["ERR_SAVE_OPENFILE"], true));
-                OnWindowAction(new WindowActionEventArgs(WindowAction.Close, RemoteWindowType.DeviceSettings));
             }
         }
 
@@ -389,7 +390,7 @@ namespace RemoteSW.ViewModels
             {
                 if (WriteSettingsFile(_filePath))
                 {
-                    OnInformation(new MessageEventArgs(_translator["DIAG_SUCCESS"]));
+                    OnError(new ErrorMessageEventArgs(_translator["DIAG_SUCCESS"], false));
                 }
                 return;
             }
@@ -535,12 +536,12 @@ namespace RemoteSW.ViewModels
                     if (_writingSettings)
                     {
                         _writingSettings = false;
-                        OnInformation(new MessageEventArgs(_translator["DIAG_SUCCESS"]));
+                        OnError(new ErrorMessageEventArgs(_translator["DIAG_SUCCESS"], false));
                     }
                     break;
                 case MainState.MasterReset:
                 case MainState.Start:
-                    OnInformation(new MessageEventArgs(_translator["DIAG_SUCCESS"]));
+                    OnError(new ErrorMessageEventArgs(_translator["DIAG_SUCCESS"], false));
                     break;
             }
         }

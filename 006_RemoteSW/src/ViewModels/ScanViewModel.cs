@@ -344,8 +344,8 @@ namespace RemoteSW.ViewModels
 
         private Boolean CanPauseResumeScan()
         {
-            // Enabled only while scanning with a user request other than None and Aborting.
-            return ((_core.CurrentState == MainState.BusScanning) && _core.UserRequest != AsyncUserRequest.None && _core.UserRequest != AsyncUserRequest.Aborting);
+            // Enabled only while scanning with a user request other than Aborting.
+            return ((_core.CurrentState == MainState.BusScanning) && _core.UserRequest != AsyncUserRequest.Aborting);
         }
 
         #endregion
