@@ -105,9 +105,9 @@ namespace RemoteSW.Tests
         }
 
         /// <summary>
-        /// Connects and scans the stand-in's bus as the scan window does.
+        /// Connects and scans the stand-in's bus as the scan window does; whileScanning runs as the scan starts.
         /// </summary>
-        protected void ConnectAndScan()
+        protected void ConnectAndScan(Action<ScanViewModel> whileScanning = null)
         {
             Connect();
             ScanViewModel scan = new ScanViewModel(Core, Repository, Translator);
@@ -116,6 +116,7 @@ namespace RemoteSW.Tests
             scan.From = 3;
             scan.To = 5;
             scan.Scan(true);
+            whileScanning?.Invoke(scan);
             // Address 4 stays silent through two retries of 3 s.
             Finished(MainState.BusScanning, 20000);
             scan.OnDispose();
@@ -165,6 +166,20 @@ namespace RemoteSW.Tests
             scan.From = 1;
             scan.Scan(false);
             Assert.StartsWith(Translator["PUT_ERR_INVALID"], error);
+        }
+
+        [Fact]
+        public void RunningScanIsPausedAndResumed()
+        {
+            ConnectAndScan(scan =>
+            {
+                Assert.True(scan.PauseResumeScanCommand.CanExecute());
+                scan.PauseResumeScanCommand.Execute();
+                Assert.Equal(AsyncUserRequest.Paused, Core.UserRequest);
+                Assert.True(scan.PauseResumeScanCommand.CanExecute());
+                scan.PauseResumeScanCommand.Execute();
+                Assert.Equal(AsyncUserRequest.None, Core.UserRequest);
+            });
         }
 
         [Fact]
