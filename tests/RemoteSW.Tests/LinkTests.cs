@@ -98,9 +98,12 @@ namespace RemoteSW.Tests
         {
             DeviceSettingsViewModel settings = new DeviceSettingsViewModel(Core, ComManager, Repository, 2, Translator);
             settings.Initialize();
+            int shown = 0;
+            settings.PropertyChanged += (sender, e) => shown += e.PropertyName == "Settings" ? 1 : 0;
             settings.CurrentDeviceAddress = address;
             Finished(MainState.SendingGetCommand);
-            WaitFor(() => settings.DeviceLevels != null);
+            // The setter shows a copy at once; the view model's handler of the read shows a fresh one.
+            WaitFor(() => shown == 2);
             return settings;
         }
 
