@@ -125,6 +125,7 @@ namespace Connection
 			{
 				_tcpClient.Close();
 			}
+			ConfigureConnection();
 			IsPortConnected = false;
 		}
 	}
