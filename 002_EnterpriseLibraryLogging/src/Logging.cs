@@ -22,7 +22,7 @@ namespace EnterpriseLibraryLogging
                     Dictionary<string, object> extendedProperties = new Dictionary<string, object>();
                     if (!string.IsNullOrEmpty(logEntry.MethodName) || !string.IsNullOrEmpty(logEntry.ClassName))
                     {
-                        extendedProperties.Add(logEntry.MethodName, logEntry.ClassName);
+                        extendedProperties.Add(logEntry.MethodName ?? string.Empty, logEntry.ClassName);
                     }
                     LogEntry logE = new LogEntry();
                     {
