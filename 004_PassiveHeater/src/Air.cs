@@ -149,7 +149,7 @@ namespace PassiveHeater
             }
             else // wall
             {
-                Ra = (GRAVITY * beta * (AmbientTemperature - Ts) * Math.Pow(
+                Ra = (GRAVITY * beta * Math.Abs(AmbientTemperature - Ts) * Math.Pow(
                 height, 3)) / (division1 * division2);
 
                 double M = 0.5168 * Math.Pow(Ra, 0.25);
@@ -158,7 +158,7 @@ namespace PassiveHeater
 
                 double factor2 = (2.0 / (Math.Log(1.0 + 2.0 / M)) * Y / Math.Log(1.0 + Y));
                 double factor1 = 0.1031 * Math.Pow(Ra, 0.3333333) / (1.0 + 1.0262E9 / Ra);
-                H_average = (Math.Pow((Math.Pow(factor2, 6.0) + Math.Pow(factor1, 6.0)), 0.1666666666)) * conduc / height;
+                H_average = Ra > 0.0 ? (Math.Pow((Math.Pow(factor2, 6.0) + Math.Pow(factor1, 6.0)), 0.1666666666)) * conduc / height : 0.0;
             }
 
            double area = Math.PI * outerDiameter * 0.10;
