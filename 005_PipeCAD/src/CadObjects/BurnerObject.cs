@@ -28,7 +28,11 @@ namespace PipeCAD.CadObjects
 
         public override CadObject Clone()
         {
-            return new BurnerObject(StartPosition.Clone(), Layer);
+            BurnerObject clone = new BurnerObject(StartPosition.Clone(), Layer);
+            clone.HRRPUA = HRRPUA;
+            clone.Size = Size;
+            clone.Fuel = Fuel;
+            return clone;
         }
 
         protected override Shape CreateFigure(Coordinate drawPosition)
