@@ -176,8 +176,9 @@ namespace PipeCAD.CadObjects
                 figure.Data = figureGroup;
                 return figure;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError(ex.ToString());
                 return null;
             }
        }
