@@ -44,7 +44,7 @@ namespace PipeCAD.CadObjects
 
                 Point position = drawPosition.GetCoordinateFromView(false);
 
-                int iSize = Convert.ToInt32((Zoomer.Singleton.Zoom / 20)) * ObjectColors.Instance.Ancillary.Width;
+                double iSize = Zoomer.Singleton.Zoom / 20 * ObjectColors.Instance.Ancillary.Width;
                 
                  figure.Points.Add(new Point (position.X, position.Y - iSize));
                  figure.Points.Add(new Point(position.X + iSize, position.Y + iSize));
