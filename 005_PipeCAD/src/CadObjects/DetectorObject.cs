@@ -250,7 +250,7 @@ namespace PipeCAD.CadObjects
 
             int tmpType;
             if ((int.TryParse(XmlReader.Singleton.GetInternalData(XmlReader.InternalTitle.HOLECALCOPTIONS, XmlReader.InternalNode.TYPE), out tmpType))
-                && (tmpType <= (int)detectorType.UNASSIGNED))
+                && (tmpType < (int)detectorType.UNASSIGNED))
                 _detType = (detectorType)tmpType;
 
             if (!int.TryParse(XmlReader.Singleton.GetInternalData(XmlReader.InternalTitle.HOLECALCOPTIONS, GetXMLNode(this._detType), XmlReader.InternalNode.DEFAULT), out this.PartNumber))
