@@ -299,13 +299,15 @@ namespace PipeCAD.CadObjects
         }
         private Vector3 GetRotatedPosition(Vector3 position, double sinAngle, double cosAngle, double rotation, Vector3 scale, Vector3 startPoint)
         {
-            var dfRotationX = position.X * cosAngle - position.Y * sinAngle;
-            var dfRotationY = position.Y * cosAngle + position.X * sinAngle;
-            var dfRotationZ = position.Z;
+            var posX = position.X * Math.Abs(scale.X);
+            var posY = position.Y * Math.Abs(scale.Y);
+            var dfRotationX = posX * cosAngle - posY * sinAngle;
+            var dfRotationY = posY * cosAngle + posX * sinAngle;
+            var dfRotationZ = position.Z * Math.Abs(scale.Z);
             if (scale.Z < 0)
             {
-                dfRotationX = -(position.X * cosAngle + position.Y * sinAngle);
-                dfRotationY = (position.Y * cosAngle - position.X * sinAngle);
+                dfRotationX = -(posX * cosAngle + posY * sinAngle);
+                dfRotationY = (posY * cosAngle - posX * sinAngle);
             }
             if (scale.X < 0)
             {
@@ -320,13 +322,15 @@ namespace PipeCAD.CadObjects
 
         private Vector3 GetRotatedPosition(Vector2 position, double sinAngle, double cosAngle, double rotation, Vector3 scale, Vector3 startPoint)
         {
-            var dfRotationX = position.X * cosAngle - position.Y * sinAngle;
-            var dfRotationY = position.Y * cosAngle + position.X * sinAngle;
+            var posX = position.X * Math.Abs(scale.X);
+            var posY = position.Y * Math.Abs(scale.Y);
+            var dfRotationX = posX * cosAngle - posY * sinAngle;
+            var dfRotationY = posY * cosAngle + posX * sinAngle;
             var dfRotationZ = (double)0;
             if (scale.Z < 0)
             {
-                dfRotationX = -(position.X * cosAngle + position.Y * sinAngle);
-                dfRotationY = (position.Y * cosAngle - position.X * sinAngle);
+                dfRotationX = -(posX * cosAngle + posY * sinAngle);
+                dfRotationY = (posY * cosAngle - posX * sinAngle);
             }
             if (scale.X < 0)
             {
@@ -402,9 +406,9 @@ namespace PipeCAD.CadObjects
         {
             var v = GetCoordinateFromVector(centerPoint);
             var center = GetCoordinateFromView(v);
-            var dia = dxfEllipse.MinorAxis / dxfEllipse.MajorAxis;
+            var dia = dxfEllipse.MinorAxis;
             if (dia * Scale > 0)
-                dc.DrawEllipse(null, pen, center, dia * Scale * Zoomer.Singleton.Zoom / 100, dia * Scale * Zoomer.Singleton.Zoom / 100);
+                dc.DrawEllipse(null, pen, center, dxfEllipse.MajorAxis / 2 * Scale * Zoomer.Singleton.Zoom / 100, dxfEllipse.MinorAxis / 2 * Scale * Zoomer.Singleton.Zoom / 100);
         }
         private void AddLines(DrawingContext dc, Pen pen)
         {
@@ -431,7 +435,7 @@ namespace PipeCAD.CadObjects
         {
             foreach (var dxfPolyline in Document.LwPolylines)
             {
-                DrawLwPolyline(dc, pen, dxfPolyline, dxfPolyline.Vertexes[0].Location);
+                DrawLwPolyline(dc, pen, dxfPolyline, dxfPolyline.Vertexes[0].Location, dxfPolyline.IsClosed);
             }
         }
         private void AddCircles(DrawingContext dc, Pen pen)
@@ -534,7 +538,7 @@ namespace PipeCAD.CadObjects
                     var count = 10;
                     var dxfArcPolyline = dxfArc.ToPolyline(count);
                     var startPos = GetRotatedPosition(dxfArcPolyline.Vertexes[0].Location, cosAngle, sinAngle, rotation, scale, startPoint);
-                    for (var i = 1; i < dxfArcPolyline.Vertexes.Count - 1; i++)
+                    for (var i = 1; i < dxfArcPolyline.Vertexes.Count; i++)
                     {
                         var endPos = GetRotatedPosition(dxfArcPolyline.Vertexes[i].Location, cosAngle, sinAngle, rotation, scale, startPoint);
                         DrawLine(dc, pen, startPos, endPos);
@@ -573,7 +577,7 @@ namespace PipeCAD.CadObjects
         {
             foreach (var dxfInsert in Document.Inserts)
             {
-                if (dxfInsert.Scale.Z < 0)
+                if (dxfInsert.Scale.Z >= 0)
                 {
                     AddInserts(dc, pen, dxfInsert, dxfInsert.Position, (dxfInsert.Rotation % 360), dxfInsert.Scale);
                 }
