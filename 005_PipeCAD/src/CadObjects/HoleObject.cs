@@ -181,6 +181,8 @@ namespace PipeCAD.CadObjects
             }
             catch
             {
+                //Validation could not be completed: print Wrong pipe-xyz coordinates error
+                return ErrorType.ERR_CADOBJECT_BADHOLEPOSITION;
             }
 
             //No error
