@@ -242,6 +242,8 @@ namespace PipeCAD.CadObjects
                     DrawingFigure.Stroke = color;
                     if (_background)
                         DrawingFigure.Fill = Brushes.White;
+                    else
+                        DrawingFigure.Fill = null;
                 }
             }
             catch
