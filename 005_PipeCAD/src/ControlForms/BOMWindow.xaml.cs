@@ -198,7 +198,7 @@ namespace PipeCAD.ControlForms
 
                 // Pipes
                 var fLength = (double)PipeTypeManager.pipeTypeManager.Length;
-                int pipeQuantity = (int)((pipeLength + (fLength - 1.0)) / fLength);
+                int pipeQuantity = (int)Math.Ceiling(pipeLength / fLength);
                 ShowPipeDescription(pipeQuantity, dataTable);
 
                 // Populate BOM datagrid
@@ -465,39 +465,40 @@ namespace PipeCAD.ControlForms
 
         void SaveCSVFile(string filename)
         {
+            StreamWriter sWriter = null;
             try
             {
-                var sWriter = new StreamWriter(filename);
+                sWriter = new StreamWriter(filename);
 
                 // Customer and contact information
-                sWriter.WriteLine(lbl_company.Content + ", " + lbl_companyText.Content);
-                sWriter.WriteLine(lbl_address.Content + ", " + lbl_addressText1.Content);
-                sWriter.WriteLine(", " + lbl_addressText2.Content);
-                sWriter.WriteLine(", " + lbl_addressText3.Content);
-                sWriter.WriteLine(", " + lbl_addressText4.Content);
-                sWriter.WriteLine(lbl_phone.Content + ", " + lbl_phoneText.Content);
-                sWriter.WriteLine(lbl_contactName.Content + ", " + lbl_contactNameText.Content);
-                sWriter.WriteLine(lbl_contactTitle.Content + ", " + lbl_contactTitleText.Content);
+                sWriter.WriteLine(CsvField(lbl_company.Content) + "," + CsvField(lbl_companyText.Content));
+                sWriter.WriteLine(CsvField(lbl_address.Content) + "," + CsvField(lbl_addressText1.Content));
+                sWriter.WriteLine("," + CsvField(lbl_addressText2.Content));
+                sWriter.WriteLine("," + CsvField(lbl_addressText3.Content));
+                sWriter.WriteLine("," + CsvField(lbl_addressText4.Content));
+                sWriter.WriteLine(CsvField(lbl_phone.Content) + "," + CsvField(lbl_phoneText.Content));
+                sWriter.WriteLine(CsvField(lbl_contactName.Content) + "," + CsvField(lbl_contactNameText.Content));
+                sWriter.WriteLine(CsvField(lbl_contactTitle.Content) + "," + CsvField(lbl_contactTitleText.Content));
 
                 // Job information
-                sWriter.WriteLine(lbl_project.Content + ", " + lbl_projectText.Content);
-                sWriter.WriteLine(lbl_number.Content + ", " + lbl_numberText.Content);
-                sWriter.WriteLine(lbl_account.Content + ", " + lbl_accountText.Content);
-                sWriter.WriteLine(lbl_description.Content + ", " + lbl_descriptionText.Content);
-                sWriter.WriteLine(lbl_location.Content + ", " + lbl_locationText.Content);
-                sWriter.WriteLine(lbl_designer.Content + ", " + lbl_designerText.Content);
-                sWriter.WriteLine(lbl_installer.Content + ", " + lbl_installerText.Content);
+                sWriter.WriteLine(CsvField(lbl_project.Content) + "," + CsvField(lbl_projectText.Content));
+                sWriter.WriteLine(CsvField(lbl_number.Content) + "," + CsvField(lbl_numberText.Content));
+                sWriter.WriteLine(CsvField(lbl_account.Content) + "," + CsvField(lbl_accountText.Content));
+                sWriter.WriteLine(CsvField(lbl_description.Content) + "," + CsvField(lbl_descriptionText.Content));
+                sWriter.WriteLine(CsvField(lbl_location.Content) + "," + CsvField(lbl_locationText.Content));
+                sWriter.WriteLine(CsvField(lbl_designer.Content) + "," + CsvField(lbl_designerText.Content));
+                sWriter.WriteLine(CsvField(lbl_installer.Content) + "," + CsvField(lbl_installerText.Content));
 
                 sWriter.WriteLine();
 
                 // Write the datagrid
-                sWriter.WriteLine(Translator.GetString("PROJ_PROPS_DESCRIPTION", "Description") + ", " + Translator.GetString("BOM_PARTNUMBER", "Part number") + ", " + Translator.GetString("BOM_QUANTITY", "Quantity"));
+                sWriter.WriteLine(CsvField(Translator.GetString("PROJ_PROPS_DESCRIPTION", "Description")) + "," + CsvField(Translator.GetString("BOM_PARTNUMBER", "Part number")) + "," + CsvField(Translator.GetString("BOM_QUANTITY", "Quantity")));
                 for (int i = 0; i < _dataTable.Rows.Count; i++)
                 {
                     string contents = string.Empty;
                     foreach (var item in _dataTable.Rows[i].ItemArray)
                     {
-                        contents += item.ToString() + ", ";
+                        contents += CsvField(item) + ",";
                     }
                     sWriter.WriteLine(contents);
                 }
@@ -509,6 +510,19 @@ namespace PipeCAD.ControlForms
             {
                 MessageBox.Show(ex.Message, "PipeCAD");
             }
+            finally
+            {
+                if (sWriter != null)
+                {
+                    sWriter.Dispose();
+                }
+            }
+        }
+
+        private static string CsvField(object value)
+        {
+            var text = value == null ? string.Empty : value.ToString();
+            return "\"" + text.Replace("\"", "\"\"") + "\"";
         }
     }
 }
