@@ -44,6 +44,7 @@ namespace PipeCAD.ControlForms
                 if(_resultsDatabase == null)
                 {
                     Close();
+                    return;
                 }
                 Title = Translator.GetString("MENUITEM_DRILLSCHEDULE", "Drill Schedule");
                 if (_resultsDatabase.Count > 0)
@@ -150,7 +151,7 @@ namespace PipeCAD.ControlForms
             Title = Translator.GetString("MENUITEM_DRILLSCHEDULE", "Drill Schedule");
             if(_resultsDatabase.Count > 0)
             {
-                RefreshDatagrid();
+                RefreshDatagrid(Layer == null);
             }
         }
 
@@ -178,9 +179,13 @@ namespace PipeCAD.ControlForms
                 foreach (ResultsObjectDatabase resultsObjectDatabaseSearching in _resultsDatabase)
                 {
                     DetectorObject det = resultsObjectDatabaseSearching.GetDetector();
-                    if (treeViewItem.Parent is TreeView || det.Layer.Tag.Equals(treeViewItem.Tag) || det.Layer.Tag.Equals(((TreeViewItem)treeViewItem.Parent).Tag))
+                    if (treeViewItem == null || treeViewItem.Parent is TreeView || det.Layer.Tag.Equals(treeViewItem.Tag) || det.Layer.Tag.Equals(((TreeViewItem)treeViewItem.Parent).Tag))
                         break;
                     result++;
+                }
+                if (result >= _resultsDatabase.Count)
+                {
+                    result = 0;
                 }
                 resultsObjectDatabase = _resultsDatabase[result];
                 if (updateLayer)
@@ -366,7 +371,7 @@ namespace PipeCAD.ControlForms
             {
                 _layer = layer;
                 gridLayout.Children.Clear();
-                double left = 10000, right = 0, up = 10000, down = 0;
+                double left = double.MaxValue, right = double.MinValue, up = double.MaxValue, down = double.MinValue;
                 gridLayout.Width = layoutScroll.Width - 20;
                 DetectorObject detector = resultsDatabase.GetDetector();
                 Point begin = new Point(detector.StartPosition.X + detector.StartPosition.Z, -detector.StartPosition.Y - detector.StartPosition.Z);
