@@ -195,6 +195,7 @@ namespace PipeCAD.ControlForms
                                         {
                                             cbx_TypeSelect.Items.Add(micra10Item);
                                         }
+                                        break;
                                     }
                                     if (!FirstTime)
                                        SetDetectorType(micra10Item, miltisenseItem);
@@ -411,7 +412,7 @@ namespace PipeCAD.ControlForms
                 if ((_length % 1 != 0) || (_width % 1 != 0) || (_height % 1 != 0))
                     _resolution = 0.1;
 
-                _area += _length + _width + _height;
+                _area = 20 + _length + _width + _height;
                 Misc.Zoomer.Singleton.Granularity = Math.Min(Misc.Zoomer.Singleton.Granularity, _resolution);
                 Misc.Zoomer.Singleton.Area = Math.Max(Misc.Zoomer.Singleton.Area, _area);
                 Misc.Zoomer.Singleton.ResizeSnap();
