@@ -42,6 +42,7 @@ namespace PipeCAD.ControlForms
                 if (_resultsDatabase == null)
                 {
                     Close();
+                    return;
                 }
                 this.Title = Translator.GetString("MENUITEM_PIPESCHEDULE", "Pipe Schedule");
 
@@ -142,7 +143,7 @@ namespace PipeCAD.ControlForms
                 this.Title = Translator.GetString("MENUITEM_PIPESCHEDULE", "Pipe Schedule");
                 if (_resultsDatabase.Count > 0)
                 {
-                    RefreshDatagrid();
+                    RefreshDatagrid(Layer == null);
                 }
         }
 
@@ -169,10 +170,10 @@ namespace PipeCAD.ControlForms
                 _detector = detector;
                 
                 gridLayout.Children.Clear();
-                double leftMargin = 10000d;
-                double rightMargin = 0;
-                double topMargin = 10000d;
-                double bottomMargin = 0;
+                double leftMargin = double.MaxValue;
+                double rightMargin = double.MinValue;
+                double topMargin = double.MaxValue;
+                double bottomMargin = double.MinValue;
                 gridLayout.Width = (layoutScroll.Width - 20);
                 Point start2DPosition = new Point(detector.StartPosition.X + detector.StartPosition.Z, -detector.StartPosition.Y - detector.StartPosition.Z);
                 GetMargins(start2DPosition.X, ref leftMargin, ref rightMargin);
@@ -306,11 +307,15 @@ namespace PipeCAD.ControlForms
                 foreach (ResultsObjectDatabase resultsDatabase in _resultsDatabase)
                 {
                     detector = resultsDatabase.GetDetector();
-                    if (treeItem0.Parent is TreeView || 
+                    if (treeItem0 == null || treeItem0.Parent is TreeView || 
                         detector.Layer.Tag.Equals(treeItem0.Tag) ||
                         detector.Layer.Tag.Equals(((TreeViewItem)treeItem0.Parent).Tag))
                         break;
                     index++;
+                }
+                if (index >= _resultsDatabase.Count)
+                {
+                    index = 0;
                 }
                 ResultsObjectDatabase cadDatabase = _resultsDatabase[index];
                 if(updateLayer == true)
@@ -405,19 +410,19 @@ namespace PipeCAD.ControlForms
                 List<CadObject> pipeDatabase = cadDatabase.GetPipeDatabase(layer);
                 List<CadObject> holeDatabase = cadDatabase.GetHoleDatabase(layer);
 
+                _pipeList = new List<PipeObject>();
+
                 if (pipeDatabase == null)
                 {
                     return;
                 }
-
-                _pipeList = new List<PipeObject>();
                 
                 PrintDataTable(pipeDatabase, holeDatabase, dataTable, ref pipeLength, ref i, layer);
 
                 var pipeType = PipeTypeManager.pipeTypeManager;
                 double maxPipeLength = pipeType.Length;
 
-                int requiredPipeLengths = (int)((pipeLength + (maxPipeLength - 1)) / maxPipeLength);
+                int requiredPipeLengths = (int)Math.Ceiling(pipeLength / maxPipeLength);
 
                 //Required pipe lengths
                 if (requiredPipeLengths > 0)
@@ -472,7 +477,7 @@ namespace PipeCAD.ControlForms
                     lbl_WarningsText.Visibility = Visibility.Visible;
                     tbx_WarningsText.Text += Translator.GetString("WARNING_PIPERUNLENGTH", "WARNING - this pipe run length exceeds the maximum limit") + Environment.NewLine;
                 }
-                if (Translator.Singleton.Convert2Meters(pipeRunLength, 3) > detector.GetMaxTotalPipeLength())
+                if (Translator.Singleton.Convert2Meters(cadDatabase.GetTotalPipeLength(true), 3) > detector.GetMaxTotalPipeLength())
                 {
                     lbl_WarningsText.Visibility = Visibility.Visible;
                     tbx_WarningsText.Text += Translator.GetString("WARNING_TOTALPIPELENGTH", "WARNING - the total pipe length exceeds the maximum limit") + Environment.NewLine;
@@ -524,12 +529,15 @@ namespace PipeCAD.ControlForms
             catch
             {
             }
-            Layer = layer;
-            if(Layer.HasItems)
+            if (layer != null && Layer != layer && !layer.Items.Contains(Layer))
             {
-                Layer = (TreeViewItem)Layer.Items[0];
+                Layer = layer;
+                if(Layer.HasItems)
+                {
+                    Layer = (TreeViewItem)Layer.Items[0];
+                }
+                WindowHelper.HighlightTreeView(mainTreeView, Layer.Tag);
             }
-            WindowHelper.HighlightTreeView(mainTreeView, Layer.Tag);
         }
 
         #endregion
