@@ -94,7 +94,7 @@ namespace PipeCAD.ControlForms
 
             // Reset the datagrid in case a sytem unit was changed
             if (_resultsDatabase.Count > 0)
-                RefreshDatagrid();
+                RefreshDatagrid(Layer == null);
         }
 
         /// <summary>
@@ -122,11 +122,14 @@ namespace PipeCAD.ControlForms
                 foreach (ResultsObjectDatabase dbase in _resultsDatabase)
                 {
                     DetectorObject detector = dbase.GetDetector();
-                    if (newLayer.Parent is TreeView || detector.Layer.Tag.Equals(newLayer.Tag) || detector.Layer.Tag.Equals(((TreeViewItem)newLayer.Parent).Tag))
+                    if (newLayer == null || newLayer.Parent is TreeView || detector.Layer.Tag.Equals(newLayer.Tag) || detector.Layer.Tag.Equals(((TreeViewItem)newLayer.Parent).Tag))
                         break;
 
                     i++;
                 }
+
+                if (i >= _resultsDatabase.Count)
+                    i = 0;
 
                 // Fill in results information for that layer
                 ResultsObjectDatabase resultsObject = _resultsDatabase[i];
