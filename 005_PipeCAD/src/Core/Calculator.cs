@@ -676,6 +676,7 @@ namespace PipeCAD.Core
             }
             catch (Exception)
             {
+                return ErrorMsg.ErrorType.ERR_CALC_INTERNAL;
                  
             }
 
@@ -747,7 +748,7 @@ namespace PipeCAD.Core
 
             if (reynolds < 2000)
             {
-                afl = 64 / reynolds;
+                afl = (v_zero * v_zero / 19.614) * (64 / reynolds) * length / this._pipeInnerDiameter;
             }
 
             double elbowLost = this.CalculateElbowLost(v_zero);
@@ -1390,8 +1391,14 @@ namespace PipeCAD.Core
                 if (cadObject is TpieceObject)
                 {
                     TpieceObject tpieceObject = (TpieceObject)cadObject;
-                    AreHolesBalanced(tpieceObject.HoleDatabase1, holeSize);
-                    AreHolesBalanced(tpieceObject.HoleDatabase2, holeSize);
+                    if (!AreHolesBalanced(tpieceObject.HoleDatabase1, holeSize))
+                    {
+                        return false;
+                    }
+                    if (!AreHolesBalanced(tpieceObject.HoleDatabase2, holeSize))
+                    {
+                        return false;
+                    }
 
                 }
                 if (cadObject is HoleObject)
@@ -1636,6 +1643,7 @@ namespace PipeCAD.Core
             }
             catch (Exception)
             {
+                return ErrorMsg.ErrorType.ERR_CALC_INTERNAL;
                 
             }
 
@@ -1834,6 +1842,7 @@ namespace PipeCAD.Core
             }
             catch
             {
+                return ErrorMsg.ErrorType.ERR_CALC_INTERNAL;
                 
             }
 
