@@ -594,7 +594,7 @@ namespace PipeCAD.Core
                         else if (angle == 0)
                         {
                             // Sockets must be between pipes but not if they are different
-                            counts.sockets -= 1;
+                            counts.sockets += 1;
                         } else
                         {
                             lastPipe.IsSelected = true;
