@@ -507,7 +507,6 @@ namespace PipeCAD.Core
 
                             using (MemoryStream ms = new MemoryStream())
                             {
-                                encoder.Frames.Add(BitmapFrame.Create(drawing.GetBitmapImage()));
                                 encoder.Save(ms);
                                 storedImage.bitmap = ms.ToArray();
                             }
@@ -995,7 +994,9 @@ namespace PipeCAD.Core
                 pipeNodes.Sort();
                 for (int i = 0; i < pipeNodes.Count; ++i)
                 {
-                    Int32.TryParse(pipeNodes[i].Split('_')[1], out count);
+                    int nodeNumber;
+                    if (Int32.TryParse(pipeNodes[i].Split('_')[1], out nodeNumber) && nodeNumber > count)
+                        count = nodeNumber;
                 }
 
                 pipeNodeName = pipeNodeName + (count + 1);
@@ -1241,7 +1242,7 @@ namespace PipeCAD.Core
                         detectorObject.MaxHoleSize = Math.Round(detector.maxHoleSize * 0.0393700787, 3); // mm to Inch
                         detectorObject.Sensitivity = Math.Round(detector.sensitivity / 3.2808399, 3); // 1 / meters to 1 / ft
                     }
-                    AddDetectorLabels(detector, tvi, convert);
+                    AddDetectorLabels(detector, detectorTvi, convert);
                     AddDetectorPiperuns(detector, tvi, detectorTvi, detectorObject, convert);
                     PiperunManager.EnablePipeRunMenus(detectorObject);
                     detectorTvi.IsExpanded = true;
@@ -1295,7 +1296,7 @@ namespace PipeCAD.Core
                     piperunTvi.Header = piperun.name;
                     piperunTvi.Tag = piperun.layerTag;
                     detectorTvi.Items.Add(piperunTvi);
-                    AddPiperunLabels(piperun, tvi, convert);
+                    AddPiperunLabels(piperun, piperunTvi, convert);
                     foreach (Pipe pipe in piperun.pipeDatabase)
                     {
                         Coordinate startPosition = Translator.Singleton.TranslateCoordinate(pipe.startX, pipe.startY, pipe.startZ, convert);
