@@ -389,7 +389,7 @@ namespace PipeCAD.Core
                         if (PiperunManager.Singleton.IsDrawableObject(cadObject, layer) && currentObject.IsPointOnLabel(snapPosition))
                         {
                             cadObject.IsMouseOver = true;
-                            MainWindow.Singleton.text_2ptLength.Text = Translator.GetString("COMMON_WIDTH", "Width") + ": " + currentObject.Width + " " + Translator.GetString("COMMON_LENGTH", "m") + " " + Translator.GetString("COMMON_HEIGHT", "Height") + ": " + currentObject.Height + " " + Translator.GetString("COMMON_METRES", "m");
+                            MainWindow.Singleton.text_2ptLength.Text = Translator.GetString("COMMON_WIDTH", "Width") + ": " + currentObject.Width + " " + Translator.GetString("COMMON_METRES", "m") + " " + Translator.GetString("COMMON_HEIGHT", "Height") + ": " + currentObject.Height + " " + Translator.GetString("COMMON_METRES", "m");
                             return cadObject;
                         }
                     }
@@ -803,6 +803,7 @@ namespace PipeCAD.Core
                                     DeselectAllItems();
                                     consecutiveEndcaps += GetForwardPipeEndCaps(pipe, CadObjectsDatabase, endcap);
                                     DeselectAllItems();
+                                    consecutiveEndcaps -= CadObjectsDatabase.Count(s => s is EndcapObject && s != endcap && pipe.Layer == s.Layer && pipe.IsPointOnPipe(s.StartPosition, false));
                                 }
                                 else
                                 {
@@ -810,6 +811,7 @@ namespace PipeCAD.Core
                                     DeselectAllItems();
                                     consecutiveEndcaps += GetForwardPipeEndCaps(pipe, CadObjectsDatabase);
                                     DeselectAllItems();
+                                    consecutiveEndcaps -= CadObjectsDatabase.Count(s => s is EndcapObject && pipe.Layer == s.Layer && pipe.IsPointOnPipe(s.StartPosition, false));
                                 }
                             }
                         }
@@ -1053,7 +1055,7 @@ namespace PipeCAD.Core
                     if (CadObjectsDatabase[i] is HoleObject)
                     {
                         HoleObject hole = (HoleObject)CadObjectsDatabase[i];
-                        if (hole.ParentPipe.IsSelected)
+                        if (hole.ParentPipe != null && hole.ParentPipe.IsSelected)
                             continue;
 
                         PipeObject pipeObject = GetPipeOnPos(currentStartPosition, hole.Layer);
