@@ -111,7 +111,7 @@ namespace PipeCAD.Core
         {
             var position = PiperunManager.GetPipePosition(piperun);
 
-            if (position < 6)
+            if (position < 4)
             {
                 var meanFlow = GetMeanHoleFlow(position);
                 return meanFlow;
@@ -137,7 +137,10 @@ namespace PipeCAD.Core
                 }
             }
 
-            total /= numberPipes;
+            if (numberPipes > 0)
+            {
+                total /= numberPipes;
+            }
 
             return total;
         }
@@ -244,7 +247,7 @@ namespace PipeCAD.Core
         {
             var position = PiperunManager.GetPipePosition(piperun);
 
-            if (position < 6)
+            if (position < 4)
             {
                 SetMeanHoleFlow(meanHoleFlow, position);
             }
@@ -345,7 +348,7 @@ namespace PipeCAD.Core
         {
             var position = PiperunManager.GetPipePosition(piperun);
 
-            if (position < 6)
+            if (position < 4)
             {
                 var flowRate = GetPipeFlowRate(position);
                 return flowRate;
@@ -388,7 +391,7 @@ namespace PipeCAD.Core
         {
             var position = PiperunManager.GetPipePosition(piperun);
 
-            if (position < 6)
+            if (position < 4)
             {
                 var transitTime = GetPipeTransitTime(position);
                 return transitTime;
@@ -413,7 +416,7 @@ namespace PipeCAD.Core
         {
             var position = PiperunManager.GetPipePosition(piperun);
 
-            if (position < 6)
+            if (position < 4)
             {
                 SetTransitTime(position, transitTime);
             }
@@ -428,7 +431,7 @@ namespace PipeCAD.Core
         {
             var position = PiperunManager.GetPipePosition(piperun);
 
-            if (position < 6)
+            if (position < 4)
             {
                 var pipeBalance = GetPipeHoleBalance(position);
                 return pipeBalance;
@@ -446,7 +449,7 @@ namespace PipeCAD.Core
         {
             var position = PiperunManager.GetPipePosition(piperun);
 
-            if (position < 6)
+            if (position < 4)
             {
                 SetPipeHoleBalance(position, holeBalance);
             }
