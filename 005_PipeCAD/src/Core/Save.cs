@@ -33,6 +33,7 @@ namespace PipeCAD.Core
         private char _comma = ',';
         private int _aspirationspeed;
         private int _version;
+        private bool _saveSucceeded;
 
         #endregion
 
@@ -60,7 +61,7 @@ namespace PipeCAD.Core
             if (sfd.ShowDialog() == true)
             {
                 string fileName = sfd.FileName;
-                if (Path.GetExtension(fileName) == ".dxf")
+                if (string.Equals(Path.GetExtension(fileName), ".dxf", StringComparison.OrdinalIgnoreCase))
                 {
                     try
                     {
@@ -71,7 +72,7 @@ namespace PipeCAD.Core
                             {
 
                                 string positionIndicator = i.ToString("000") + ".dxf";
-                                fileName = sfd.FileName.Replace(".dxf", positionIndicator);
+                                fileName = sfd.FileName.Replace(Path.GetExtension(sfd.FileName), positionIndicator);
                                 ProjProperties.Singleton.FileName = fileName;
                             }
                             PipeCAD.Misc.DxfExport dxfExport = new PipeCAD.Misc.DxfExport();
@@ -87,6 +88,10 @@ namespace PipeCAD.Core
                 {
                     ProjProperties.Singleton.FileName = fileName;
                     SaveFile(fileName);
+                    if (!_saveSucceeded)
+                    {
+                        return false;
+                    }
                 }
                 return true;
             }
@@ -101,6 +106,7 @@ namespace PipeCAD.Core
         public void SaveFile(string file)
         {
             Mouse.OverrideCursor = Cursors.Wait;
+            _saveSucceeded = false;
 
             TextWriter tw = null;
             try
@@ -111,6 +117,7 @@ namespace PipeCAD.Core
                 XmlSer.Serialize(tw, PLayout);
                 XmlReader.Singleton.AddFileToRecentFiles(file);
                 Common.ProjectChanged = false;
+                _saveSucceeded = true;
             }
             catch (Exception e)
             {
@@ -523,7 +530,11 @@ namespace PipeCAD.Core
 
                 for (int i = 0; i < pipeListNames.Count; i++)
                 {
-                    Int32.TryParse(pipeListNames[i].Split('_')[1], out num);
+                    int parsed;
+                    if (Int32.TryParse(pipeListNames[i].Split('_')[1], out parsed) && parsed > num)
+                    {
+                        num = parsed;
+                    }
                 }
 
                 newpipename += (num + 1);
@@ -704,7 +715,7 @@ namespace PipeCAD.Core
                 XmlReader.Singleton.SetInternalData(XmlReader.InternalTitle.HOLECALCOPTIONS,
                     XmlReader.InternalNode.ALARMFACTOR, ((int)CalcOptions.Singleton.AlarmFactor).ToString());
                 XmlReader.Singleton.SetInternalData(XmlReader.InternalTitle.HOLECALCOPTIONS,
-                    XmlReader.InternalNode.SENSITIVITY, ((int)CalcOptions.Singleton.Sensitivity).ToString("0.00"));
+                    XmlReader.InternalNode.SENSITIVITY, CalcOptions.Singleton.Sensitivity.ToString("0.00").Replace(",", "."));
                 XmlReader.Singleton.SetInternalData(XmlReader.InternalTitle.HOLECALCOPTIONS,
                     XmlReader.InternalNode.TYPE, ((int)CalcOptions.Singleton.DetectorType).ToString());
                 XmlReader.Singleton.SetInternalData(XmlReader.InternalTitle.HOLECALCOPTIONS,
@@ -1062,21 +1073,21 @@ namespace PipeCAD.Core
         {
             try
             {
-                if (tokens.Length > 6)
+                if (tokens.Length > 7)
                     ProjProperties.Singleton.CompanyName = tokens[7];
-                if (tokens.Length > 8)
+                if (tokens.Length > 9)
                     ProjProperties.Singleton.Address1 = tokens[9];
-                if (tokens.Length > 10)
+                if (tokens.Length > 11)
                     ProjProperties.Singleton.Address2 = tokens[11];
-                if (tokens.Length > 12)
+                if (tokens.Length > 13)
                     ProjProperties.Singleton.Address3 = tokens[13];
-                if (tokens.Length > 14)
+                if (tokens.Length > 15)
                     ProjProperties.Singleton.Address4 = tokens[15];
-                if (tokens.Length > 16)
+                if (tokens.Length > 17)
                     ProjProperties.Singleton.PhoneNumber = tokens[17];
-                if (tokens.Length > 18)
+                if (tokens.Length > 19)
                     ProjProperties.Singleton.ContactName = tokens[19];
-                if (tokens.Length > 20)
+                if (tokens.Length > 21)
                     ProjProperties.Singleton.ContactTitle = tokens[21];
 
                 return true;
@@ -1096,13 +1107,13 @@ namespace PipeCAD.Core
         {
             try
             {
-                if (tokens.Length > 6)
+                if (tokens.Length > 7)
                     ProjProperties.Singleton.ProjectName = tokens[7];
-                if (tokens.Length > 8)
+                if (tokens.Length > 9)
                     ProjProperties.Singleton.ProjectNumber = tokens[9];
-                if (tokens.Length > 10)
+                if (tokens.Length > 11)
                     ProjProperties.Singleton.ProjectAccount = tokens[11];
-                if (tokens.Length > 12)
+                if (tokens.Length > 13)
                     ProjProperties.Singleton.Description = tokens[13];
 
                 return true;
