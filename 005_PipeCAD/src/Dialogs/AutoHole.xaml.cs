@@ -184,6 +184,8 @@ namespace PipeCAD.Dialogs
 
                 if (pipe.Length > distance)
                 {
+                    pipe.IsSelected = true;
+
                     //Direction vector
                     var dir = new Vector3D(eCoord.X - sCoord.X, eCoord.Y - sCoord.Y, eCoord.Z - sCoord.Z);
                     dir.Normalize();
@@ -308,7 +310,11 @@ namespace PipeCAD.Dialogs
                     return;
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
 
             Close();
         }
