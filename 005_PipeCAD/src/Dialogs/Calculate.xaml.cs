@@ -90,7 +90,13 @@ namespace PipeCAD.Dialogs
                 bw.RunWorkerCompleted += Bw_RunWorkerCompleted;
                 bw.RunWorkerAsync();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                btn_Cancel.MouseEnter -= Btn_Cancel_MouseEnter;
+                btn_Cancel.MouseLeave -= Btn_Cancel_MouseLeave;
+                System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+                MessageBox.Show(ex.Message, Title, MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         private void Btn_Cancel_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
@@ -112,6 +118,13 @@ namespace PipeCAD.Dialogs
             MainWindow.Singleton.text_2ptLength.Text = "";
             MainWindow.Singleton.text_2ptLength.Visibility = Visibility.Hidden;
 
+            if (e.Error != null)
+            {
+                MainWindow.Singleton.EnableExternalWindows(false);
+                MessageBox.Show(e.Error.Message, Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                this.Close();
+                return;
+            }
             if (errorType == PipeCAD.Languages.ErrorMsg.ErrorType.ERR_CALC_CANCELLED)
             {
                 MainWindow.Singleton.EnableExternalWindows(false);
