@@ -317,7 +317,7 @@ namespace PipeCAD.Dialogs
                     ErrorMsg.ShowError(error, MessageBoxImage.Hand);
                     return false;
                 }
-                error = CalcOptions.Singleton.CheckSensitivity(sensitivity, DetectorObject.detectorType.MULTISENSE);
+                error = CalcOptions.Singleton.CheckSensitivity(sensitivity, _detector != null ? _detector.GetDetectorType() : DetectorObject.detectorType.MULTISENSE);
                 if (error != ErrorMsg.ErrorType.ERR_NOERROR)
                 {
                     ErrorMsg.ShowError(error, MessageBoxImage.Hand);
