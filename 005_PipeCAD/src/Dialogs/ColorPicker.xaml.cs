@@ -141,8 +141,31 @@ namespace PipeCAD.Dialogs {
             } catch {; }
         }
 
+        /// <summary>
+        /// Returns the first thickness or width box whose text is not a whole number, or null.
+        /// </summary>
+        private TextBox FindInvalidNumberBox() {
+            TextBox[] boxes = new TextBox[] {
+                this.tbxOutlineThickness, this.tbxDetectorThickness, this.tbxPipeThickness, this.tbxHoleThickness,
+                this.tbxCapillaryThickness, this.tbxEndcapThickness, this.tbxPointRadiusThickness, this.tbxAncillaryThickness,
+                this.tbxDetectorWidth, this.tbxHoleWidth, this.tbxCapillaryWidth, this.tbxEndcapWidth, this.tbxAncillaryWidth
+            };
+            foreach (TextBox box in boxes) {
+                int value;
+                if (!int.TryParse(box.Text, out value))
+                    return box;
+            }
+            return null;
+        }
+
         protected override void btn_OK_Click(object sender, RoutedEventArgs e) {
             try {
+                TextBox invalidBox = this.FindInvalidNumberBox();
+                if (invalidBox != null) {
+                    invalidBox.Focus();
+                    invalidBox.SelectAll();
+                    return;
+                }
 
                 this.SetColorToXML(XmlReader.InternalNode.OUTLINE, this.comboOutline.SelectedColor.ToString(), this.comboHOutline.SelectedColor.ToString(), this.tbxOutlineThickness.Text);
                 
