@@ -58,7 +58,7 @@ namespace PipeCAD.Dialogs
                 string type = XmlReader.Singleton.GetData(XmlReader.Title.DETECTOR_NAME, DetectorObject.GetXMLNode(DetectorObject.detectorType.MULTISENSE), DetectorObject.detectorType.MULTISENSE.ToString());
                 itemMult.Text = type;
                 itemMult.Value = DetectorObject.detectorType.MULTISENSE;
-                if (itemMult != null)
+                if (itemMult != null && !cbx_TypeSelect.Items.Contains(itemMult))
                 {
                     cbx_TypeSelect.Items.Add(itemMult);
                 }
@@ -66,7 +66,7 @@ namespace PipeCAD.Dialogs
                 type = XmlReader.Singleton.GetData(XmlReader.Title.DETECTOR_NAME, DetectorObject.GetXMLNode(DetectorObject.detectorType.MICRA10), DetectorObject.detectorType.MICRA10.ToString());
                 itemMicr.Text = type;
                 itemMicr.Value = DetectorObject.detectorType.MICRA10;
-                if (itemMicr != null)
+                if (itemMicr != null && !cbx_TypeSelect.Items.Contains(itemMicr))
                 {
                     cbx_TypeSelect.Items.Add(itemMicr);
                 }                           
@@ -81,7 +81,8 @@ namespace PipeCAD.Dialogs
             }
             else
             {
-                cbx_TypeSelect.SelectedIndex = 0;
+                selectedDetector = _detector.GetDetectorType();
+                SetDetectorType(itemMicr, itemMult);
             }
             cbx_mode.IsChecked = isOblique;
             cbx_SubTypeSelect.SelectedIndex = _detector.PartNumber;
@@ -202,7 +203,11 @@ namespace PipeCAD.Dialogs
                 PiperunManager.EnablePipeRunMenus(_detector);
                 Populate3D.Singleton.RefreshDrawing();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, this.Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
+            }
             this.Close();
         }
         private bool DoYouWantToContinue(TreeViewItem layer, PipecadObjectDatabase database)
