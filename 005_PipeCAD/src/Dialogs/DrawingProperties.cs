@@ -30,7 +30,7 @@ namespace PipeCAD.Dialogs
             tbx_x.Text = point.X.ToString();
             tbx_y.Text = point.Y.ToString();
             tbx_z.Text = point.Z.ToString();
-            tbx_scale.Text = _drawing.Scale.ToString("0.00");
+            tbx_scale.Text = _drawing.Scale.ToString();
 
             if (_drawing.IsDxf)
             {
