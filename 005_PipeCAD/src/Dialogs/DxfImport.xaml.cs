@@ -53,6 +53,7 @@ namespace PipeCAD.Dialogs
 			catch
 			{
 				Mouse.OverrideCursor = Cursors.Arrow;
+				throw;
 			}
 			this.CalcOffsets();
 		}
@@ -64,15 +65,16 @@ namespace PipeCAD.Dialogs
 		private Vector3 GetRotatedPosition (Vector3 position, double sinAngle, double cosAngle, double rotation, Vector3 scale, Vector3 startPoint)
 		{
 			//calculo de coordenadas relativas a la rotacion
-			double x = position.X * cosAngle - position.Y * sinAngle;
-			double y = position.Y * cosAngle + position.X * sinAngle;
-			double z = position.Z;
+			double px = position.X * Math.Abs(scale.X), py = position.Y * Math.Abs(scale.Y);
+			double x = px * cosAngle - py * sinAngle;
+			double y = py * cosAngle + px * sinAngle;
+			double z = position.Z * Math.Abs(scale.Z);
 
 			//aplicamos el efecto espejo si las escalas son negativas
 			if (scale.Z < 0) //espejo x-y
 			{
-				x = - (position.X*cosAngle + position.Y*sinAngle);
-				y = position.Y*cosAngle - position.X*sinAngle;
+				x = - (px*cosAngle + py*sinAngle);
+				y = py*cosAngle - px*sinAngle;
 			}
 
 			if (scale.X < 0) x = -x; //espejo y-z
@@ -84,15 +86,16 @@ namespace PipeCAD.Dialogs
 		private Vector3 GetRotatedPosition (Vector2 position, double sinAngle, double cosAngle, double rotation, Vector3 scale, Vector3 startPoint)
 		{
 			//calculo de coordenadas relativas a la rotacion
-			double x = position.X * cosAngle - position.Y * sinAngle;
-			double y = position.Y * cosAngle + position.X * sinAngle;
+			double px = position.X * Math.Abs(scale.X), py = position.Y * Math.Abs(scale.Y);
+			double x = px * cosAngle - py * sinAngle;
+			double y = py * cosAngle + px * sinAngle;
 			double z = 0.0;
 
 			//aplicamos el efecto espejo si las escalas son negativas
 			if (scale.Z < 0) //espejo x-y
 			{
-				x = - (position.X*cosAngle + position.Y*sinAngle);
-				y = position.Y*cosAngle - position.X*sinAngle;
+				x = - (px*cosAngle + py*sinAngle);
+				y = py*cosAngle - px*sinAngle;
 			}
 
 			if (scale.X < 0) x = -x; //espejo y-z
@@ -153,19 +156,23 @@ namespace PipeCAD.Dialogs
 			this._document.DocSize.X = centerPoint.X - dxfCircle.Radius;
 			this._document.DocSize.Y = centerPoint.Y  - dxfCircle.Radius;
 			this._document.DocSize.Z = centerPoint.Z ;
+			this._document.DocSize.X = centerPoint.X + dxfCircle.Radius;
+			this._document.DocSize.Y = centerPoint.Y + dxfCircle.Radius;
 		}
 
 		//--------------------------------------------------------------------------------
 
 		private void CalcEllipse (Ellipse dxfEllipse, Vector3 centerPoint )
 		{
-			//calculate ellipse relation
-			double ratio = dxfEllipse.MinorAxis / dxfEllipse.MajorAxis;
-			if (ratio== 0) return;
+			//calculate ellipse half major axis
+			double halfMajor = dxfEllipse.MajorAxis / 2.0;
+			if (halfMajor == 0) return;
 
-			this._document.DocSize.X = centerPoint.X - ratio;
-			this._document.DocSize.Y = centerPoint.Y - ratio;
+			this._document.DocSize.X = centerPoint.X - halfMajor;
+			this._document.DocSize.Y = centerPoint.Y - halfMajor;
 			this._document.DocSize.Z = centerPoint.Z;
+			this._document.DocSize.X = centerPoint.X + halfMajor;
+			this._document.DocSize.Y = centerPoint.Y + halfMajor;
 		}
 
 		//--------------------------------------------------------------------------------
@@ -258,7 +265,7 @@ namespace PipeCAD.Dialogs
 					//escalamos y desplazamos el primer vertice
 					Vector3 v1 = GetRotatedPosition (p.Vertexes[0].Location, sinAngle, cosAngle, rotation, scale, startPoint);
 
-					for (int i=1; i<p.Vertexes.Count-1; ++i)
+					for (int i=1; i<p.Vertexes.Count; ++i)
 					{
 						//escalamos y desplazamos la linea
 						Vector3 v2 = GetRotatedPosition (p.Vertexes[i].Location, sinAngle, cosAngle, rotation, scale, startPoint);
@@ -349,7 +356,7 @@ namespace PipeCAD.Dialogs
 			foreach (Insert ins in this._document.Inserts)
 			{
 				//si el efecto espejo de los ejes x e y no es relevante, mantenemos la rotacion
-				if (ins.Scale.Z < 0)
+				if (ins.Scale.Z >= 0)
 					this.AddInserts (ins, ins.Position, (ins.Rotation)%360.0, ins.Scale );
 				else
 					this.AddInserts (ins, ins.Position, (-ins.Rotation)%360.0, ins.Scale);
@@ -395,8 +402,8 @@ namespace PipeCAD.Dialogs
 
 			//comprobamos divergencia en las coordenadas
 			if (width >  1.0e10 || width< -1.0e10 || double.IsNaN(width) || Double.IsInfinity(width)) coord.X = 0.0;
-			if (depth >  1.0e10 || width< -1.0e10 || double.IsNaN(width) || Double.IsInfinity(width)) coord.Y = 0.0;
-			if (height > 1.0e10 || width< -1.0e10 || double.IsNaN(width) || Double.IsInfinity(width)) coord.Z = 0.0;
+			if (depth >  1.0e10 || depth< -1.0e10 || double.IsNaN(depth) || Double.IsInfinity(depth)) coord.Y = 0.0;
+			if (height > 1.0e10 || height< -1.0e10 || double.IsNaN(height) || Double.IsInfinity(height)) coord.Z = 0.0;
 			if (zoomFactor > 1.0e10) zoomFactor = 1.0;
 
 			//cargamos los valores en pantalla
@@ -462,7 +469,11 @@ namespace PipeCAD.Dialogs
 				//cambiamos el cursor
 				Mouse.OverrideCursor = Cursors.Arrow;
 			}
-			catch {}
+			catch (Exception ex)
+			{
+				Mouse.OverrideCursor = Cursors.Arrow;
+				MessageBox.Show(ex.Message);
+			}
 			finally
 			{
 				this.Close();
