@@ -185,8 +185,10 @@ namespace PipeCAD.Dialogs
         this._label.ClearObject();
         this._label.DrawObject();
       }
-      catch
+      catch (Exception ex)
       {
+        MessageBox.Show(ex.Message, this.Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+        return;
       }
       this.Close();
     }
