@@ -188,9 +188,11 @@ namespace PipeCAD.Dialogs
                     Pipecad.Singleton.RefreshWindows(false);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // ignored
+                Mouse.OverrideCursor = Cursors.Arrow;
+                MessageBox.Show(ex.Message, this.Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
             }
 
             this.Close();
