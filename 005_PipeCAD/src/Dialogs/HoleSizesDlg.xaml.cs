@@ -203,8 +203,10 @@ namespace PipeCAD.Dialogs
                 // Update the xml
                 this.updateXMLData();
             }
-            catch
+            catch (System.Exception ex)
             {
+                MessageBox.Show(ex.Message, this.Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
             }
 
             // Close
