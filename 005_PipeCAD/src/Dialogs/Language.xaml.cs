@@ -102,7 +102,7 @@ namespace PipeCAD.Dialogs
                 }
                 if (Zoomer.Singleton.Granularity > 10)
                 {
-                  Zoomer.Singleton.Granularity = 0.1;
+                  Zoomer.Singleton.Granularity = 10;
                 }
                 if (Zoomer.Singleton.Area < 10)
                 {
@@ -123,7 +123,7 @@ namespace PipeCAD.Dialogs
                 }
                 if (Zoomer.Singleton.Granularity > 10)
                 {
-                  Zoomer.Singleton.Granularity = 0.1;
+                  Zoomer.Singleton.Granularity = 10;
                 }
                 if (Zoomer.Singleton.Area < 10)
                 {
@@ -147,8 +147,10 @@ namespace PipeCAD.Dialogs
         XmlReader.Singleton.SetData(XmlReader.Title.APP_SETTINGS, XmlReader.Node.LANGUAGE, this.cbx_LanguageSelect.SelectedIndex.ToString());
         Translator.Singleton.CurrentLanguage = languageId;
       }
-      catch
+      catch (Exception ex)
       {
+        MessageBox.Show(ex.Message, this.Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+        return;
       }
       this.Close();
     }
