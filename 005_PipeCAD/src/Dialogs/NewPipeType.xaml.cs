@@ -169,6 +169,12 @@ namespace PipeCAD.Dialogs
                         ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_NEWPIPE_NAME, MessageBoxImage.Hand);
                         return;
                     }
+                    if (tbx_partNumber.Text.Contains(","))
+                    {
+                        tbx_partNumber.Focus();
+                        tbx_partNumber.SelectAll();
+                        return;
+                    }
 
                     List<string> pipes = XmlReader.Singleton.GetInternalNodes(XmlReader.InternalTitle.PIPES);
                     for (int i = 0; i < pipes.Count; i++)
@@ -228,7 +234,11 @@ namespace PipeCAD.Dialogs
                     for (int i = 0; i < nodeList.Count; i++)
                     {
                         string[] nameParts = nodeList[i].Split(new char[] { '_' });
-                        int.TryParse(nameParts[1], out max); // nameParts.Length should be 2; nameParts[0]= "pipe", nameParts[1]= int (ex. "8" in pipe_8)
+                        int nodeNumber;
+                        if (int.TryParse(nameParts[1], out nodeNumber) && nodeNumber > max) // nameParts.Length should be 2; nameParts[0]= "pipe", nameParts[1]= int (ex. "8" in pipe_8)
+                        {
+                            max = nodeNumber;
+                        }
 
                     }
                     pipeData += (max + 1);
