@@ -103,7 +103,7 @@ namespace PipeCAD.Dialogs {
           cbx_TypeSelect.Items.Add(pipedata[3]);
           if (pipedata[3].Replace(" ", "").Equals(pipeMaker.Replace(" ", ""), 
             StringComparison.InvariantCultureIgnoreCase)) {
-            cbx_TypeSelect.SelectedIndex = i;
+            cbx_TypeSelect.SelectedIndex = cbx_TypeSelect.Items.Count - 1;
           }
         }
       }
@@ -228,9 +228,6 @@ namespace PipeCAD.Dialogs {
           return;
         }
       }
-      _pipe.MoveStartPosition(localStart);
-      _pipe.MoveEndPosition(localEnd);
-
       // Handle the length of the pipe.
       if (tbx_pipeSize.Text != _pipeSize) {
         double size;
@@ -269,8 +266,13 @@ namespace PipeCAD.Dialogs {
           ErrorMsg.ShowError(error, MessageBoxImage.Hand);
           return;
         }
+        _pipe.MoveStartPosition(localStart);
+        _pipe.MoveEndPosition(localEnd);
         Undoer.undoer.ManageUndo(false);
         _pipe.MoveEndPosition(newEnd);
+      } else {
+        _pipe.MoveStartPosition(localStart);
+        _pipe.MoveEndPosition(localEnd);
       }
       // Handle the holes on the pipe.
       if (_pipe is PipeObject) {
@@ -295,10 +297,8 @@ namespace PipeCAD.Dialogs {
       }
 
       // Set pipe type here, but it will take effect only after calculating.
-      if (PipeTypeManager.pipeTypeManager != null) {
-        if (cbx_TypeSelect.SelectedValue == null) {
-          return;
-        }
+      if (PipeTypeManager.pipeTypeManager != null &&
+        cbx_TypeSelect.SelectedValue != null) {
         string pipe = cbx_TypeSelect.SelectedValue.ToString();
         List<string> pipes = XmlReader.Singleton.GetInternalNodes(
           XmlReader.InternalTitle.PIPES);
@@ -338,7 +338,10 @@ namespace PipeCAD.Dialogs {
           }
           Pipecad.Singleton.RefreshWindows(false); 
         }
-      } catch {
+      } catch (Exception ex) {
+        Mouse.OverrideCursor = Cursors.Arrow;
+        MessageBox.Show(ex.Message, Title, MessageBoxButton.OK,
+          MessageBoxImage.Hand);
       }
       Close();
     }
