@@ -88,7 +88,7 @@ namespace PipeCAD.Dialogs {
 
                     if (splits[3].Replace(" ", "").Equals(pipeDefault.Replace(" ", ""), StringComparison.InvariantCultureIgnoreCase))
                     {
-                        this.cbx_typeSelect.SelectedIndex = i;
+                        this.cbx_typeSelect.SelectedIndex = this.cbx_typeSelect.Items.Count - 1;
                     }
                 }
             }
@@ -148,7 +148,6 @@ namespace PipeCAD.Dialogs {
                     String[] splits = internalNodes[i].Split(',');
                     if (splits.Count() >= 4)
                     {
-                        this.cbx_typeSelect.Items.Add(splits[3]);
                         if (splits[3].Replace(" ", "").Equals(pipeName.Replace(" ", ""), StringComparison.InvariantCultureIgnoreCase))
                         {
                             // Save the new pipe type to the XML
