@@ -84,6 +84,8 @@ namespace PipeCAD.Dialogs {
                 using (System.Windows.Media.DrawingContext dc = drawingVisual.RenderOpen())
                 {
                     System.Windows.Media.VisualBrush activeVB = new System.Windows.Media.VisualBrush(_fwkElement);
+                    activeVB.ViewboxUnits = System.Windows.Media.BrushMappingMode.Absolute;
+                    activeVB.Viewbox = new System.Windows.Rect(left, up, width, height);
                     dc.DrawRectangle(activeVB, null, new System.Windows.Rect(new System.Windows.Point(left, up), new System.Windows.Size(width, height)));
                 }
 
@@ -222,7 +224,10 @@ namespace PipeCAD.Dialogs {
 
                 this._prntDlg.PrintVisual(drawing, "PipeCAD print");
             }
-            catch {}
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message);
+            }
             this.Close();
         }
 
