@@ -108,8 +108,11 @@ namespace PipeCAD.Dialogs
                 XmlReader.Singleton.SetInternalData(XmlReader.InternalTitle.PROJECTPROPERTIES, XmlReader.InternalNode.LOCATION, ProjProperties.Singleton.Location);
                 Pipecad.Singleton.RefreshWindows(true);
             }
-            catch
-            { }
+            catch (System.Exception ex)
+            {
+                System.Windows.MessageBox.Show(this, ex.Message, Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             this.Close();
         }
 
