@@ -100,7 +100,10 @@ namespace PipeCAD.Dialogs
 				Zoomer.Singleton.ResizeSnap();
 				Pipecad.Singleton.RedrawAllObjects(true);
 			}
-			catch { }
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message, Title, MessageBoxButton.OK, MessageBoxImage.Error);
+			}
 
 			Close();
 		}
