@@ -10,7 +10,7 @@ namespace PipeCAD.Dialogs
 	/// </summary>
 	public partial class SplashDialog : Window
 	{
-		public bool SplashClosing;
+		public volatile bool SplashClosing;
 
 		public SplashDialog()
 		{
@@ -49,21 +49,19 @@ namespace PipeCAD.Dialogs
 		{
 			if (Application.Current != null)
 			{
-				Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+				var dispatcher = Application.Current.Dispatcher;
+				dispatcher.BeginInvoke((Action)(() => Show()));
+				int iTimeLeft = 3000;
+				while (SplashClosing == false)
 				{
-					Show();
-					int iTimeLeft = 3000;
-					while (SplashClosing == false)
-					{
-						Thread.Sleep(10);
-						iTimeLeft -= 10;
-					}
-					if (iTimeLeft > 0)
-					{
-						Thread.Sleep(iTimeLeft);
-					}
-					Close();
-				}));
+					Thread.Sleep(10);
+					iTimeLeft -= 10;
+				}
+				if (iTimeLeft > 0)
+				{
+					Thread.Sleep(iTimeLeft);
+				}
+				dispatcher.BeginInvoke((Action)(() => Close()));
 			}
 		}
 	}
