@@ -235,7 +235,7 @@ namespace PipeCAD.Drawings
 					angle = angle + 180;
 					if ((angle <= 22.5) || (angle > 157.5 && angle <= 202.5) || (angle > 337.5)) {
 						point1 = oldPosition1;
-					} else if ((angle > 67.5 && angle <= 112.5) || (angle > 247.5 && angle <= 315)) {
+					} else if ((angle > 67.5 && angle <= 112.5) || (angle > 247.5 && angle <= 292.5)) {
 						point2 = oldPosition2;
 					} else if ((angle > 22.5 && angle <= 67.5) || (angle > 202.5 && angle <= 247.5)) {
 						if (Math.Abs (axis1) > Math.Abs (axis2)) {
