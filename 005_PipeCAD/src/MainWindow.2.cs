@@ -72,9 +72,9 @@ namespace PipeCAD
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                
+                MessageBox.Show(ex.Message);
             }
         }
         #endregion
