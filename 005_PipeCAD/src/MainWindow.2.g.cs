@@ -40,6 +40,8 @@ namespace PipeCAD {
                 
                 if (lineDisplay && !this.grid_SnapGrid.Children.Contains(this.ReferenceLine)) {
                     this.grid_SnapGrid.Children.Add(this.ReferenceLine);
+                } else if (!lineDisplay && this.grid_SnapGrid.Children.Contains(this.ReferenceLine)) {
+                    this.grid_SnapGrid.Children.Remove(this.ReferenceLine);
                 }
                 if (!this.grid_SnapGrid.Children.Contains(this.ReferenceText)) {
                     this.grid_SnapGrid.Children.Add(this.ReferenceText);
@@ -55,7 +57,7 @@ namespace PipeCAD {
                 System.Windows.Vector offset = new System.Windows.Vector(span.Y, -span.X);
                 offset.Normalize();
                 if (offset.Y > 0d) {
-                    offset.Y = -offset.Y;
+                    offset = -offset;
                 }
                 
                 System.Windows.Point lineStart = startPoint + offset * 15d;
