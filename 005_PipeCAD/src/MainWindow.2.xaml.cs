@@ -38,7 +38,7 @@ namespace PipeCAD
                 {
                     Undoer.undoer.ManageUndo(false);
                     string filename = dlg.FileName;
-                    if (System.IO.Path.GetExtension(filename) == ".dxf")
+                    if (string.Equals(System.IO.Path.GetExtension(filename), ".dxf", StringComparison.OrdinalIgnoreCase))
                     {
                         RemovePreviousDxf();
                         RemoveBitmapifExists();
@@ -96,12 +96,16 @@ namespace PipeCAD
                         return;
                     }
 
-                    // Otherwise
-                    // Ask to set a Burner on the floor.
-                    ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_BURNERMISSING, MessageBoxImage.Hand);
                 }
+
+                // Otherwise
+                // Ask to set a Burner on the floor.
+                ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_BURNERMISSING, MessageBoxImage.Hand);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message, string.Empty, MessageBoxButton.OK, MessageBoxImage.Hand);
+            }
         }
         public void RemoveBitmapifExists()
         {
@@ -279,6 +283,7 @@ namespace PipeCAD
                 if (sender is TextBox)
                 {
                     TextBox tbx = (TextBox)sender;
+                    tbx.Text = _auxHeader;
                     ((TreeViewItem)tbx.Tag).Header = tbx.Text.ToString();
                     e.Handled = true;
                 }
