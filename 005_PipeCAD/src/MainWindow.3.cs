@@ -271,7 +271,7 @@ namespace PipeCAD
                         mainTreeView.ContextMenu.Items.Clear();
                         mainTreeView.ContextMenu = null;
                     }
-                    catch { }
+                    catch { mainTreeView.ContextMenu = null; }
                 }
 
                 if ((mainTreeView.ContextMenu == null) && menuItem_Btn_Close.IsEnabled)
