@@ -343,6 +343,8 @@ namespace PipeCAD
                 Coordinate snappedPos = Snapgrid.Singleton.GetNearestPosition(mousePos);
                 Coordinate point = Snapgrid.Singleton.GetXYZPosition(_oldPosition, snappedPos, _currentlyEditingObject is PipeObject);
                 Cad2ptObject co = (Cad2ptObject)_currentlyEditingObject;
+                if (point == null)
+                    point = co.EndPosition;
                 Undoer.undoer.ManageUndo(false);    // wheter query user for deleting item behind is handled inside this function
                 if (_currentlyEditingObject is LabelObject || _currentlyEditingObject is DrawingObject)
                 {
