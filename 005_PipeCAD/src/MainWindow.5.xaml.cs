@@ -453,7 +453,7 @@ namespace PipeCAD
 
         private void GridSplitter_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+            System.Windows.Input.Mouse.OverrideCursor = null;
         }
 
         #endregion
