@@ -102,12 +102,12 @@ namespace PipeCAD
                     if (_delta.AreEqual(new Coordinate(0, 0, 0)))
                     {
                         _count++;
+                        if (_oldPosition == null)
+                            _oldPosition = new Coordinate(0, 0, 0);
                         System.Windows.Point mouse = Snapgrid.Singleton.GetMouseFromCoordinate(_oldPosition);
                         mouse.Offset(20 * _count, 20 * _count);
                         Coordinate tempPosition = Snapgrid.Singleton.GetCoordinateFromMouse(mouse);
                         Coordinate roundPosition = Snapgrid.Singleton.GetNearestPosition(tempPosition);
-                        if (_oldPosition == null)
-                            _oldPosition = new Coordinate(0, 0, 0);
                         _delta = _oldPosition.GetDelta(roundPosition);
                     }
                     Coordinate copierPosition = Snapgrid.Singleton.GetCoordinateFromMouse(Mouse.GetPosition(grid_SnapGrid));
