@@ -79,6 +79,8 @@ namespace PipeCAD
                 if (sender is MenuItem)
                 {
                     TreeViewItem item = (TreeViewItem)mainTreeView.SelectedItem;
+                    if (item == null)
+                        return;
 
                     string txt = item.Header.ToString();
                     System.Text.RegularExpressions.Regex rgx = new System.Text.RegularExpressions.Regex(@"\d+");
@@ -97,6 +99,8 @@ namespace PipeCAD
             if (sender is MenuItem)
             {
                 TreeViewItem item = (TreeViewItem)mainTreeView.SelectedItem;
+                if (item == null)
+                    return;
 
                 string txt = item.Header.ToString();
                 System.Text.RegularExpressions.Regex rgx = new System.Text.RegularExpressions.Regex(@"\d+");
@@ -119,6 +123,8 @@ namespace PipeCAD
                 focusedItem = (TreeViewItem)sender;
             else
                 focusedItem = (TreeViewItem)mainTreeView.SelectedItem;
+            if (focusedItem == null)
+                return;
 
             string txt = focusedItem.Header.ToString();
             
