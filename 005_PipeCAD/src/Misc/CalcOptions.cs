@@ -77,7 +77,7 @@ namespace PipeCAD.Misc
                 bool alarmFactorActivated = Translator.Singleton.IntParse(strAlarmFactorActivated) == 1 ? true : false;
                 int detectorType;
                 int.TryParse(strDetectorType, out detectorType);
-                if (detectorType <= 7)
+                if (detectorType < (int)DetectorObject.detectorType.UNASSIGNED)
                 {
                     DetectorType = (DetectorObject.detectorType)detectorType;
                 }
@@ -160,9 +160,18 @@ namespace PipeCAD.Misc
             catch
             {
                 BalanceMinLimit = 95;
-                HoleSizeChange = 0.5;
-                MinHoleSize = 2;
-                MaxHoleSize = 6;
+                if (Translator.Singleton.IsUSLanguage == true)
+                {
+                    HoleSizeChange = 0.015;
+                    MinHoleSize = 0.046875;
+                    MaxHoleSize = 0.3125;
+                }
+                else
+                {
+                    HoleSizeChange = 0.5;
+                    MinHoleSize = 2;
+                    MaxHoleSize = 6;
+                }
                 MaxTransitTime = 120;
                 AlarmFactor = 0;
                 Sensitivity = 0.003;
