@@ -398,6 +398,7 @@ namespace PipeCAD.Misc
             }
 
 
+            delta = delta.Clone();
             bool validCoordinate = false;
             while (!validCoordinate)
             {
@@ -668,7 +669,7 @@ namespace PipeCAD.Misc
                                     if ((int)thePipe.Layer.Tag < 0)
                                     {
                                         ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_EXHAUST, MessageBoxImage.Hand);
-                                        return;
+                                        continue;
                                     }
 
                                     newEndcap.MoveStartPosition(currentPosition);
@@ -730,7 +731,7 @@ namespace PipeCAD.Misc
                                     if ((int)thePipe.Layer.Tag < 0)
                                     {
                                         ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_EXHAUST, MessageBoxImage.Hand);
-                                        return;
+                                        continue;
                                     }
 
                                     DetectorObject parentDetector = objectsDatabase.GetDetectorFromPipeRun(layer);
@@ -791,7 +792,7 @@ namespace PipeCAD.Misc
                                     if ((int)thePipe.Layer.Tag < 0)
                                     {
                                         ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_EXHAUST, MessageBoxImage.Hand);
-                                        return;
+                                        continue;
                                     }
 
                                     newAncillary.MoveStartPosition(currentPosition);
@@ -810,7 +811,7 @@ namespace PipeCAD.Misc
                                     if (Pipecad.Singleton.ObjectsDatabase.GetNumberOfDisplays() >= maxNumOfObjects)
                                     {
                                         ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_MAXDISPLAYS, MessageBoxImage.Hand);
-                                        return;
+                                        continue;
                                     }
                                 }
                                 else if (clonedObject is PSUObject)
@@ -818,7 +819,7 @@ namespace PipeCAD.Misc
                                     if (Pipecad.Singleton.ObjectsDatabase.GetNumberOfPSUs() >= maxNumOfObjects)
                                     {
                                         ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_MAXPSUS, MessageBoxImage.Hand);
-                                        return;
+                                        continue;
                                     }
                                 }
                                 else if (clonedObject is BatteriesObject)
@@ -826,7 +827,7 @@ namespace PipeCAD.Misc
                                     if (Pipecad.Singleton.ObjectsDatabase.GetNumberOfBatteries() >= maxNumOfObjects)
                                     {
                                         ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_MAXBATTERIES, MessageBoxImage.Hand);
-                                        return;
+                                        continue;
                                     }
                                 }
                                 else if (clonedObject is BurnerObject)
@@ -834,7 +835,7 @@ namespace PipeCAD.Misc
                                     if (Pipecad.Singleton.ObjectsDatabase.GetNumberOfBurners(PiperunManager.GetFloor(PiperunManager.Singleton.CurrentPipe)) >= 1)
                                     {
                                         ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_MAXBURNERS, MessageBoxImage.Hand);
-                                        return;
+                                        continue;
                                     }
                                 }
                                 else if (clonedObject is PipeObject)
@@ -842,7 +843,7 @@ namespace PipeCAD.Misc
                                     if (Pipecad.Singleton.ObjectsDatabase.GetNumOfPipes(PiperunManager.Singleton.CurrentPipe) >= 100)
                                     {
                                         ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_MAXPIPES, MessageBoxImage.Hand);
-                                        return;
+                                        continue;
                                     }
                                 }
                                 else if (clonedObject is AncillaryObject)
@@ -850,7 +851,7 @@ namespace PipeCAD.Misc
                                     if (Pipecad.Singleton.ObjectsDatabase.GetNumOfAncillaries(PiperunManager.Singleton.CurrentPipe) >= 12)
                                     {
                                         ErrorMsg.ShowError(ErrorMsg.ErrorType.ERR_CADOBJECT_MAXANCILLARIES, MessageBoxImage.Hand);
-                                        return;
+                                        continue;
                                     }
                                 }
 
