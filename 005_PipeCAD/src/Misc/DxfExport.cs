@@ -81,13 +81,15 @@ namespace PipeCAD.Misc
         }
         private Vector3 GetRotatedPosition(Vector3 position, double sinAngle, double cosAngle, double rotation, Vector3 scale, Vector3 startPoint)
         {
-            var newX = position.X * cosAngle - position.Y * sinAngle;
-            var newY = position.Y * cosAngle + position.X * sinAngle;
-            var newZ = position.Z;
+            var posX = position.X * Math.Abs(scale.X);
+            var posY = position.Y * Math.Abs(scale.Y);
+            var newX = posX * cosAngle - posY * sinAngle;
+            var newY = posY * cosAngle + posX * sinAngle;
+            var newZ = position.Z * Math.Abs(scale.Z);
             if (scale.Z < 0)
             {
-                newX = -(position.X * cosAngle + position.Y * sinAngle);
-                newY = position.Y * cosAngle - position.X * sinAngle;
+                newX = -(posX * cosAngle + posY * sinAngle);
+                newY = posY * cosAngle - posX * sinAngle;
             }
             if (scale.X < 0)
             {
@@ -101,13 +103,15 @@ namespace PipeCAD.Misc
         }
         private Vector3 GetRotatedPosition(Vector2 position, double sinAngle, double cosAngle, double rotation, Vector3 scale, Vector3 startPoint)
         {
-            var newX = position.X * cosAngle - position.Y * sinAngle;
-            var newY = position.Y * cosAngle + position.X * sinAngle;
+            var posX = position.X * Math.Abs(scale.X);
+            var posY = position.Y * Math.Abs(scale.Y);
+            var newX = posX * cosAngle - posY * sinAngle;
+            var newY = posY * cosAngle + posX * sinAngle;
             var newZ = 0;
             if (scale.Z < 0)
             {
-                newX = -(position.X * cosAngle + position.Y * sinAngle);
-                newY = position.Y * cosAngle - position.X * sinAngle;
+                newX = -(posX * cosAngle + posY * sinAngle);
+                newY = posY * cosAngle - posX * sinAngle;
             }
             if (scale.X < 0)
             {
@@ -128,6 +132,7 @@ namespace PipeCAD.Misc
             AddLwPolylines(dxf, entityList);
             AddCircles(dxf, entityList);
             AddEllipse(dxf, entityList);
+            AddArcs(dxf, entityList);
             AddInserts(dxf, entityList);
             return entityList;
         }
@@ -195,7 +200,7 @@ namespace PipeCAD.Misc
         {
             var center = GetCoordinateFromVector(dxf, centerPoint);
             if (dxfEllipse.MinorAxis / dxfEllipse.MajorAxis * dxf.Scale > 0)
-                entityList.Add(new Ellipse(center, dxfEllipse.MajorAxis, dxfEllipse.MinorAxis));
+                entityList.Add(new Ellipse(center, dxfEllipse.MajorAxis * dxf.Scale, dxfEllipse.MinorAxis * dxf.Scale));
         }
         private void AddLines(DxfObject dxf, List<EntityObject> entityList)
         {
@@ -215,7 +220,7 @@ namespace PipeCAD.Misc
         {
             foreach (var polyline in dxf.Document.LwPolylines)
             {
-                AddLwPolyline(dxf, polyline, polyline.Vertexes[0].Location, entityList);
+                AddLwPolyline(dxf, polyline, polyline.Vertexes[0].Location, entityList, polyline.IsClosed);
             }
         }
         private void AddCircles(DxfObject dxf, List<EntityObject> entityList)
@@ -308,7 +313,7 @@ namespace PipeCAD.Misc
                 {
                     var entityArc = ((Arc)entity).ToPolyline(10);
                     var vStartPoint = GetRotatedPosition(entityArc.Vertexes[0].Location, sinAngle, cosAngle, rotation, scale, startPoint);
-                    for (int i = 1; i < entityArc.Vertexes.Count - 1; i++)
+                    for (int i = 1; i < entityArc.Vertexes.Count; i++)
                     {
                         var vEndPoint = GetRotatedPosition(entityArc.Vertexes[i].Location, sinAngle, cosAngle, rotation, scale, startPoint);
                         AddLine(dxf, vStartPoint, vEndPoint, entityList);
@@ -340,7 +345,7 @@ namespace PipeCAD.Misc
         {
             foreach (var insert in dxf.Document.Inserts)
             {
-                if (insert.Scale.Z < 0)
+                if (insert.Scale.Z >= 0)
                     AddInserts(dxf, insert, insert.Position, (insert.Rotation) % 360, insert.Scale, entityList);
                 else
                     AddInserts(dxf, insert, insert.Position, (-insert.Rotation) % 360, insert.Scale, entityList);
