@@ -65,7 +65,7 @@ namespace PipeCAD.Misc
             double sizeZ = _endPosition.Z - _startPosition.Z;
 
             //XB = X1, X2, Y1, Y2, Z1, Z2
-            _sw.WriteLine("&MESH IJK=" + DoubleFormat(sizeX * 10) + "," + DoubleFormat(sizeZ * 10) + "," + DoubleFormat(sizeY * 10) + ", XB=0.0," + DoubleFormat(sizeX) + ",0.0," + DoubleFormat(sizeZ) + ",0.0," + DoubleFormat(sizeY) + " /");
+            _sw.WriteLine("&MESH IJK=" + (int)Math.Round(sizeX * 10) + "," + (int)Math.Round(sizeZ * 10) + "," + (int)Math.Round(sizeY * 10) + ", XB=0.0," + DoubleFormat(sizeX) + ",0.0," + DoubleFormat(sizeZ) + ",0.0," + DoubleFormat(sizeY) + " /");
             _sw.WriteLine();
             _sw.WriteLine("/ Burner object");
             _sw.WriteLine("&MATL ID='BRICK' CONDUCTIVITY=0.69 SPECIFIC_HEAT=0.84 DENSITY=1600. /");
