@@ -237,7 +237,6 @@ namespace PipeCAD.Misc
             _sw.WriteLine("</table>");			
 
 			_sw.WriteLine("</div>");
-			_sw.WriteLine("</div>");
 		}
 		
 
@@ -365,6 +364,7 @@ namespace PipeCAD.Misc
             }
 			catch (Exception)
 			{
+				throw;
 			}
 		}
 
@@ -563,14 +563,14 @@ namespace PipeCAD.Misc
 			if (hole is EndcapObject)
 			{
 				dot.Stroke = ObjectColors.Instance.Endcap.DefaultColor;
-				System.Windows.Media.SolidColorBrush eclr = ObjectColors.Instance.Endcap.DefaultBrush;
+				System.Windows.Media.SolidColorBrush eclr = ObjectColors.Instance.Endcap.DefaultBrush.Clone();
 				eclr.Opacity = 0.4;
 				dot.Fill = eclr;
 			}
 			else
 			{
 				dot.Stroke = ObjectColors.Instance.Hole.DefaultColor;
-				System.Windows.Media.SolidColorBrush hclr = ObjectColors.Instance.Hole.DefaultBrush;
+				System.Windows.Media.SolidColorBrush hclr = ObjectColors.Instance.Hole.DefaultBrush.Clone();
 				hclr.Opacity = 0.4;
 				dot.Fill = hclr;
 			}
@@ -721,10 +721,10 @@ namespace PipeCAD.Misc
 
 				gridLayout.Children.Clear();
 
-				double left = 10000;
-				double right = 0;
-				double up = 10000;
-				double down = 0;
+				double left = double.MaxValue;
+				double right = double.MinValue;
+				double up = double.MaxValue;
+				double down = double.MinValue;
 
 				DetectorObject detector = resultsDatabase.GetDetector();
 				Point p = new Point(detector.StartPosition.X + detector.StartPosition.Z, -detector.StartPosition.Y - detector.StartPosition.Z);
@@ -810,7 +810,7 @@ namespace PipeCAD.Misc
 				tri.Points.Add(new Point((p.X - left + 1 * Zoomer.Singleton.Granularity) * scale, (p.Y - up + 1 * Zoomer.Singleton.Granularity) * scale));
 
 				tri.Stroke = ObjectColors.Instance.Detector.DefaultColor;
-				System.Windows.Media.SolidColorBrush clr = ObjectColors.Instance.Detector.DefaultBrush;
+				System.Windows.Media.SolidColorBrush clr = ObjectColors.Instance.Detector.DefaultBrush.Clone();
 				clr.Opacity = 0.4;
 				tri.Fill = clr;
 				tri.StrokeThickness = 2;
@@ -921,6 +921,10 @@ namespace PipeCAD.Misc
 			}
 			catch (Exception)
 			{
+                if (_sw != null)
+                {
+                    _sw.Close();
+                }
                 return false;
 			}
         }
@@ -932,7 +936,7 @@ namespace PipeCAD.Misc
 
 			List<ResultsObjectDatabase> resDb = Pipecad.Singleton.ResultsDatabaseList;
 
-			if (resDb == null)
+			if (resDb == null || resDb.Count == 0)
 			{
 				return;
 			}
@@ -965,7 +969,7 @@ namespace PipeCAD.Misc
 			}
 
 			double pipeLen = PipeTypeManager.pipeTypeManager.Length;
-			int numberOfPipes = (int)((pipelength + (pipeLen - 1)) / pipeLen);
+			int numberOfPipes = (int)Math.Ceiling(pipelength / pipeLen);
 			ShowPipeDescription(numberOfPipes);
 
 			foreach (BomProduct product in bom)
@@ -1095,7 +1099,7 @@ namespace PipeCAD.Misc
                      
             if (detector.GetAspiratorSpeeds() > 1)
             {
-				flow += Translator.GetString("RESULTS_ASPIRATORSPEED","with the fan speed set to")
+				flow += " " + Translator.GetString("RESULTS_ASPIRATORSPEED","with the fan speed set to")
 						+ " " + detector.AspiratorSpeed;
             }
             flow += "<br/>";
@@ -1265,7 +1269,7 @@ namespace PipeCAD.Misc
 			_sw.WriteLine("</div>");
 			
 			double pipeLen = PipeTypeManager.pipeTypeManager.Length;
-			int numberOfPipes = (int)((pipeLength + (pipeLen - 1)) / pipeLen);
+			int numberOfPipes = (int)Math.Ceiling(pipeLength / pipeLen);
 			if (numberOfPipes > 0)
 			{				
 				_sw.WriteLine(numberOfPipes + " " + Translator.GetString("PIPESCHEDULE_PIPELENGTH","Pipe lengths will be required for this pipe run")
@@ -1343,11 +1347,6 @@ namespace PipeCAD.Misc
 				+ Translator.GetString("RESULTS_BALANCEHOLES", "balance between sampling holes"));
             _sw.WriteLine(" (" + (100 - resultsDatabase.GetTotalHoleFlowBalance()).ToString("0.0") 
 				+ "% " + Translator.GetString("RESULTS_MEANHOLEDEVIATION","mean hole flow rate deviation") + ")<br/>");
-
-			_sw.WriteLine(Translator.Singleton.Convert2CubicFoot(resultsDatabase.GetPipeFlowRate(layer)) + " " 
-				+ Translator.GetString("COMMON_FLOW","l/min") + " "
-                + Translator.GetString("RESULTS_FLOWRATE", "flow rate for this pipe with the aspirator speed set to") 
-				+ " " + detector.AspiratorSpeed + "<br/>");
 
             string flow = Translator.Singleton.Convert2CubicFoot(resultsDatabase.GetPipeFlowRate(layer)) + " " 
 				+ Translator.GetString("COMMON_FLOW", "l/min") + " "
