@@ -207,6 +207,17 @@ namespace PipeCAD.Misc
             catch //error while opening the file. Either the filestructure is corrupted or it misses a section. so attempt to recreate the filestructure
             {
                 CreateConfigfile();
+                try
+                {
+                    XmlProductList = new List<XmlProductObject>();
+                    var xmlDoc = new XmlDocument { XmlResolver = null };
+                    xmlDoc.Load(_configFile);
+                    foreach (XmlNode product in xmlDoc.SelectNodes("/" + _parentNode + "/" + _titleText[(int)Title.PRODUCT_SECTION] + "/*"))
+                        XmlProductList.Add(new XmlProductObject() { Id = product.Attributes[0].InnerText, Description = product.Attributes[1].InnerText, PartNumber = product.Attributes[2].InnerText });
+                }
+                catch
+                {
+                }
             }
         }
 
@@ -239,7 +250,7 @@ namespace PipeCAD.Misc
                 {
                     try
                     {
-                        File.Copy(_backupConfigFile, _configFile);
+                        File.Copy(_backupConfigFile, _configFile, true);
                         var xmlDoc = new XmlDocument { XmlResolver = null };
                         xmlDoc.Load(_configFile);
                         var loc = "/" + _parentNode + "/" + _titleText[(int)title] + "/" + _nodeText[(int)node];
