@@ -69,8 +69,8 @@ namespace RemoteSW.Helpers
             var resultStr = GetData(title);
             var resultInt = defValue;
             // Commas become dots so that values written with a comma decimal separator read back;
-            // only a decimal point is allowed, so "-1.5" or "1,234.5" return defValue.
-            if (double.TryParse(resultStr.Replace(',','.'), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out resultInt))
+            // only a leading sign and a decimal point are allowed, so "1,234.5" returns defValue.
+            if (double.TryParse(resultStr.Replace(',','.'), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out resultInt))
                 return resultInt;
             else return defValue;
         }
