@@ -422,7 +422,7 @@ namespace RemoteSW.ViewModels
         /// </summary>
         public override void UpdateStrings()
         {
-            PauseResumeLabel = _translator["COMMON_PAUSE"];
+            PauseResumeLabel = Paused ? _translator["SCAN_RESUME"] : _translator["COMMON_PAUSE"];
         }
     }
 }
