@@ -322,6 +322,8 @@ namespace RemoteSW.ViewModels
                             csvFileContent += (chart as HSSD2ChartRecord).Flow3[i].Y.ToString("0.0") +",";
                             csvFileContent += (chart as HSSD2ChartRecord).Flow4[i].Y.ToString("0.0") + "\n";
                         }
+                        else
+                            csvFileContent += "\n";
                     }
                     break;
                 case TelrovexChartRecord.SampleType.Live:
@@ -346,6 +348,8 @@ namespace RemoteSW.ViewModels
                             csvFileContent += (chart as HSSD2ChartRecord).Flow3[i].Y.ToString("0.0") + ",";
                             csvFileContent += (chart as HSSD2ChartRecord).Flow4[i].Y.ToString("0.0") + "\n";
                         }
+                        else
+                            csvFileContent += "\n";
                     }
                     break;
             }
