@@ -863,7 +863,10 @@ namespace RemoteSW.ViewModels
             }
 
             if (_chartLivePollingTimer != null)
+            {
                 _chartLivePollingTimer.Tick -= _chartLivePollingTimer_Tick;
+                _chartLivePollingTimer.Stop();
+            }
 
             _currentDevice = null;
             // Runs after the device is cleared; it only touches the files manager, the download
@@ -1221,7 +1224,7 @@ namespace RemoteSW.ViewModels
             // increments of the last size are left. Example: progress goes from 30 to 40, so the
             // increment is 10 and (100 - 40) / 10 = 6 steps remain; measured times of 1800 and
             // 2200 ms average 2000 ms, giving 12000 ms.
-            if(_watchCounter == null)
+            if(_watchCounter == null || !_watchCounter.IsRunning)
             {
                 _watchCounter = Stopwatch.StartNew();
                 _lastSegmentTime = new List<long>();
@@ -1291,6 +1294,7 @@ namespace RemoteSW.ViewModels
                     _isFilePartsCalculated = true;
                     _maxSegmentsPerFile = 0;
                     _currentSegmentCounter = 0;
+                    _lastStoredSample = 0;
                     _totalNumberOfFiles = CalculateTotalNumberOfFiles(out _maxSegmentsPerFile, _core.FileProgress.TotalNumberOfSamples, _core.FileProgress.TotalSegments);
 
                     // The notice with the file count is shown only when the core is not doing a
@@ -1301,11 +1305,14 @@ namespace RemoteSW.ViewModels
                     _currentFile = 1;
                     // Drops the last four characters, the .csv extension, and appends _01.csv, so
                     // rec.csv gives rec_01.csv.
-                    string filePath = DynamicDownloadFilePath.Substring(0, DynamicDownloadFilePath.Length - 4) + "_" + _currentFile.ToString("00") + ".csv";
-                    // One files manager is created per download and kept for all later segment
-                    // writes, until the download ends or RestoreChartDownloadProperties drops it.
-                    _filesManager = new  ChartRecordFilesManager(_translator);
-                    _filesManager.CreateModuLaserChartRecordCSVFilePart((MultisenseDetector)_currentDevice, filePath, _currentFile, _totalNumberOfFiles);
+                    if (_isDynamicStorage && DynamicDownloadFilePath != null)
+                    {
+                        string filePath = DynamicDownloadFilePath.Substring(0, DynamicDownloadFilePath.Length - 4) + "_" + _currentFile.ToString("00") + ".csv";
+                        // One files manager is created per download and kept for all later segment
+                        // writes, until the download ends or RestoreChartDownloadProperties drops it.
+                        _filesManager = new  ChartRecordFilesManager(_translator);
+                        _filesManager.CreateModuLaserChartRecordCSVFilePart((MultisenseDetector)_currentDevice, filePath, _currentFile, _totalNumberOfFiles);
+                    }
                 }
             }
 
@@ -1431,7 +1438,10 @@ namespace RemoteSW.ViewModels
                         {
                             _filesManager.WriteChartRecordCSVEndFile();
                             if (_isFirstFileStored)
+                            {
+                                _filesManager.CloseWriter();
                                 OpenChartRecordFile(FirstFileDataDownloaded);
+                            }
 
                             RestoreChartDownloadProperties();
                         }
@@ -1550,6 +1560,7 @@ namespace RemoteSW.ViewModels
                 if (_chartLivePollingTimer != null)
                 {
                     _chartLivePollingTimer.Tick -= _chartLivePollingTimer_Tick;
+                    _chartLivePollingTimer.Stop();
                 }
                 _filesManager = new ChartRecordFilesManager(_translator);
                 Detector openedDetector = null;
@@ -1572,6 +1583,11 @@ namespace RemoteSW.ViewModels
         {
             // Polls every ChartLivePeriod; each tick asks for the next live sample, and
             // _core_OperationFinished handles the answers.
+            if (_chartLivePollingTimer != null)
+            {
+                _chartLivePollingTimer.Tick -= _chartLivePollingTimer_Tick;
+                _chartLivePollingTimer.Stop();
+            }
             _chartLivePollingTimer = new DispatcherTimer(0);
             _chartLivePollingTimer.Interval = ChartLivePeriod;
             _chartLivePollingTimer.Tick += _chartLivePollingTimer_Tick;
