@@ -110,8 +110,6 @@ namespace RemoteSW.ViewModels
             {
                 if (_selectedConnection != value)
                 {
-                    _selectedConnection = value;
-
                     this.SetProperty(ref _selectedConnection, value, () => this.SelectedConnection);
 
                     // Switching the type flips the four Is* flags so that only the panel for the
