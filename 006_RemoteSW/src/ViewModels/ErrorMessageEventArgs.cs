@@ -24,8 +24,9 @@ namespace RemoteSW.ViewModels
         /// </summary>
         public override bool Equals(object obj)
         {
-            //Ignore null,just check messages for equals
-            if (((ErrorMessageEventArgs)obj).Message == Message)
+            //Null or other types are not equal, just check messages for equals
+            ErrorMessageEventArgs other = obj as ErrorMessageEventArgs;
+            if (other != null && other.Message == Message)
             {
                 return true;
             }
@@ -34,7 +35,7 @@ namespace RemoteSW.ViewModels
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Message == null ? 0 : Message.GetHashCode();
         }
     }
 }
