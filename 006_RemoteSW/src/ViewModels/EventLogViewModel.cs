@@ -1296,13 +1296,15 @@ namespace RemoteSW.ViewModels
             if (!_isOffline)
             {
                 _foundDevices.Clear();
-                // Each CreateFoundDevice call overwrites isCommandModuleFound, so after the loop
-                // the flag reflects only the last device in the collection.
+                // isCommandModuleFound is set once any device in the collection reports a
+                // command module.
                 var isCommandModuleFound = false;
                 for (int i = 0; i < _repository.DeviceCollection.Count; i++)
                 {
                     //DisplayPosition = [Address - 1]
-                    _foundDevices.Add(CreateFoundDevice(i, out isCommandModuleFound));
+                    bool isFound;
+                    _foundDevices.Add(CreateFoundDevice(i, out isFound));
+                    isCommandModuleFound |= isFound;
                 }
                 FindCommandModule(isCommandModuleFound);
                 return _foundDevices;
@@ -1408,11 +1410,12 @@ namespace RemoteSW.ViewModels
         /// </summary>
         public void SaveCsvEventLogFile(string filePath)
         {
+            StreamWriter stream = null;
             try
             {
                 //Create the StreamWriter with a UTF-8 byte order mark.
                 //Make sure that the last parameter is 'true' on all cultures.
-                StreamWriter stream = new StreamWriter(filePath, false, new UTF8Encoding(true));
+                stream = new StreamWriter(filePath, false, new UTF8Encoding(true));
                 stream.AutoFlush = true;
 
                 EnumValueToXMLDecriptionConverter deviceTypeConverter = new EnumValueToXMLDecriptionConverter();
@@ -1462,6 +1465,16 @@ namespace RemoteSW.ViewModels
             }
             catch (Exception ex)
             {
+                if (stream != null)
+                {
+                    try
+                    {
+                        stream.Close();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
                 // Any failure is logged with the exception message and thrown again as a plain
                 // Exception that carries the translated write-permission text, so the caller shows
                 // that text whatever the cause was.
@@ -1616,11 +1629,11 @@ namespace RemoteSW.ViewModels
                     case EventLogMode.DateTime:
                         try
                         {
-                            // Adds 23:59:59 to the stored end date and writes it back through the
-                            // property. An end date of 10 March 00:00:00 becomes 10 March
+                            // Sets the stored end date to 23:59:59 of its day and writes it back
+                            // through the property. An end date of 10 March 00:00:00 becomes 10 March
                             // 23:59:59, so the whole last day is requested.
                             TimeSpan endingTime = new TimeSpan(23, 59, 59);
-                            EndEventLogDate = EndEventLogDate + endingTime;
+                            EndEventLogDate = EndEventLogDate.Date + endingTime;
                             _core.StartReadEventLog(_currentDevice, StartEventLogDate, EndEventLogDate);
                         }
                         catch (InvalidOperationException ex)
