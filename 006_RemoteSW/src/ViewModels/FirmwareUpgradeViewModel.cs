@@ -160,9 +160,10 @@ namespace RemoteSW.ViewModels
         {
             if (_core != null)
             {
+                _core.OperationFinished -= _core_OperationFinished;
                 // A cancel is only sent during a firmware upgrade, when the current step is
                 // cancellable and no abort is pending. An InvalidOperationException from the
-                // cancel returns at once, so none of the later cleanup runs.
+                // cancel is ignored, so the later cleanup still runs.
                 if (_core.CurrentState == MainState.UpgradingFirmware) //It cannot cancel other steps (Connect, disconnect...except if the step is cancellable)
                 {
                     try
@@ -174,14 +175,17 @@ namespace RemoteSW.ViewModels
                     }
                     catch (InvalidOperationException)
                     {
-                        return;
+                        // the cleanup below still runs
                     }
                 }                
                 _core.PropertyChanged -= _core_PropertyChanged;
             }            
             //
             if (_timer != null)
+            {
                 _timer.Elapsed -= _timer_Elapsed;
+                _timer.Stop();
+            }
             if (_stopWatch != null)
                 _stopWatch.Stop();
             //
@@ -573,7 +577,7 @@ namespace RemoteSW.ViewModels
                 case MainState.UpgradingFirmware: //UpgradingFirmware finish correctly                    
                     _endTime = DateTime.Now;
                     // A failed upgrade shows the error's message and leaves the window open. A
-                    // successful finish after a cancel question shows nothing and does not close
+                    // successful finish after a sent cancel shows nothing and does not close
                     // the window here.
                     if (e.Error != null)
                     {
@@ -630,8 +634,10 @@ namespace RemoteSW.ViewModels
         /// <param name="extraData">Extra data</param>
         public void UserRequestResponse(bool continueAction, SettingsUserRequest userRequest, object extraData = null)
         {
-            // A declined question does nothing. The switch uses the stored _userRequest, not the
-            // userRequest argument.
+            // A declined question only clears the stored request. The switch uses the stored
+            // _userRequest, not the userRequest argument.
+            if (!continueAction)
+                _userRequest = SettingsUserRequest.None;
             if (continueAction)
             {
                 switch (_userRequest)
@@ -662,6 +668,11 @@ namespace RemoteSW.ViewModels
                             else if (UpgradeDisplay)
                                 mode = UpgradeMode.Display;
 
+                            if (mode == UpgradeMode.None)
+                            {
+                                _timer.Stop();
+                                _stopWatch.Stop();
+                            }
                             if (mode != UpgradeMode.None)
                             {
                             _core.StartFirmwareUpgrade(_commandModule, UpgradeFolderPath, _release, RebootDisplay, mode);
@@ -687,6 +698,8 @@ namespace RemoteSW.ViewModels
                             {
                                 _core.CancelFirmwareUpgrade();
                             }
+                            else
+                                _userRequest = SettingsUserRequest.None;
                        }
                         catch (InvalidOperationException ex)
                         {
