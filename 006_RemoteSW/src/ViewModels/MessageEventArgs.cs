@@ -45,7 +45,7 @@ namespace RemoteSW.ViewModels
         /// <returns></returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Message == null ? 0 : Message.GetHashCode();
         }
 	}
 }
