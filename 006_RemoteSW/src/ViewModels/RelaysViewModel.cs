@@ -43,6 +43,7 @@ namespace RemoteSW.ViewModels
             set
             {
                 _currentDeviceAddress = value;
+                if (Relays != null) Relays.PropertyChanged -= Relays_PropertyChanged;
                 // The device is looked up again on each assignment; the constructor only stores
                 // the address and never fetches the device.
                 _currentDevice = _repository.GetDevice(value);
@@ -52,7 +53,7 @@ namespace RemoteSW.ViewModels
                 if (currentAsd != null) ((TelrovexDetectorSettings)currentAsd.Settings).Relays.ResetValues(); //otherwise setting of relays is stored in settings
                 // From here on, each relay property change latches the relays of this device
                 // through the core.
-                Relays.PropertyChanged += Relays_PropertyChanged;
+                if (Relays != null) Relays.PropertyChanged += Relays_PropertyChanged;
             }
         }
 
@@ -127,7 +128,7 @@ namespace RemoteSW.ViewModels
             }
             // Relays is read before _currentDevice is cleared, because the getter reaches the
             // relay object through the device.
-            Relays.PropertyChanged -= Relays_PropertyChanged;
+            if (Relays != null) Relays.PropertyChanged -= Relays_PropertyChanged;
             _currentDevice = null;
         }
 
