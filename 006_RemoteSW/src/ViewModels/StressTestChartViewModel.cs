@@ -230,6 +230,7 @@ namespace RemoteSW.ViewModels
 
         public void OnDispose()
         {
+            StopTimer();
             // Cancels a read in progress and flags it, so its finish is not counted as passed,
             // before the handlers are removed.
             if (_core.CurrentState == MainState.ReadingChartRecord)
@@ -358,9 +359,12 @@ namespace RemoteSW.ViewModels
             }
             else
             {                
-                // Every unsuccessful finish counts as a failure, whatever the operation, including
+                // An unsuccessful chart read or disconnection counts as a failure, including
                 // a read cancelled through Stop.
-                _totalTestsFailed++; 
+                if (e.Operation == MainState.ReadingChartRecord ||
+                    e.Operation == MainState.Disconnected ||
+                    e.Operation == MainState.Disconnecting)
+                    _totalTestsFailed++; 
 
                 switch (e.Operation)
                 {
@@ -368,6 +372,7 @@ namespace RemoteSW.ViewModels
                     case MainState.Disconnecting: //Connection broken
                         Report.SetTimePerTest(TestReportInfo.TestResult.FailedConnectionLost, _individualTxTime);
                         _timer.Stop();
+                        _timer.Tick -= _timer_Elapsed;
                         _clock.Stop(); 
                         break;
                     case MainState.ReadingChartRecord:
