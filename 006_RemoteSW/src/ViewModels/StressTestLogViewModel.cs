@@ -226,6 +226,7 @@ namespace RemoteSW.ViewModels
         }
         public  void OnDispose()
         {
+            StopTimer();
             // Cancels an event-log read still in progress before the handlers are removed;
             // _isCanceled keeps that read from being counted as passed.
             if (_core.CurrentState == MainState.ReadingEventLog)
@@ -353,8 +354,8 @@ namespace RemoteSW.ViewModels
         /// </summary>
         private void _core_OperationFinished(object sender, OperationFinishedEventArgs e)
         {
-            // Only reads are scored as passed, but the failed counter rises for every operation
-            // the core reports as failed, before the operation type is examined.
+            // Only reads are scored as passed; the failed counter rises only for failed reads
+            // and lost connections.
             if (e.IsFinishedCorrectly)//No errors running correctly the operation
             {
                 switch (e.Operation)
@@ -380,18 +381,18 @@ namespace RemoteSW.ViewModels
             }
             else //Operation Finished incorrectly
             {
-                _totalTestsFailed++;
                 switch (e.Operation)
                 {
                     case MainState.Disconnecting:
                     case MainState.Disconnected:
                         // A lost connection records the current individual time as a
                         // lost-connection failure and halts the test without closing the window.
+                        _totalTestsFailed++;
                         Report.SetTimePerTest(TestReportInfo.TestResult.FailedConnectionLost, _individualTxTime);
-                        _timer.Stop();
-                        _clock.Stop();
+                        StopTimer();
                         break;
                     case MainState.ReadingEventLog:
+                        _totalTestsFailed++;
                         // The error type picks the failure category: cancelled transmission,
                         // timeout, or anything else.
                         if (e.Error is CancelOfTransmissionFileException)
@@ -401,8 +402,8 @@ namespace RemoteSW.ViewModels
                         else
                             Report.SetTimePerTest(TestReportInfo.TestResult.FailedOther, _individualTxTime);
                         break;
-                    // A failure of any other operation has already raised the failed count above
-                    // but adds no entry to Report.
+                    // A failure of any other operation adds neither a failed count nor an entry
+                    // to Report.
                     default:
                         break;
                        
