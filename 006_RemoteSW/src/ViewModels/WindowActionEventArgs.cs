@@ -30,9 +30,10 @@ namespace RemoteSW.ViewModels
         }
         public WindowActionEventArgs(WindowAction action, bool dialogMode = true, byte deviceAddress = 0)
         {
-            // Only Action is stored; WindowType, DeviceAddress and DialogMode keep their type
-            // defaults.
+            // WindowType keeps its type default.
             Action = action;
+            DialogMode = dialogMode;
+            DeviceAddress = deviceAddress;
         }
 
         /// <summary>
@@ -41,7 +42,11 @@ namespace RemoteSW.ViewModels
         /// </summary>
         public override bool Equals(object obj)
         {
-            //Just check parameters for equals, we ignore null
+            //Just check parameters for equals, null and other types are not equal
+            if (!(obj is WindowActionEventArgs))
+            {
+                return false;
+            }
             if ((obj as WindowActionEventArgs).Action == Action &&
                 (obj as WindowActionEventArgs).DeviceAddress == DeviceAddress &&
                 (obj as WindowActionEventArgs).WindowType == WindowType &&
@@ -56,7 +61,14 @@ namespace RemoteSW.ViewModels
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = Action.GetHashCode();
+                hash = hash * 31 + DeviceAddress.GetHashCode();
+                hash = hash * 31 + WindowType.GetHashCode();
+                hash = hash * 31 + DialogMode.GetHashCode();
+                return hash;
+            }
         }
     }
 }
