@@ -39,7 +39,9 @@ namespace RemoteSW.Views
                 ResizeMode = System.Windows.ResizeMode.NoResize;
                 WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
                 // Owning by the main window gives CenterOwner its reference point.
-                Owner = System.Windows.Application.Current.MainWindow;
+                Window mainWindow = System.Windows.Application.Current.MainWindow;
+                if ( mainWindow != null && mainWindow != this && new WindowInteropHelper( mainWindow ).Handle != IntPtr.Zero )
+                    Owner = mainWindow;
                 Loaded += Window_Loaded;
                 Closing += Window_Closing;
                 PreviewKeyDown += Window_PreviewKeyDown;
