@@ -734,7 +734,7 @@ namespace RemoteSW.Views
                     else
                         sampleOrderNode = new FieldTreeNode(Translator["BV_SAMPLE_ORDER"], Translator["BV_NEW_ENTRY"], innerPosition = innerPosition + 2, 1, offset);
 
-                    extraDataNode = new FieldTreeNode(Translator["BV_EXTRADATA"], ZensaVel.Command.ChartRecord.ToString(), startIndex, innerPosition - startIndex, offset);
+                    extraDataNode = new FieldTreeNode(Translator["BV_EXTRADATA"], ZensaVel.Command.ChartRecord.ToString(), startIndex, extraDataLength, offset);
                     extraDataNode.Subfields.Add(modeNode);
                     extraDataNode.Subfields.Add(startDateNodeDate);
                     extraDataNode.Subfields.Add(endDateNodeDate);
@@ -827,7 +827,7 @@ namespace RemoteSW.Views
                     
                 case ZensaVel.EventLogMode.All:
                     extraDataLength = 1;
-                    extraDataNode = new FieldTreeNode(Translator["BV_EXTRADATA"], ZensaVel.Command.EventLog.ToString(), startIndex, innerPosition - startIndex, offset);
+                    extraDataNode = new FieldTreeNode(Translator["BV_EXTRADATA"], ZensaVel.Command.EventLog.ToString(), startIndex, extraDataLength, offset);
                     extraDataNode.Subfields.Add(modeNode);
                     return;
             }
@@ -1634,9 +1634,9 @@ namespace RemoteSW.Views
             // position is advanced inside the constructor call.
             ZensaVel.DeviceStatus status = ZensaVel.ZensaVelMessageDecoding.DecodeStatusResponse(message);
             FieldTreeNode statusFlagsNode = new FieldTreeNode(Translator["BV_STATUS_FLAGS"], status.StatusFlags.ToString(), innerIndex, statusFlagsLength, offset);
-            // The learning period follows the flags two positions after startIndex. It is one
-            // position wide, so the detector level starts at startIndex + 3.
-            FieldTreeNode learningPeriodNode = new FieldTreeNode(Translator["BV_LEARN_PERIOD"], status.LearningPeriod.ToString(), innerIndex = innerIndex + 2, 1, offset);
+            // The learning period follows the flags, statusFlagsLength positions after
+            // startIndex. It is one position wide, so the detector level starts right after it.
+            FieldTreeNode learningPeriodNode = new FieldTreeNode(Translator["BV_LEARN_PERIOD"], status.LearningPeriod.ToString(), innerIndex = innerIndex + statusFlagsLength, 1, offset);
             FieldTreeNode detectorLevelNode = new FieldTreeNode(Translator["DS_LEVELS_LEVEL"], status.DetectorLevel.ToString("0.00") + " " + Translator["COMMON_LEVEL_UNITS_PERCENTAGE"], innerIndex = innerIndex + 1, 2, offset);
             FieldTreeNode bargraphNode = new FieldTreeNode(Translator["BV_BARGRAPH"], status.Bargraph.ToString(), innerIndex = innerIndex + 2, 2, offset);
             FieldTreeNode fire1LevelNode = new FieldTreeNode(Translator["DS_LEVELS_FIRE1"], status.Fire1Level.ToString("0.00") + " " + Translator["COMMON_LEVEL_UNITS_PERCENTAGE"], innerIndex = innerIndex + 2, 2, offset);
@@ -1704,7 +1704,7 @@ namespace RemoteSW.Views
         /// </summary>
         private void ResponseV3GetDateTime(byte[] message, out FieldTreeNode extraDataNode, int startIndex, int offset)
         {
-            int extraDataLenght = 10;
+            int extraDataLenght = 12;
             int innerIndex = startIndex;
             // All six values come from one decoded DeviceTime and are shown as plain numbers,
             // without date formatting or culture.
@@ -1832,6 +1832,13 @@ namespace RemoteSW.Views
             FieldTreeNode segmentIDNode = new FieldTreeNode(Translator["BV_SEGMENT_ID"], segmentId.ToString(), innerIndex = innerIndex + 2, segmentIDLength, offset);
             if(segmentId == 0)
             {
+                // Under Version340 the segment ID stays 4 positions wide, but the segment-count
+                // node is shown 8 wide.
+                if(ZensaVel.ZensaVelProtocol.ZensaVelProtocolVersion == ZensaVel.ZensaVelVersion.Version340)
+                {
+                    totalSegmentLength = 8;
+                }
+
                 // Example: with 8-wide fields the span is 2 + 8 + 8 + 8 + 2 = 28, and with 4-wide
                 // fields it is 20.
                 extraDataLenght = 2 // file ID length
@@ -1839,13 +1846,6 @@ namespace RemoteSW.Views
                     + totalSegmentLength // number of segments length
                     + 8 // file length length
                     + 2; // File format version
-
-                // Under Version340 the segment ID stays 4 positions wide, but the segment-count
-                // node is shown 8 wide.
-                if(ZensaVel.ZensaVelProtocol.ZensaVelProtocolVersion == ZensaVel.ZensaVelVersion.Version340)
-                {
-                    totalSegmentLength = 8;
-                }
                 FieldTreeNode totalSegmentsNode = new FieldTreeNode(Translator["BV_NUM_SEGMENTS"], totalSegments.ToString(), innerIndex = innerIndex + segmentIDLength, totalSegmentLength, offset);
                 FieldTreeNode totalFileLenghtNode = new FieldTreeNode(Translator["BV_FILE_LENGTH"], totalFileLength.ToString(), innerIndex = innerIndex + totalSegmentLength, 8, offset);
                 FieldTreeNode fileFormatVersionNode = new FieldTreeNode(Translator["BV_FILE_FORMAT_VERSION"], fileFormatVersion.ToString(), innerIndex = innerIndex + 8, 2, offset);
