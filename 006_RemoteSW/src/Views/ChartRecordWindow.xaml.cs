@@ -519,16 +519,16 @@ namespace RemoteSW.Views {
         /// Hides FTV1 while printing. chartsPanel is scaled to fit the printable area less 100
         /// units in each direction, and each scale is capped at 1 so it never grows. Width and
         /// height are scaled separately, so the aspect ratio can change. For example, an imageable
-        /// width of 816 and a panel width of 1432 give (816 - 100) / 1432 = 0.5. Any exception is
-        /// swallowed without a message.
+        /// width of 816 and a panel width of 1432 give (816 - 100) / 1432 = 0.5. Any exception
+        /// restores FTV1 and the panel transform and is shown in a message box.
         /// </summary>
         private void MenuItem_Print_Click(object sender, RoutedEventArgs e) {
+            Transform originalTransform = this.chartsPanel.LayoutTransform;
             try {
                 this.FTV1.Visibility = Visibility.Hidden;
                 PrintDialog pdlg = new PrintDialog();
                 if (pdlg.ShowDialog() == true) {
                     FrameworkElement aux = this.chartsPanel;
-                    Transform originalTransform = aux.LayoutTransform;
 
                     System.Printing.PrintCapabilities capabilities = pdlg.PrintQueue.GetPrintCapabilities(pdlg.PrintTicket);
                     double scale = (capabilities.PageImageableArea.ExtentWidth - 100) / aux.ActualWidth;
@@ -554,7 +554,10 @@ namespace RemoteSW.Views {
                 }
                 this.FTV1.Visibility = Visibility.Visible;
             }
-            catch (Exception) {
+            catch (Exception ex) {
+                this.chartsPanel.LayoutTransform = originalTransform;
+                this.FTV1.Visibility = Visibility.Visible;
+                ShowMessageError(this, new ErrorMessageEventArgs(ex.Message));
             }
         }
 
@@ -562,7 +565,7 @@ namespace RemoteSW.Views {
         /// Renders chartsPanel at its current size, with width and height truncated to whole
         /// pixels, into a 96 DPI bitmap and puts it on the clipboard. A white rectangle is rendered
         /// first, so areas the panel leaves transparent come out white. All exceptions are caught
-        /// and nothing is reported.
+        /// and shown in a message box.
         /// </summary>
         private void MenuItem_CopyClick(object sender, RoutedEventArgs e) {
             try {
@@ -586,9 +589,13 @@ namespace RemoteSW.Views {
                 Clipboard.SetImage(rtb);
                 this.FTV1.Visibility = Visibility.Visible;
             }
-            catch (ArgumentOutOfRangeException) {
+            catch (ArgumentOutOfRangeException ex) {
+                this.FTV1.Visibility = Visibility.Visible;
+                ShowMessageError(this, new ErrorMessageEventArgs(ex.Message));
             }
-            catch (Exception) {
+            catch (Exception ex) {
+                this.FTV1.Visibility = Visibility.Visible;
+                ShowMessageError(this, new ErrorMessageEventArgs(ex.Message));
             }
         }
 
@@ -702,12 +709,12 @@ namespace RemoteSW.Views {
 
         /// <summary>
         /// Shows the message in a modal information box. After it closes, the mouse override cursor
-        /// is set back to the arrow.
+        /// is cleared.
         /// </summary>
         public virtual void ShowMessageInformation(object sender, MessageEventArgs e) {
             MessageBoxWindow messageBoxWin = new MessageBoxWindow(_translator, e.Message, MessageBoxWindow.ButtonType.Ok, MessageBoxWindow.MessageBoxType.Information);
             messageBoxWin.ShowModal();
-            System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+            System.Windows.Input.Mouse.OverrideCursor = null;
 
         }
         #endregion
