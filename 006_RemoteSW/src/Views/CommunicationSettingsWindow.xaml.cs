@@ -43,7 +43,7 @@ namespace RemoteSW.Views
 
         private void BaseWindow_Closing(object sender, CancelEventArgs e)
         {
-            Mouse.OverrideCursor = Cursors.Arrow;
+            Mouse.OverrideCursor = null;
 
             _viewModel.Error -= ShowMessageError;
             ((CommunicationSettingsViewModel)_viewModel).UserRequest -= ComSettingsWindow_UserRequest;
@@ -71,19 +71,19 @@ namespace RemoteSW.Views
             if (sender is TextBox)
             {
                 TextBox tb = (TextBox)sender;
-                // Any selection is deleted before the check, and it stays deleted even if the
-                // keystroke is then refused.
-                tb.SelectedText = string.Empty;
+                // Any selection is left out of the check and is deleted only once the keystroke
+                // is accepted.
                 int value;
 
                 // The test appends the keystroke to the end of the text, whatever the caret
                 // position. "80" plus "8" gives 808 and is let through. "80" plus "a", or any
                 // total above Int32.MaxValue, fails and the keystroke is swallowed.
-                if (!Int32.TryParse(tb.Text + e.Text, out value))
+                if (!Int32.TryParse(tb.Text.Remove(tb.SelectionStart, tb.SelectionLength) + e.Text, out value))
                 {
                     e.Handled = true;
                     return;
                 }
+                tb.SelectedText = string.Empty;
             }
 
             base.OnPreviewTextInput(e);
@@ -104,8 +104,8 @@ namespace RemoteSW.Views
                     int? res = passwordDialog.ShowAndRequestPassword();
                     if (res.HasValue)
                     {
-                        // The wait cursor stays until a FoundBluetooth request or Closing sets the
-                        // arrow again.
+                        // The wait cursor stays until a FoundBluetooth request or Closing clears
+                        // the override again.
                         Mouse.OverrideCursor = Cursors.Wait;
                         (_viewModel as CommunicationSettingsViewModel).UserRequestResponse(e.ComUserRequest, res.Value);
                     }
@@ -121,7 +121,7 @@ namespace RemoteSW.Views
                 }
                 case CommUserRequest.FoundBluetooth:
                 {
-                    Mouse.OverrideCursor = Cursors.Arrow;
+                    Mouse.OverrideCursor = null;
                     break;
                 }
             }
