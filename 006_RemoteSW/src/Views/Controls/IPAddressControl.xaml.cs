@@ -184,11 +184,11 @@ namespace RemoteSW.Views.Controls
         }
 
         /// <summary>
-        /// Key.Decimal counts as a number key here, so the keypad dot also passes the KeyUp check.
+        /// Key.Decimal does not count as a number key here, so the keypad dot fails the KeyUp check.
         /// </summary>
         private bool IsNumber(Key key)
         {
-            if ((key >= Key.D0 && key <= Key.D9) || (key >= Key.NumPad0 && key <= Key.NumPad9) || key == Key.Decimal)
+            if ((key >= Key.D0 && key <= Key.D9) || (key >= Key.NumPad0 && key <= Key.NumPad9))
             {
                 return true;
             }
