@@ -28,10 +28,9 @@ namespace RemoteSW.Views
             if (sender is TextBox)
             {
                 TextBox currentTextBox = (TextBox)sender;
-                // The selection is deleted before the check, even if the input is then rejected,
+                // The selected text is left out of the check without being deleted,
                 // and the input is tested as if appended at the end whatever the caret position.
-                currentTextBox.SelectedText = "";
-                string str = currentTextBox.Text + e.Text;
+                string str = currentTextBox.Text.Remove(currentTextBox.SelectionStart, currentTextBox.SelectionLength) + e.Text;
                 int val;
                 // TryParse takes a leading sign and surrounding spaces but fails on a lone "-", on
                 // letters such as "12a", and on values beyond the int range.
