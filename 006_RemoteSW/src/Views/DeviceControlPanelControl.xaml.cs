@@ -45,14 +45,15 @@ namespace RemoteSW.Views
 			if (sender is TextBox)
 			{
 				var currentTextBox = (TextBox) sender;
-				currentTextBox.SelectedText = "";
+				string remainingText = currentTextBox.Text.Remove(currentTextBox.SelectionStart, currentTextBox.SelectionLength);
 
 				int value;
-				if (!int.TryParse(currentTextBox.Text + e.Text, out value))
+				if (!int.TryParse(remainingText + e.Text, out value))
 				{
 					e.Handled = true;
 					return;
 				}
+				currentTextBox.SelectedText = "";
 			}
 
 			base.OnPreviewTextInput(e);
