@@ -44,11 +44,11 @@ namespace RemoteSW.Views
             if (sender is TextBox)
             {
                 var tb = (TextBox)sender;
-                // Deleting the selected text first means the check sees the text as it will be
+                // Leaving out the selected text means the check sees the text as it will be
                 // once the selection is replaced.
-                tb.SelectedText = "";
+                string remaining = tb.Text.Remove(tb.SelectionStart, tb.SelectionLength);
                 int val;
-                if (!int.TryParse(tb.Text + e.Text, out val))
+                if (!int.TryParse(remaining + e.Text, out val))
                 {
                     // Marking the event handled stops the TextBox from inserting the characters.
                     e.Handled = true;
