@@ -43,9 +43,9 @@ namespace RemoteSW.Views
                 TextBox textbox = (TextBox)sender;
                 // Typed text replaces any selection, and the result is checked as if appended at
                 // the end. For example, "12" plus "x" fails to parse and is dropped.
-                textbox.SelectedText = "";
+                string remaining = textbox.Text.Remove(textbox.SelectionStart, textbox.SelectionLength);
                 int newValue;
-                if (!int.TryParse(textbox.Text + e.Text, out newValue))
+                if (!int.TryParse(remaining + e.Text, out newValue))
                 {
                     e.Handled = true;
                     return;
