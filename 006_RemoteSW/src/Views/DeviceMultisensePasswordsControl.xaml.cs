@@ -27,14 +27,14 @@ namespace RemoteSW.Views
             if (sender is TextBox)
             {
                 var currentTextBox = (TextBox) sender;
-                // Any selected text is deleted before the check, and it stays deleted even when
-                // the new character is then refused.
-                currentTextBox.SelectedText = "";
+                // Any selected text is left out of the check, since the typed character replaces it;
+                // the box itself is not changed here.
+                string remainingText = currentTextBox.Text.Remove(currentTextBox.SelectionStart, currentTextBox.SelectionLength);
 
                 int value;
                 // The character is tested as if appended at the end: "12" plus "a" is blocked, as
                 // is any digit that would push the number past int's maximum.
-                if (!int.TryParse(currentTextBox.Text + e.Text, out value))
+                if (!int.TryParse(remainingText + e.Text, out value))
                 {
                     e.Handled = true;
                     return;
