@@ -41,16 +41,17 @@ namespace RemoteSW.Views
             if (sender is TextBox)
             {
                 var currentTextBox = (TextBox)sender;
-                currentTextBox.SelectedText = "";
+                string remainingText = currentTextBox.Text.Remove(currentTextBox.SelectionStart, currentTextBox.SelectionLength);
 
                 int value;
                 // Same integer-only filter as the other views: the character is tested as if
-                // appended after the current text.
-                if (!int.TryParse(currentTextBox.Text + e.Text, out value))
+                // appended after the current text with the selection removed.
+                if (!int.TryParse(remainingText + e.Text, out value))
                 {
                     e.Handled = true;
                     return;
                 }
+                currentTextBox.SelectedText = "";
             }
 
             base.OnPreviewTextInput(e);
