@@ -66,7 +66,7 @@ namespace RemoteSW.Views
 
         /// <summary>
         /// The confirmation dialog that is open and the request it answers. Both are cleared once
-        /// the user responds, and a new request overwrites them.
+        /// the user responds, and a new request overwrites them once no dialog is open.
         /// </summary>
         private MessageBoxWindow _currentMsgBoxWin;
         private UserRequestEventArgs _currentUserRequestArgs;
@@ -215,9 +215,6 @@ namespace RemoteSW.Views
         }
         void DeviceSettingsWindow_UserRequest(object sender, UserRequestEventArgs e)
         {
-            // Stored for the WinResponse handler, which needs the request kind and ExtraData after
-            // the user answers.
-            _currentUserRequestArgs = e;
             switch (e.UserRequest)
             {
                 case SettingsUserRequest.DeleteOverheatingTable:
@@ -228,13 +225,16 @@ namespace RemoteSW.Views
                 case SettingsUserRequest.RebootDevice:
                 case SettingsUserRequest.JaltatoTest:
 
-                    // If a dialog is already flagged as shown, the view model is first sent a
-                    // false response for this request, and the new dialog is still opened
-                    // afterwards.
-                    if (_modalShown)
+                    // If a confirmation dialog is still open, the view model is sent a false
+                    // response for this request and no new dialog is opened.
+                    if (_currentMsgBoxWin != null && _currentMsgBoxWin.IsVisible)
                     {
                         ((DeviceSettingsViewModel)_viewModel).UserRequestResponse(false, e.UserRequest, null);
+                        break;
                     }
+                    // Stored for the WinResponse handler, which needs the request kind and ExtraData after
+                    // the user answers.
+                    _currentUserRequestArgs = e;
                     _modalShown = true;
                     (_viewModel as DeviceSettingsViewModel).CanDoOperation = false;
                     _currentMsgBoxWin = new MessageBoxWindow(_translator, e.UserMessage, MessageBoxWindow.ButtonType.YesNo, MessageBoxWindow.MessageBoxType.Question);
