@@ -49,13 +49,13 @@ namespace RemoteSW.Views
             if (sender is TextBox)
             {
                 var tb = (TextBox)sender;
-                tb.SelectedText = "";
                 int val;
-                if (!int.TryParse(tb.Text + e.Text, out val))
+                if (!int.TryParse(tb.Text.Remove(tb.SelectionStart, tb.SelectionLength) + e.Text, out val))
                 {
                     e.Handled = true;
                     return;
                 }
+                tb.SelectedText = "";
 
             }
             base.OnPreviewTextInput(e);
