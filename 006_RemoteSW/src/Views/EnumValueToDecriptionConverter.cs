@@ -229,7 +229,7 @@ namespace RemoteSW.Views
                                                                                               typeof(TelrovexEventType), new Dictionary<Enum, string>
                                                                                                                          {
                                                                                                                            { TelrovexEventType.E_UNKNOWN, "E_UNKNOWN" },
-                                                                                                                           { TelrovexEventType.E_NOEVENT, "EV_AUX_ALR" },
+                                                                                                                           { TelrovexEventType.E_NOEVENT, "EV_NONE" },
                                                                                                                            { TelrovexEventType.E_AUXAL, "EV_AUX_ALR" },
                                                                                                                            { TelrovexEventType.E_PREAL, "EV_PRE_ALR" },
                                                                                                                            { TelrovexEventType.E_FIRE1AL, "EV_F1_ALR" },
