@@ -71,7 +71,7 @@ namespace RemoteSW.Views
         #region Private Methods
         private void MenuItem_Print_Click(object sender, RoutedEventArgs e)
         {
-            // Any exception during printing is caught without a message.
+            // Any exception during printing is caught and its message is shown to the user.
             try
             {
                 PrintDialog printDialog = new PrintDialog();
@@ -101,8 +101,9 @@ namespace RemoteSW.Views
                     printDialog.PrintVisual(dv, _translator["COMMON_HIST_TITLE"]);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ShowMessageError(this, new ErrorMessageEventArgs(ex.Message));
             }
         }
         #endregion
