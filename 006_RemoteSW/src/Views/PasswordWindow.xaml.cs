@@ -141,12 +141,12 @@ namespace RemoteSW.Views
         #region Window_PreviewKeyDown(object sender, KeyEventArgs e)
         #region Protected Methods
         /// <summary>
-        /// Enter calls the OK handler without checking whether OK is enabled. Escape calls Cancel,
+        /// Enter calls the OK handler only while OK is enabled. Escape calls Cancel,
         /// which sets the result to null before closing.
         /// </summary>
         protected override void Window_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == Key.Return && btnOK.IsEnabled)
             {
                 OKButton_Click(sender, null);
             }
