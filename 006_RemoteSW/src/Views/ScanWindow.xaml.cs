@@ -50,14 +50,14 @@ namespace RemoteSW.Views
             {
                 TextBox tb = (TextBox)sender;
 
-                // The selection is deleted before the check, so it is gone even when the key is
-                // then refused.
-                tb.SelectedText = "";
+                // The selection is left in place; the check uses the text as it would be without
+                // it, so nothing is lost when the key is refused.
+                string rest = tb.Text.Remove(tb.SelectionStart, tb.SelectionLength);
                 int number;
                 // The new text is appended to the whole text wherever the caret is. "12" plus "3"
                 // tests "123" and passes. "12" plus "a" is refused, and so is a digit that would
                 // go past int.MaxValue.
-                if (!int.TryParse(tb.Text + e.Text, out number))
+                if (!int.TryParse(rest + e.Text, out number))
                 {
                     e.Handled = true;
                     return;
