@@ -54,6 +54,7 @@ namespace RemoteSW.Views
       }
       catch (Exception ex)
       {
+        ShowMessageError(this, new ErrorMessageEventArgs(ex.Message));
       }
     }
 
