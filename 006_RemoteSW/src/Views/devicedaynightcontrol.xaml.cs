@@ -40,16 +40,17 @@ namespace RemoteSW.Views
 			if (sender is TextBox)
 			{
 				var currentTextBox = (TextBox) sender;
-				currentTextBox.SelectedText = "";
+				string remainingText = currentTextBox.Text.Remove(currentTextBox.SelectionStart, currentTextBox.SelectionLength);
 
 				int value;
 				// Tested as if appended at the end, so "1" plus "x" is blocked while "99" is
 				// allowed.
-				if (!int.TryParse(currentTextBox.Text + e.Text, out value))
+				if (!int.TryParse(remainingText + e.Text, out value))
 				{
 					e.Handled = true;
 					return;
 				}
+				currentTextBox.SelectedText = "";
 			}
 
 			base.OnPreviewTextInput(e);
