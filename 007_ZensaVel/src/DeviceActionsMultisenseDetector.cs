@@ -29,7 +29,7 @@ namespace ZensaVel
             DeviceActionsMultisenseDetector comparee = obj as DeviceActionsMultisenseDetector;
             // Both flags must agree, so faults true and alarms false against faults true and
             // alarms true gives false.
-            return this.LatchingFaults == comparee.LatchingFaults && this.LatchingAlarms == comparee.LatchingAlarms;
+            return comparee != null && this.LatchingFaults == comparee.LatchingFaults && this.LatchingAlarms == comparee.LatchingAlarms;
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace ZensaVel
         /// <returns>The overriden integer</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (this.LatchingFaults ? 1 : 0) | (this.LatchingAlarms ? 2 : 0);
         }
     }
 }
