@@ -31,7 +31,7 @@ namespace ZensaVel
             DeviceActionsMultisenseDisplay comparee = obj as DeviceActionsMultisenseDisplay;
             // ProgrammedIsolate is compared as a byte, so two different values such as 1 and 2 are
             // unequal even though both are nonzero.
-            return this.LatchingFaults == comparee.LatchingFaults && this.ProgrammedIsolate == comparee.ProgrammedIsolate;
+            return comparee != null && this.LatchingFaults == comparee.LatchingFaults && this.ProgrammedIsolate == comparee.ProgrammedIsolate;
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace ZensaVel
         /// <returns>The overriden integer</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (this.LatchingFaults ? 1 : 0) | (this.ProgrammedIsolate << 1);
         }
     }
 }
