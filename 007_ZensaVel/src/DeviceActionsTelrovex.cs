@@ -71,6 +71,11 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceActionsTelrovex comparee = obj as DeviceActionsTelrovex;
+            if (comparee == null)
+            {
+                return false;
+            }
+
             // All eleven fields, including the inherited LatchingFaults, must match, and && stops
             // at the first mismatch. The byte and the bool for a remote function are compared
             // separately, so RemoteReset 2 with IsRemoteReset false differs from RemoteReset 2
@@ -91,7 +96,22 @@ namespace ZensaVel
         /// <returns>The overriden integer</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = (hash * 31) + this.LatchingFaults.GetHashCode();
+                hash = (hash * 31) + this.CascadingAlarms.GetHashCode();
+                hash = (hash * 31) + this.NetworkingFaults.GetHashCode();
+                hash = (hash * 31) + this.LatchingAlarms.GetHashCode();
+                hash = (hash * 31) + this.RemoteIsolate.GetHashCode();
+                hash = (hash * 31) + this.RemoteReset.GetHashCode();
+                hash = (hash * 31) + this.RemoteDayNight.GetHashCode();
+                hash = (hash * 31) + this.IsRemoteIsolate.GetHashCode();
+                hash = (hash * 31) + this.IsRemoteReset.GetHashCode();
+                hash = (hash * 31) + this.IsRemoteDayNight.GetHashCode();
+                hash = (hash * 31) + this.ProgrammedIsolate.GetHashCode();
+                return hash;
+            }
         }
     }
 }
