@@ -31,6 +31,11 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceBMS comparee = obj as DeviceBMS;
+            if (ReferenceEquals(comparee, null))
+            {
+                return false;
+            }
+
             // Both are compared with ==, and a change to either one alone makes the settings
             // unequal.
             if (comparee.Protocol == this.Protocol && comparee.Channel == this.Channel)
@@ -49,7 +54,10 @@ namespace ZensaVel
         /// </returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (this.Protocol.GetHashCode() * 31) + this.Channel.GetHashCode();
+            }
         }
     }
 }
