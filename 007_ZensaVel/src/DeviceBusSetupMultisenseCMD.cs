@@ -54,6 +54,11 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceBusSetupMultisenseCMD comparee = obj as DeviceBusSetupMultisenseCMD;
+            if (comparee == null)
+            {
+                return false;
+            }
+
             // All five scalar settings, including the inherited SNPlusLoopedBus, must match before
             // either array is walked.
             if (comparee.SNPlusLoopedBus == this.SNPlusLoopedBus && comparee.LegacyTimeSync == this.LegacyTimeSync && comparee.SecondaryCM == this.SecondaryCM && comparee.PollTimeout == this.PollTimeout && comparee.LoopedBus == this.LoopedBus)
