@@ -42,6 +42,10 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceBusSetupMultisenseDisplay comparee = obj as DeviceBusSetupMultisenseDisplay;
+            if (comparee == null)
+            {
+                return false;
+            }
             // The flag is checked first. Only when it matches are the arrays walked, bus devices
             // before cluster devices, each slot by position.
             if (comparee.SNPlusLoopedBus == this.SNPlusLoopedBus)
@@ -76,7 +80,7 @@ namespace ZensaVel
         /// </returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return SNPlusLoopedBus.GetHashCode();
         }
     }
 }
