@@ -61,7 +61,7 @@ namespace ZensaVel
             DeviceBusSetupTelrovex comparee = obj as DeviceBusSetupTelrovex;
             // ScanProgress and Detectors take part too, so two setups with the same configuration
             // but a scan at 40 against 100 compare unequal.
-            if (comparee.CMMode == this.CMMode && comparee.APICAddress == this.APICAddress
+            if (comparee != null && comparee.CMMode == this.CMMode && comparee.APICAddress == this.APICAddress
                 && comparee.PollTimeout == this.PollTimeout && comparee.LoopedBus == this.LoopedBus
                 && comparee.ScanProgress == this.ScanProgress && comparee.Detectors == this.Detectors)
             {
@@ -87,7 +87,7 @@ namespace ZensaVel
         /// </returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return APICAddress.GetHashCode();
         }
     }
 }
