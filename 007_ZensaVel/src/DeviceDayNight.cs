@@ -22,8 +22,12 @@ namespace ZensaVel
         public Byte NightStart { get; set; }
         public override bool Equals(object obj)
         {
-            // A DeviceDayNightMultisense argument also casts here, and only its DayStart and
-            // NightStart are compared.
+            // Only an argument of the same runtime type is compared, on its DayStart and
+            // NightStart.
+            if (obj == null || obj.GetType() != this.GetType())
+            {
+                return false;
+            }
             DeviceDayNight comparee = obj as DeviceDayNight;
             if (this.DayStart == comparee.DayStart && this.NightStart == comparee.NightStart)
             {
