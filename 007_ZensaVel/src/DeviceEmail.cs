@@ -44,6 +44,10 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceEmail comparee = obj as DeviceEmail;
+            if (comparee == null)
+            {
+                return false;
+            }
             // A server mismatch returns false without looking at the accounts.
             if (comparee.Server.Equals(this.Server))
             {
