@@ -39,6 +39,10 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceEmailAccount comparee = obj as DeviceEmailAccount;
+            if (comparee == null)
+            {
+                return false;
+            }
             // String.Compare is culture-sensitive and treats two null addresses as equal but a
             // null against any string as different. The four flags must then all match, so Alarm
             // true against false gives false.
