@@ -25,6 +25,10 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceEmailServer comparee = obj as DeviceEmailServer;
+            if (comparee == null)
+            {
+                return false;
+            }
             // The unqualified Equals is the static object.Equals: two null IPs match, one null
             // does not, and otherwise IPAddress compares by value.
             if (String.Compare(this.SourceAddress, comparee.SourceAddress) == 0 && Equals(this.IpServer, comparee.IpServer))
