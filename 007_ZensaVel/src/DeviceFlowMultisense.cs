@@ -18,7 +18,8 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceFlowMultisense comparee = obj as DeviceFlowMultisense;
-            if (comparee.AspiratorSpeed == this.AspiratorSpeed && comparee.PowerSave == this.PowerSave)
+            if (comparee != null && comparee.AspiratorSpeed == this.AspiratorSpeed && comparee.PowerSave == this.PowerSave
+                && comparee.FlowRate.Count == this.FlowRate.Count)
             {
                 // Pipe rates pair by position as in the Telrovex variant, so the same rates in
                 // swapped pipes compare unequal.
