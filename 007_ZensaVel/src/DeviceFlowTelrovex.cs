@@ -34,13 +34,17 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceFlowTelrovex comparee = obj as DeviceFlowTelrovex;
+            if (comparee == null)
+            {
+                return false;
+            }
             // The scalars come first, including the inherited AspiratorSpeed, and the pipe rates
             // are checked only if all of them match.
-            if (comparee.AspiratorSpeed == this.AspiratorSpeed && comparee.DetLevel == this.DetLevel && comparee.FlowSetup == this.FlowSetup && comparee.FaultDelay == this.FaultDelay && comparee.EnableSensorMask == this.EnableSensorMask)
+            if (comparee.AspiratorSpeed == this.AspiratorSpeed && comparee.DetLevel == this.DetLevel && comparee.FlowSetup == this.FlowSetup && comparee.FaultDelay == this.FaultDelay && comparee.EnableSensorMask == this.EnableSensorMask
+                && comparee.FlowRate.Count == this.FlowRate.Count)
             {
                 // Rates pair by index and are compared with PipeFlowRate's Equals, called on the
-                // comparee's entry. An empty list on this side returns true once the scalars
-                // match.
+                // comparee's entry. Two empty lists return true once the scalars match.
                 for (int i = 0; i < this.FlowRate.Count; i++)
                 {
                     if (!comparee.FlowRate[i].Equals(this.FlowRate[i]))
