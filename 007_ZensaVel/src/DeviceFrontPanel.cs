@@ -16,8 +16,10 @@ namespace ZensaVel
 
         public override bool Equals(object obj)
         {
-            // obj must be a non-null DeviceFrontPanel, or the first read of dev throws.
+            // obj that is null or not a DeviceFrontPanel is never equal.
             DeviceFrontPanel dev = obj as DeviceFrontPanel;
+            if (dev == null)
+                return false;
             if (this.Reset == dev.Reset &&
                 this.Test == dev.Test &&
                 this.Isolate == dev.Isolate)
@@ -25,7 +27,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return (Reset ? 1 : 0) | (Test ? 2 : 0) | (Isolate ? 4 : 0); }
 
         #endregion
     }
