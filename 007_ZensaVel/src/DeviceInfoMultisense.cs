@@ -24,6 +24,10 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceInfoMultisense comparee = obj as DeviceInfoMultisense;
+            if (comparee == null)
+            {
+                return false;
+            }
             // The six strings are compared with culture-sensitive String.Compare, where two nulls
             // are equal, and DeviceType, Isolated and Parent are compared with ==. Any one
             // difference, for example Parent 1 against 2, gives false.
@@ -38,7 +42,7 @@ namespace ZensaVel
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return DeviceType.GetHashCode();
         }
     }
 }
