@@ -24,6 +24,10 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceInfoTelrovex comparee = obj as DeviceInfoTelrovex;
+            if (ReferenceEquals(comparee, null))
+            {
+                return false;
+            }
             // Text fields go through String.Compare, so null matches null. RuntimeHours and
             // WatchdogCount count too, so the same device read at 100 and 101 runtime hours
             // compares unequal.
@@ -38,7 +42,7 @@ namespace ZensaVel
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return RuntimeHours ^ WatchdogCount;
         }
     }
 }
