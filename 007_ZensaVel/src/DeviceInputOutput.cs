@@ -47,6 +47,11 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceInputOutput comparee = obj as DeviceInputOutput;
+            if (comparee == null || comparee.InputsList.Count != this.InputsList.Count
+                || comparee.OutputsList.Count != this.OutputsList.Count)
+            {
+                return false;
+            }
             // Each input is compared with Input's own Equals in position order, and the first
             // mismatch returns false before the outputs are examined.
             for (int i = 0; i < this.InputsList.Count; i++)
@@ -71,7 +76,7 @@ namespace ZensaVel
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return InputsList.Count ^ OutputsList.Count;
         }
     }
 }
