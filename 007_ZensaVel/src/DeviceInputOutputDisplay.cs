@@ -37,6 +37,10 @@ namespace ZensaVel
             DeviceInputOutputDisplay comparee = obj as DeviceInputOutputDisplay;
             // Inputs and outputs are compared here directly rather than through base.Equals, in
             // the same positional order.
+            if (comparee == null || this.InputsList.Count != comparee.InputsList.Count || this.OutputsList.Count != comparee.OutputsList.Count || this.ApicsList.Count != comparee.ApicsList.Count)
+            {
+                return false;
+            }
             for (int i = 0; i < this.InputsList.Count; i++)
             {
                 if (!this.InputsList[i].Equals(comparee.InputsList[i]))
