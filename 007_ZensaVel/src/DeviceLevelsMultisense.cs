@@ -22,13 +22,15 @@ namespace ZensaVel
         #region Standard Methods
 
         /// <summary>
-        /// obj must be a non-null DeviceLevelsMultisense. The as-cast turns anything else into
-        /// null, and the first property read then throws NullReferenceException. The same holds for
-        /// the three group comparisons below.
+        /// Returns false unless obj is a non-null DeviceLevelsMultisense. In the three group
+        /// comparisons below, the as-cast turns anything else into null, and the first property
+        /// read then throws NullReferenceException.
         /// </summary>
         public override bool Equals(object obj)
         {
             DeviceLevelsMultisense levels = obj as DeviceLevelsMultisense;
+            if (levels == null)
+                return false;
             if (levels.LddEnable == LddEnable &&
                 levels.CascadingAlarms == CascadingAlarms &&
                 levels.AlarmFactorWorking == AlarmFactorWorking &&
@@ -106,7 +108,19 @@ namespace ZensaVel
         }
 #endregion
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + LddEnable.GetHashCode();
+                hash = hash * 31 + CascadingAlarms.GetHashCode();
+                hash = hash * 31 + AlarmFactorWorking.GetHashCode();
+                hash = hash * 31 + DelayOverride.GetHashCode();
+                hash = hash * 31 + DemoMode.GetHashCode();
+                return hash;
+            }
+        }
 
     }
 }
