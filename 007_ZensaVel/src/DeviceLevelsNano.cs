@@ -36,7 +36,8 @@ namespace ZensaVel
             // the Fire1, Fire2, pre-alarm and aux levels and delays. A single differing byte, for
             // example Fire2Delay 30 against 31, makes the result false. Values are compared as
             // stored, with no check against the Min and Max constants of DeviceLevels.
-            return comparee.FastLearnEnable == this.FastLearnEnable && comparee.FixedAlarms == this.FixedAlarms
+            return comparee != null
+                && comparee.FastLearnEnable == this.FastLearnEnable && comparee.FixedAlarms == this.FixedAlarms
                 && comparee.DetectorLevel == this.DetectorLevel && comparee.Fire1Level == this.Fire1Level
                 && comparee.Fire1Delay == this.Fire1Delay && comparee.Fire2Level == this.Fire2Level
                 && comparee.Fire2Delay == this.Fire2Delay && comparee.PreAlarmDelay == this.PreAlarmDelay
@@ -53,7 +54,7 @@ namespace ZensaVel
         /// </returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (FastLearnEnable ? 1 : 0) | (FixedAlarms ? 2 : 0);
         }
     }
 }
