@@ -34,6 +34,10 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceLevelsTelrovex comparee = obj as DeviceLevelsTelrovex;
+            if (comparee == null)
+            {
+                return false;
+            }
             // Sixteen values must match: the four added flags and all twelve inherited ones,
             // including AutoFastLearnEnable. Identical levels with DemoMode true against false
             // give false. Values are compared as stored, with no clamping to the DeviceLevels Min
@@ -49,7 +53,7 @@ namespace ZensaVel
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (LddEnable ? 1 : 0) | (FastLearnEnable ? 2 : 0) | (Classifire3D ? 4 : 0) | (DemoMode ? 8 : 0);
         }
     }
 }
