@@ -19,12 +19,13 @@ namespace ZensaVel
         #region Standard Methods
 
         /// <summary>
-        /// Comparing against null or another type throws NullReferenceException, because the
-        /// as-cast result is used without a check.
+        /// Comparing against null or another type returns false.
         /// </summary>
         public override bool Equals(object obj)
         {
             DeviceLocalization localization = obj as DeviceLocalization;
+            if (localization == null)
+                return false;
             if (localization.Language == Language &&
                 localization.Units == Units &&
                 localization.DateFormat == DateFormat &&
@@ -34,7 +35,18 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int hash = Language.GetHashCode();
+                hash = (hash * 397) ^ Units.GetHashCode();
+                hash = (hash * 397) ^ DateFormat.GetHashCode();
+                hash = (hash * 397) ^ TimeFormat.GetHashCode();
+                hash = (hash * 397) ^ DayLightSaving.GetHashCode();
+                return hash;
+            }
+        }
 
         #endregion
     }
