@@ -11,14 +11,14 @@ namespace ZensaVel
 
         public override bool Equals(object obj)
         {
-            // Equal when the chart rates match; a null or non-Multisense argument throws
-            // NullReferenceException.
-            if ((obj as DeviceMiscellaneousMultisense).ChartRecordingRate == ChartRecordingRate)
+            // Equal when the chart rates match; a null or non-Multisense argument is
+            // not equal.
+            if (obj is DeviceMiscellaneousMultisense && (obj as DeviceMiscellaneousMultisense).ChartRecordingRate == ChartRecordingRate)
                 return true;
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return ChartRecordingRate.GetHashCode(); }
 
         #endregion
     }
