@@ -24,6 +24,8 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceTCPIP device = obj as DeviceTCPIP;
+            if (device == null)
+                return false;
             // The MAC text is compared case-sensitively, so the same address written in upper and
             // lower case counts as different.
             if (string.Compare(this.MACAddress, device.MACAddress) == 0 &&
@@ -44,7 +46,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return TCPPort ^ (IpAddress == null ? 0 : IpAddress.GetHashCode()) ^ (NetMask == null ? 0 : NetMask.GetHashCode()) ^ (Gateway == null ? 0 : Gateway.GetHashCode()); }
 
         #endregion
     } 
