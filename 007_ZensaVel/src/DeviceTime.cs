@@ -38,6 +38,8 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceTime time = obj as DeviceTime;
+            if (time == null)
+                return false;
             if (this.Hours == time.Hours &&
                 this.Minutes == time.Minutes &&
                 this.Seconds == time.Seconds &&
@@ -48,7 +50,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return unchecked(((((Year * 31 + Month) * 31 + Day) * 31 + Hours) * 31 + Minutes) * 31 + Seconds); }
 
         #endregion
     }
