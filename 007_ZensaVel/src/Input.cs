@@ -16,9 +16,11 @@ namespace ZensaVel
 
         public override bool Equals(object obj)
         {
-            // obj must be a non-null Input; an Output or null makes the cast yield null and the
-            // read throws.
+            // obj that is not an Input (an Output or null) makes the cast yield null and is
+            // not equal.
             Input input = obj as Input;
+            if (input == null)
+                return false;
             if (this.IOFunction == input.IOFunction &&
                 this.ExternalAddress == input.ExternalAddress &&
                 this.IOInfluence == input.IOInfluence)
@@ -26,7 +28,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return ExternalAddress.GetHashCode(); }
 
         #endregion
     }
