@@ -18,9 +18,11 @@ namespace ZensaVel
 
         public override bool Equals(object obj)
         {
-            // obj must be a non-null Output; an Input or null makes the cast yield null and the
-            // read throws.
+            // obj that is not an Output (an Input or null) makes the cast yield null and is
+            // not equal.
             Output output = obj as Output;
+            if (output == null)
+                return false;
             if (output.ExternalAddress == this.ExternalAddress &&
                 output.IOFunction == this.IOFunction &&
                 output.IOInfluence == this.IOInfluence)
@@ -28,7 +30,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return ExternalAddress.GetHashCode(); }
 
         #endregion
     }
