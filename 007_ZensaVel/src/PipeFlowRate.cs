@@ -18,9 +18,11 @@ namespace ZensaVel
 
         public override bool Equals(object obj)
         {
-            // The limits are compared even when EnableSensor is false. obj must be a non-null
-            // PipeFlowRate.
+            // The limits are compared even when EnableSensor is false. Null or any other type
+            // gives false.
             PipeFlowRate pipe = obj as PipeFlowRate;
+            if (pipe == null)
+                return false;
             if (pipe.FlowRate == FlowRate &&
                 pipe.FlowHighLimit == FlowHighLimit &&
                 pipe.FlowLowLimit == FlowLowLimit &&
@@ -29,7 +31,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return FlowRate.GetHashCode(); }
 
         #endregion
     }
