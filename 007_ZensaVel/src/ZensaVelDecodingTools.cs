@@ -235,7 +235,7 @@ namespace ZensaVel
                 byte b2 = GetByteFromHexa(msg[i + 1]);
 
                 int byteFieldValue = ((b1 << 4) | b2);
-                receivedDouble += byteFieldValue << (4 * (i - index));
+                receivedDouble += (ulong)byteFieldValue << (4 * (i - index));
             }
             index = index + numBytes;
             return receivedDouble;
