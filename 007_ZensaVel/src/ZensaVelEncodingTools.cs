@@ -154,8 +154,8 @@ namespace ZensaVel
             foreach (byte bitem in value)
                 index += ZensaVelEncodingTools.EncodeByteASCIIHexa(bitem, buffer, index, numBytes);
 
-            // The count assumes two characters per element, which matches the default width.
-            return 2 * value.Length;
+            // The count is numBytes characters per element.
+            return numBytes * value.Length;
         }
         
         /// <summary>
@@ -330,7 +330,7 @@ namespace ZensaVel
             // two hex digits, so every character takes four buffer bytes. Example: "A" with
             // numChars 2 pads to "A ", yields bytes 00 41 00 20, writes "00410020" and returns 8.
             // Positions come from index + i*2, not from the byte encoder's return value.
-            byte[] unicodeBytes = Encoding.BigEndianUnicode.GetBytes(value.PadRight(numChars, TextPaddingChar));
+            byte[] unicodeBytes = Encoding.BigEndianUnicode.GetBytes(value.PadRight(numChars, TextPaddingChar).Substring(0, numChars));
             for (int i = 0; i < unicodeBytes.Length; i++)
             {
                 ZensaVelEncodingTools.EncodeByteASCIIHexa(unicodeBytes[i], buffer, index + (i * 2), 2);
