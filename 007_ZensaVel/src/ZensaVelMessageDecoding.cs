@@ -1490,7 +1490,10 @@ namespace ZensaVel
                 }
                 // The newest sample is taken to be the last one in the file, and the count is
                 // whatever the loop produced.
-                dateTimeChartRecord.NewestSample = dateTimeChartRecord.Time[dateTimeChartRecord.Time.Count - 1];
+                if (dateTimeChartRecord.Time.Count > 0)
+                {
+                    dateTimeChartRecord.NewestSample = dateTimeChartRecord.Time[dateTimeChartRecord.Time.Count - 1];
+                }
                 dateTimeChartRecord.NumberOfSamples = dateTimeChartRecord.Time.Count;
             }
             else
@@ -3422,8 +3425,8 @@ namespace ZensaVel
         /// <summary>
         /// Segments of 18 characters or fewer give an empty record, and because the cursor never
         /// moves, the whole segment becomes rest. Otherwise two timestamps and two unit fields are
-        /// read, then 24-character samples are decoded. The estimate is the first timestamp value
-        /// minus the second, as decoded.
+        /// read, then 24-character samples are decoded. The estimate is the second timestamp value
+        /// minus the first, as decoded.
         /// </summary>
         private static MultisenseChartRecord DecodeMultisenseChartRecordFirstFilePart(byte[] segment1, out byte[] rest, out double estimationSamplesToDownload)
         {
@@ -3434,7 +3437,7 @@ namespace ZensaVel
             {
                 double oldest = ZensaVelDecodingTools.DecodeLEDoubleASCIIHexa(segment1, ref index, 8);
                 double newest = ZensaVelDecodingTools.DecodeLEDoubleASCIIHexa(segment1, ref index, 8);
-                estimationSamplesToDownload = oldest - newest;
+                estimationSamplesToDownload = newest - oldest;
                 ZensaVelDecodingTools.DecodeByteASCIIHexa(segment1, ref index, 2);
                 ZensaVelDecodingTools.DecodeByteASCIIHexa(segment1, ref index, 2);
 
@@ -3457,7 +3460,10 @@ namespace ZensaVel
                     dateTimeChartRecord.Flow.Add((Double)ZensaVelDecodingTools.DecodeLEDoubleASCIIHexa(segment1, ref index, 4) * 22.43 / 1000);
                 }
                 // The newest sample is the last one decoded.
-                dateTimeChartRecord.NewestSample = dateTimeChartRecord.Time[dateTimeChartRecord.Time.Count - 1];
+                if (dateTimeChartRecord.Time.Count > 0)
+                {
+                    dateTimeChartRecord.NewestSample = dateTimeChartRecord.Time[dateTimeChartRecord.Time.Count - 1];
+                }
                 dateTimeChartRecord.NumberOfSamples = dateTimeChartRecord.Time.Count;
             }
             else
