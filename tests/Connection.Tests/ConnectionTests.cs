@@ -53,6 +53,12 @@ namespace Connection.Tests
 
 			connection.Close();
 			Assert.False(connection.IsPortConnected);
+
+			// The same connection opens again after Close.
+			connection.Open();
+			using TcpClient again = listener.AcceptTcpClient();
+			Assert.True(connection.IsPortConnected);
+			connection.Close();
 			listener.Stop();
 		}
 

@@ -38,6 +38,8 @@ namespace EnterpriseLibraryLogging.Tests
         public void LoggingLogExceptionKeepsOnlyTheMessage()
         {
             Assert.Contains("Priority 7: no flow [Run Pump]", Logged(() => Logging.LogException(new Exception("no flow"), "Pump", "Run")));
+            // A class name without a method name is still logged.
+            Assert.EndsWith("Priority 7: no flow [ Pump]", Logged(() => Logging.LogException(new Exception("no flow"), "Pump", null)));
             // Without class or method names no extended property is written.
             Assert.EndsWith("Priority 7: tick", Logged(() => LogUtilities.LogEvent("tick", className: "", methodName: "")));
         }

@@ -47,6 +47,8 @@ namespace PassiveHeater.Tests
             Near(19.4772, new Air(27, 20).CalcTFilm(0.025, 40));
             // Vertical, 1 m up: surface 10 ºC, Rayleigh 1.14e9 in the wall correlation.
             Near(39.1849, new Air(27, 20).CalcTFilm(0.025, 10, 1.0));
+            // Vertical with the surface warmer than the air, as for the horizontal pipe above.
+            Near(34.2371, new Air(27, 20).CalcTFilm(0.025, 40, 1.0));
         }
 
         [Fact]
