@@ -300,6 +300,10 @@ namespace PipeCAD
                         else
                         {
                             save.SaveFile(ProjProperties.Singleton.FileName);
+                            if (Common.ProjectChanged) // SaveFile clears it only when the file was written
+                            {
+                                return false;
+                            }
                             AddRecentFiles();
                         }
                     }
