@@ -1651,6 +1651,7 @@ namespace RemoteSW.ViewModels
             {
                 // With Tick detached, later ticks no longer start polls on behalf of this view.
                 _histogramPollingTimer.Tick -= _histogramPollingTimer_Tick;
+                _histogramPollingTimer.Stop();
             }
 
             _currentDevice = null;
@@ -1669,6 +1670,7 @@ namespace RemoteSW.ViewModels
             if (_timer != null)
             {
                 _timer.Elapsed -= _timer_Elapsed;
+                _timer.Stop();
             }
         }
 
