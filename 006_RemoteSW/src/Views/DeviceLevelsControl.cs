@@ -90,14 +90,14 @@ namespace RemoteSW.Views
             if (sender is TextBox)
             {
                 TextBox textbox = (TextBox)sender;
-                // Clearing the selection first lets typed text replace the selected digits, so the
-                // check below sees the box without them.
-                textbox.SelectedText = "";
+                // Typed text replaces the selected digits, so the check below sees the box without
+                // them; they stay when the key is refused.
+                string remaining = textbox.Text.Remove(textbox.SelectionStart, textbox.SelectionLength);
                 int newValue;
                 // The check appends the new text at the end whatever the caret position, so
                 // int.TryParse rejects letters, a lone minus sign and anything beyond Int32 range.
                 // For example, "12" plus "a" gives "12a", which fails, so the key is dropped.
-                if (!int.TryParse(textbox.Text + e.Text, out newValue))
+                if (!int.TryParse(remaining + e.Text, out newValue))
                 {
                     // Marking the event handled keeps the character from reaching the TextBox.
                     e.Handled = true;
@@ -113,11 +113,11 @@ namespace RemoteSW.Views
             if (sender is TextBox)
             {
                 TextBox textbox = (TextBox)sender;
-                textbox.SelectedText = "";
+                string remaining = textbox.Text.Remove(textbox.SelectionStart, textbox.SelectionLength);
                 double newValue;
                 // Same check as the integer filter but with double.TryParse, so a number with a
                 // fractional part, as far as the current culture accepts it, can pass.
-                if (!double.TryParse(textbox.Text + e.Text, out newValue))
+                if (!double.TryParse(remaining + e.Text, out newValue))
                 {
                     e.Handled = true;
                     return;
