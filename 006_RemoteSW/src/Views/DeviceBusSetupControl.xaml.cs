@@ -59,11 +59,10 @@ namespace RemoteSW.Views
             if (sender is TextBox)
             {
                 TextBox currentTextBox = (TextBox)sender;
-                // Removing the selection makes typed text replace it, but the check appends the
+                // The check leaves out the selection, which typed text replaces, and appends the
                 // input to the end, e.g. caret before "12" and typing "3" tests "123"; the
-                // selection stays removed even when input is rejected.
-                currentTextBox.SelectedText = "";
-                string str = currentTextBox.Text + e.Text;
+                // selection is kept when input is rejected.
+                string str = currentTextBox.Text.Remove(currentTextBox.SelectionStart, currentTextBox.SelectionLength) + e.Text;
                 int val;
                 // TryParse takes a leading sign and surrounding spaces but fails on a lone "-",
                 // letters and values beyond the int range.
