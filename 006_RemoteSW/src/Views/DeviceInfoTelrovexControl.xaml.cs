@@ -27,8 +27,7 @@ namespace RemoteSW.Views
             if (sender is TextBox)
             {
                 TextBox currentTextBox = (TextBox)sender;
-                currentTextBox.SelectedText = "";
-                string str = currentTextBox.Text + e.Text;
+                string str = currentTextBox.Text.Remove(currentTextBox.SelectionStart, currentTextBox.SelectionLength) + e.Text;
                 char[] strv = str.ToCharArray();
                 // Only the last character of the combined text is tested.
                 char nextChar = strv[strv.Length - 1];
