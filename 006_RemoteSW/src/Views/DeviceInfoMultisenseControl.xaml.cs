@@ -24,7 +24,6 @@ namespace RemoteSW.Views
             if (sender is TextBox)
             {
                 var tb = (TextBox)sender;
-                tb.SelectedText = "";
                 // The last character of the combined text is the last character of the incoming
                 // input; control codes below 32, the double quote and anything above 122 ('z'),
                 // such as braces, tilde and non-ASCII letters, are refused.
