@@ -581,14 +581,14 @@ namespace RemoteSW
         }
 
         /// <summary>
-        /// After the modal box closes, the cursor override is reset to the arrow, which clears a
-        /// Wait cursor such as the one OpenFile sets before loading language text.
+        /// After the modal box closes, the cursor override is cleared, which ends a Wait cursor
+        /// such as the one OpenFile sets before loading language text.
         /// </summary>
         public virtual void ShowMessageError(object sender, ErrorMessageEventArgs e)
         {
             MessageBoxWindow messageBox = new MessageBoxWindow(_translator, e.Message, MessageBoxWindow.ButtonType.Ok, MessageBoxWindow.MessageBoxType.Error);
             messageBox.ShowModal();
-            Mouse.OverrideCursor = Cursors.Arrow;
+            Mouse.OverrideCursor = null;
         }
 
         /// <summary>
@@ -598,7 +598,7 @@ namespace RemoteSW
         {
             MessageBoxWindow messageBox = new MessageBoxWindow(_translator, e.Message, MessageBoxWindow.ButtonType.Ok, MessageBoxWindow.MessageBoxType.Information);
             messageBox.ShowModal();
-            Mouse.OverrideCursor = Cursors.Arrow;
+            Mouse.OverrideCursor = null;
         }
         #endregion RequestedActions
 
