@@ -27,7 +27,7 @@ namespace RemoteSW.Views
 
         void BaseWindow_Closing(object sender, CancelEventArgs e)
         {
-            Mouse.OverrideCursor = Cursors.Arrow;
+            Mouse.OverrideCursor = null;
 
             (_viewModel as RelaysViewModel).OnDispose();
 
@@ -42,7 +42,7 @@ namespace RemoteSW.Views
 
         void OK_Click(object sender, RoutedEventArgs e)
         {
-            // OK only shows the wait cursor; the closing handler puts the arrow back.
+            // OK only shows the wait cursor; the closing handler clears it.
             Mouse.OverrideCursor = Cursors.Wait;
         }
 
