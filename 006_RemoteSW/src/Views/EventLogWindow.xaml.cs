@@ -225,8 +225,8 @@ namespace RemoteSW.Views
         #region MenuItem_Print_Click(object sender, RoutedEventArgs e)
         private void MenuItem_Print_Click(object sender, RoutedEventArgs e)
         {
-            // Any exception thrown while building or printing the document is caught with no
-            // message, so the click simply ends.
+            // Any exception thrown while building or printing the document is caught and its
+            // message is shown to the user.
             try
             {
                 // The converter turns the FilterType and EventType enum values into the text of
@@ -290,8 +290,9 @@ namespace RemoteSW.Views
                     printDialog.PrintDocument(idpSource.DocumentPaginator, _translator["COMMON_EVENTLOG"]);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ShowMessageError(this, new ErrorMessageEventArgs(ex.Message));
             }
         }
         #endregion
