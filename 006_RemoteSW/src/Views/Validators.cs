@@ -363,9 +363,9 @@ namespace RemoteSW.Views
 
     public override bool Equals(object obj)
     {
-      // Equality compares only FilePath, as an ordinal string comparison. The argument is cast
-      // directly, so it must be a RecentFilesEventArgs.
-      if (((RecentFilesEventArgs)obj).FilePath == FilePath)
+      // Equality compares only FilePath, as an ordinal string comparison. Null or any other type
+      // gives false.
+      if (obj is RecentFilesEventArgs && ((RecentFilesEventArgs)obj).FilePath == FilePath)
       {
         return true;
       }
@@ -404,9 +404,9 @@ namespace RemoteSW.Views
 
     public override bool Equals(object obj)
     {
-      // Two instances are equal when their Result flags match. The argument must be a
-      // MsgBoxEventArgs for the cast to succeed.
-      if (((MsgBoxEventArgs)obj).Result == this.Result)
+      // Two instances are equal when their Result flags match. Null or any other type gives
+      // false.
+      if (obj is MsgBoxEventArgs && ((MsgBoxEventArgs)obj).Result == this.Result)
       {
         return true;
       }
