@@ -24,6 +24,10 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceDayNightMultisense comparee = obj as DeviceDayNightMultisense;
+            if (comparee == null)
+            {
+                return false;
+            }
             // Checks the two inherited times itself rather than calling the base Equals. Matching
             // DayStart and NightStart with NightStartWorking 22 against 23 still gives false.
             if (this.DayStart == comparee.DayStart && this.NightStart == comparee.NightStart && this.DayStartWorking == comparee.DayStartWorking && this.NightStartWorking == comparee.NightStartWorking)
@@ -34,7 +38,7 @@ namespace ZensaVel
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return DayStartWorking ^ NightStartWorking;
         }
     }
 }
