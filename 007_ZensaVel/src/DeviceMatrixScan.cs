@@ -22,11 +22,12 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceMatrixScan matrix = obj as DeviceMatrixScan;
+            if (matrix == null || matrix.LinkMatrix.Length != LinkMatrix.Length)
+                return false;
             if (matrix.BaseAddress == BaseAddress && matrix.MatrixEnable == MatrixEnable)
             {
                 int counter = 0;
-                // The loop walks this instance's table, so the other table must be at least as
-                // long; its extra entries are never compared.
+                // The loop walks this instance's table; the other table has the same length.
                 foreach (byte dev in this.LinkMatrix)
                 {
                     if (matrix.LinkMatrix[counter] != dev)
@@ -38,7 +39,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return BaseAddress.GetHashCode(); }
 
         #endregion
 
