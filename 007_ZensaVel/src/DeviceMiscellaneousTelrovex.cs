@@ -26,7 +26,9 @@ namespace ZensaVel
         {
             DeviceMiscellaneousTelrovex dev = obj as DeviceMiscellaneousTelrovex;
             // All six fields must match. Expiry month and year are compared as separate bytes with
-            // no date validation. A null or non-Telrovex argument throws NullReferenceException.
+            // no date validation. A null or non-Telrovex argument is not equal.
+            if (dev == null)
+                return false;
             if (dev.ChartRecordingRate == ChartRecordingRate &&
                 dev.SeparatorExpiryYear == SeparatorExpiryYear &&
                 dev.AccessCode == AccessCode &&
@@ -39,7 +41,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return SeparatorCondition.GetHashCode(); }
 
         #endregion
     }
