@@ -30,7 +30,8 @@ namespace ZensaVel
             // Equal when the recording rate and the five inherited fields all match with ==:
             // separator expiry year and month, separator condition, access code and factory
             // default. One differing month makes the result false.
-            return comparee.NanoChartRecordingRate == this.NanoChartRecordingRate && comparee.SeparatorExpiryYear == this.SeparatorExpiryYear
+            return comparee != null
+                && comparee.NanoChartRecordingRate == this.NanoChartRecordingRate && comparee.SeparatorExpiryYear == this.SeparatorExpiryYear
                 && comparee.AccessCode == this.AccessCode && comparee.SeparatorCondition == this.SeparatorCondition
                 && comparee.FactoryDefault == this.FactoryDefault && comparee.SeparatorExpiryMonth == this.SeparatorExpiryMonth;
         }
