@@ -16,6 +16,8 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             DeviceMultisensePasswords passwords = obj as DeviceMultisensePasswords;
+            if (passwords == null)
+                return false;
             // string.Compare is case-sensitive, treats two nulls as equal, and treats null as
             // differing from any string, even an empty one. An unset code therefore matches only
             // another unset code.
@@ -26,7 +28,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return AccessCode2 == null ? 0 : System.StringComparer.CurrentCulture.GetHashCode(AccessCode2); }
 
         #endregion
 
