@@ -23,6 +23,8 @@ namespace ZensaVel
             // Each byte value is compared even when its enable flag is off. Two instances with
             // checks disabled but different stored values are therefore unequal.
             DevicePower power = obj as DevicePower;
+            if (power == null)
+                return false;
             if (this.AutoPowerSave == power.AutoPowerSave &&
                 this.MainsCheck == power.MainsCheck &&
                 this.IsMainsCheck == power.IsMainsCheck &&
@@ -32,7 +34,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return MainsCheck ^ BatteryCheck; }
 
         #endregion
     }
