@@ -18,9 +18,11 @@ namespace ZensaVel
 
         public override bool Equals(object obj)
         {
-            // The byte fields are compared even when ReferenceEnabled is false. obj must be a
-            // non-null DeviceReference, or the read throws.
+            // The byte fields are compared even when ReferenceEnabled is false. Null or any other
+            // type gives false.
             DeviceReference reference = obj as DeviceReference;
+            if (reference == null)
+                return false;
             if (ReferenceEnabled == reference.ReferenceEnabled &&
                 ReferenceDetector == reference.ReferenceDetector &&
                 ReferenceLevel == reference.ReferenceLevel &&
@@ -29,7 +31,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return ReferenceLevel.GetHashCode(); }
 
         #endregion
     }
