@@ -23,8 +23,10 @@ namespace ZensaVel
         public override bool Equals(object obj)
         {
             // Timeout is compared even when TimeoutEnable is false, so a stored timeout always
-            // counts. obj must be a non-null DeviceScreenProps.
+            // counts. Null or any other type gives false.
             DeviceScreenProps prop = obj as DeviceScreenProps;
+            if (prop == null)
+                return false;
             if (this.Brightness == prop.Brightness &&
                 this.SoftKey == prop.SoftKey &&
                 this.TimeoutEnable == prop.TimeoutEnable &&
@@ -35,7 +37,7 @@ namespace ZensaVel
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return Brightness.GetHashCode(); }
 
         #endregion
     }
