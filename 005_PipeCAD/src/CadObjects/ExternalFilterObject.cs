@@ -73,7 +73,7 @@ namespace PipeCAD.CadObjects
 
                 // Calculate the thickness of the ellipse (which depends on the zoom), use this value to
                 // determine the size of the drawn figure.
-                int thickness = Convert.ToInt32(Zoomer.Singleton.Zoom / 20) * ObjectColors.Instance.Ancillary.Width;
+                double thickness = Zoomer.Singleton.Zoom / 20 * ObjectColors.Instance.Ancillary.Width;
                 filter.Points.Add(new Point(point.X - 2 * thickness, point.Y - thickness));
                 filter.Points.Add(new Point(point.X + 2 * thickness, point.Y - thickness));
                 filter.Points.Add(new Point(point.X + 2 * thickness, point.Y + thickness));
