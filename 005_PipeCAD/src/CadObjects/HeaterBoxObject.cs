@@ -73,7 +73,7 @@ namespace PipeCAD.CadObjects
                
                 // Calculate the thickness of the ellipse (which depends on the zoom), use this value to
                 // determine the size of the drawn figure
-                int thickness = Convert.ToInt32(Zoomer.Singleton.Zoom / 20) * ObjectColors.Instance.Ancillary.Width;
+                double thickness = Zoomer.Singleton.Zoom / 20 * ObjectColors.Instance.Ancillary.Width;
                 diamond.Points.Add(new Point(point.X - thickness, point.Y - thickness));
                 diamond.Points.Add(new Point(point.X + thickness, point.Y - 2 * thickness));
                 diamond.Points.Add(new Point(point.X + thickness, point.Y + 2 * thickness));
