@@ -47,7 +47,7 @@ namespace PipeCAD.CadObjects
                 Point _detectorDisplayPosition = drawPosition.GetCoordinateFromView(false);
 
                 // Radius
-                int _rad = Convert.ToInt32(Zoomer.Singleton.Zoom / 20) * ObjectColors.Instance.Ancillary.Width;
+                double _rad = Zoomer.Singleton.Zoom / 20 * ObjectColors.Instance.Ancillary.Width;
 
                 //Create the Exterior of the Circle
                 RectangleGeometry ellipseGeometry = new RectangleGeometry();
