@@ -29,7 +29,7 @@ namespace PipeCAD.CadObjects
             try {
                 Polygon polyfigure = new Polygon { };
                 Point drawingPoint = drawPosition.GetCoordinateFromView(false);
-                int width = Convert.ToInt32(Zoomer.Singleton.Zoom / 20d) * ObjectColors.Instance.Ancillary.Width;
+                double width = Zoomer.Singleton.Zoom / 20d * ObjectColors.Instance.Ancillary.Width;
                 polyfigure.Points.Add(new Point(drawingPoint.X - width / 2, drawingPoint.Y - width));
                 polyfigure.Points.Add(new Point(drawingPoint.X + width / 2, drawingPoint.Y - width));
                 polyfigure.Points.Add(new Point(drawingPoint.X + width / 2, drawingPoint.Y + width));
