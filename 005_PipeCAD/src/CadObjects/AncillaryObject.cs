@@ -59,6 +59,7 @@ namespace PipeCAD.CadObjects
             }
             catch
             {
+                return ErrorMsg.ErrorType.ERR_CADOBJECT_BADANCILLARYPOSITION;
             }
             return ErrorMsg.ErrorType.ERR_NOERROR;
         }
