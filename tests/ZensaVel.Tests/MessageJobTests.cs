@@ -458,12 +458,30 @@ namespace ZensaVel.Tests
             Assert.Equal((44.86, 0), (Math.Round(samples[1].Flow, 2), rest.Length));
         }
 
+        [Fact]
+        public void SettingsCompareUnequalToNullOtherKindsAndOtherPipeCounts()
+        {
+            // Null, another kind of setting or another number of pipe rates compare unequal
+            // instead of throwing, in either order.
+            var onePipe = new DeviceFlowMultisense();
+            onePipe.FlowRate.Add(new PipeFlowRate());
+            Assert.False(onePipe.Equals(null));
+            Assert.False(onePipe.Equals(new DeviceFlowMultisense()));
+            Assert.False(new DeviceFlowMultisense().Equals(onePipe));
+            Assert.False(new DeviceDayNight().Equals(new DeviceDayNightMultisense()));
+            Assert.False(new DeviceDayNightMultisense().Equals(new DeviceDayNight()));
+            Assert.False(new DeviceBusSetupMultisenseCMD().Equals(new DeviceBusSetupMultisenseDisplay()));
+            // Equal settings hash alike, so a set holds them once.
+            Assert.Single(new HashSet<object> { new DeviceActionsTelrovex { RemoteReset = 2 }, new DeviceActionsTelrovex { RemoteReset = 2 } });
+            Assert.Single(new HashSet<object> { new DeviceFrontPanel { Test = true }, new DeviceFrontPanel { Test = true } });
+        }
+
         private static string TimedSample(long seconds, int level) => LE(seconds, 8) + Sample(level);
 
         [Fact]
         public void DateTimeChartFileSegments()
         {
-            string header = LE(Epoch, 8) + LE(Epoch - 3600, 8) + "00" + "00";
+            string header = LE(Epoch - 3600, 8) + LE(Epoch, 8) + "00" + "00";
             // The first segment ends two characters short of a second sample.
             MultisenseChartRecord record = ZensaVelMessageDecoding.DecodeDateTimeChartRecordFileSegment1Response(
                 Frame(StartChar.StandardResponseV3, Command.GetFile, "01" + "00000001" + header + TimedSample(Epoch, 0x33) + TimedSample(Epoch + 60, 0x66).Substring(0, 22)), out FileID file, out uint segment, out byte[] rest, out double estimate);
@@ -474,6 +492,11 @@ namespace ZensaVel.Tests
                 Frame(StartChar.StandardResponseV3, Command.GetFile, "01" + "00000002" + TimedSample(Epoch + 60, 0x66).Substring(22) + TimedSample(Epoch + 120, 0x99)), out file, out segment, ref rest);
             Assert.Equal(new[] { When.AddMinutes(1), When.AddMinutes(2) }, samples.Select(s => s.Time));
             Assert.Equal((40.0, 0), (samples[0].DetectorLevel, rest.Length));
+
+            // A first segment that holds only the header has no sample yet.
+            record = ZensaVelMessageDecoding.DecodeDateTimeChartRecordFileSegment1Response(
+                Frame(StartChar.StandardResponseV3, Command.GetFile, "01" + "00000001" + header), out file, out segment, out rest, out estimate);
+            Assert.Equal((0, 0), (record.NumberOfSamples, rest.Length));
         }
 
         [Fact]
