@@ -85,6 +85,10 @@ namespace PipeCAD.Tests
             Assert.Equal(0.01, Run("CalculateHoleSpeed", -5.0), 10);
             // Down the pipe from one hole to the next: friction is lost, height is gained.
             Assert.Equal(5.7, Run("CalculateHoleLost", 7.0, 1.5, 0.2), 10);
+            // No run has a hole flow (nothing calculated, or the fan drives nothing): the mean is 0, not 0/0.
+            var results = (ResultsObjectDatabase)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(ResultsObjectDatabase));
+            results._meanHoleFlow = new double[4];
+            Assert.Equal(0, results.GetTotalMeanHoleFlow());
         }
     }
 }

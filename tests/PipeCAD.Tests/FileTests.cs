@@ -74,6 +74,11 @@ namespace PipeCAD.Tests
             c = (Coordinate)Env.Call(save, "GetCoordFromFile", "1,123,-45,7".Split(','), 1);
             Assert.Equal((12.3, -4.5, 0.7), (c.X, c.Y, c.Z));
             Assert.Null(Env.Call(save, "GetCoordFromFile", "1,12,x,7".Split(','), 1));
+
+            // A company or project line may end after the tag of a field it does not hold.
+            Assert.True(Parse(save, "ParseObjectLine", "15,0,0,0,0,0,0,Acme Ltd,0"));
+            Assert.True(Parse(save, "ParseObjectLine", "16,0,0,0,0,0,0,Warehouse,0,P-42,0"));
+            Assert.Equal(("Acme Ltd", "Warehouse", "P-42"), (p.CompanyName, p.ProjectName, p.ProjectNumber));
         }
 
         [Fact]
@@ -126,6 +131,9 @@ namespace PipeCAD.Tests
             Assert.Equal((12.0, 21.0, 0.0), (p.X, p.Y, p.Z));
             p = (Vector3)Env.Call(export, "GetRotatedPosition", new Vector2(1, 2), 1.0, 0.0, 90.0, new Vector3(1, 1, -1), at);
             Assert.Equal((8.0, 19.0, 0.0), (p.X, p.Y, p.Z));
+            // A block inserted at twice its size: (1,2) becomes (2,4) before the turn.
+            p = (Vector3)Env.Call(export, "GetRotatedPosition", new Vector2(1, 2), 1.0, 0.0, 90.0, new Vector3(2, 2, 1), at);
+            Assert.Equal((6.0, 22.0, 0.0), (p.X, p.Y, p.Z));
         }
     }
 }

@@ -35,6 +35,12 @@ namespace PipeCAD.Tests
             File.WriteAllText(Env.ConfigFile, "<PipeCAD><User>");
             Assert.Equal("?", xml.GetData(XmlReader.Title.APP_SETTINGS, XmlReader.Node.MAXDETECTORS, "?"));
             Assert.Equal("24", xml.GetData(XmlReader.Title.APP_SETTINGS, XmlReader.Node.MAXDETECTORS));
+
+            // A settings file broken before the start is written anew, and its products are read again.
+            File.WriteAllText(Env.ConfigFile, "<PipeCAD><User>");
+            xml = new XmlReader();
+            Assert.Equal(23, xml.XmlProductList.Count);
+            Assert.Equal("9-10925", xml.GetProductObject("SamplingPoint", 2).PartNumber);
         }
 
         [Fact]
