@@ -126,6 +126,37 @@ namespace RemoteSW.Tests
             // Detector 5's event log comes in segments, as a Multisense chart record does.
             Core.StartReadEventLog(Repository.GetDevice(5));
             Finished(MainState.ReadingEventLog, 30000);
+
+            // The Multisense chart record itself is read without saving it on the fly.
+            chart.Initialize();
+            chart.CurrentDeviceAddress = 5;
+            chart.HandlerLoadedEvent();
+            Finished(MainState.ReadingChartRecord, 30000);
+            WaitFor(() => chart.AreSamples);
+            chart.OnDispose();
+        }
+
+        [Fact]
+        public void EventLogDateReadKeepsTheChosenEndDay()
+        {
+            ConnectAndScan();
+            EventLogViewModel eventLog = new EventLogViewModel(Core, Repository, 1, Translator);
+            eventLog.InitializeMode();
+            eventLog.CurrentDeviceAddress = 5;
+            eventLog.IsAllModeChecked = false;
+            eventLog.IsDateModeChecked = true;
+            eventLog.StartEventLogDate = new System.DateTime(2020, 1, 1);
+            eventLog.EndEventLogDate = new System.DateTime(2020, 6, 1);
+            eventLog.DoOK();
+            eventLog.Initialize();
+            eventLog.CurrentDeviceAddress = 5;
+            eventLog.HandlerLoadedEvent();
+            eventLog.ComboSelectionChangedCommand.Execute();
+            Finished(MainState.ReadingEventLog, 30000);
+            eventLog.ReloadEventsCommand.Execute();
+            Finished(MainState.ReadingEventLog, 30000);
+            Assert.Equal(new System.DateTime(2020, 6, 1, 23, 59, 59), eventLog.EndEventLogDate);
+            eventLog.OnDispose();
         }
 
         [Fact]

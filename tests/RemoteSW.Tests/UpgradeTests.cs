@@ -50,5 +50,34 @@ namespace RemoteSW.Tests
             Assert.Equal(new[] { FileID.DCUApplicationBinary }, display.Upgraded);
             File.Delete(Folder + "\\Release.xml");
         }
+
+        [Fact]
+        public void DeclinedCancelLeavesTheUpgradeToFinishAndDisconnect()
+        {
+            Core.ConnectEthernet(IPAddress.Loopback, StandIn.Port, Pin);
+            Finished(MainState.Connecting);
+            string release = "<Release><Description>Test</Description><Steps>"
+                + "<Step><Binary>DcuApp</Binary><Action>Copy</Action><FileName>dcu.bin</FileName><Cancellable>true</Cancellable></Step></Steps></Release>";
+            File.WriteAllText(Folder + "\\Release.xml", release);
+            File.WriteAllBytes(Path.Combine(Folder, "dcu.bin"), Enumerable.Range(1, 300).Select(i => (byte)i).ToArray());
+
+            FirmwareUpgradeViewModel upgrade = new FirmwareUpgradeViewModel(Core, Repository, Translator);
+            upgrade.UpgradeFolderPath = Folder;
+            upgrade.Initialize();
+            upgrade.UpgradeDetectors = false;
+            upgrade.UserRequest += (sender, e) =>
+            {
+                // Yes to the upgrade; once it runs the user asks to cancel and answers no.
+                bool upgrading = e.UserRequest == SettingsUserRequest.UpgradeFirmware;
+                upgrade.UserRequestResponse(upgrading, e.UserRequest);
+                if (upgrading)
+                    upgrade.CancelUpgradeCommand.Execute();
+            };
+            upgrade.UpgradeCommand.Execute();
+
+            Finished(MainState.UpgradingFirmware, 30000);
+            Finished(MainState.Disconnecting);
+            File.Delete(Folder + "\\Release.xml");
+        }
     }
 }
