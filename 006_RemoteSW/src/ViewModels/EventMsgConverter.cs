@@ -55,7 +55,7 @@ namespace RemoteSW.ViewModels
             // The whole message is kept so the grid can reach fields that are not copied into
             // their own properties.
             this.EventMsg = eventMsg;
-            //#176 TRAC - Se aplica traducción a la descripción de los falgs auxiliares
+            // Se aplica traducción a la descripción de los falgs auxiliares
             this.Aux1 = "1";
             this.Aux2 = "2";
             this.Aux3 = "3";

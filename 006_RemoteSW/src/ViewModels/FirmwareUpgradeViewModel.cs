@@ -189,7 +189,7 @@ namespace RemoteSW.ViewModels
             if (_stopWatch != null)
                 _stopWatch.Stop();
             //
-            // #56990: Folder Temp is not deleted after exiting from FirmwareUpgradeView
+            // Folder Temp is deleted after exiting from FirmwareUpgradeView
             //
             try
             {
