@@ -35,7 +35,7 @@ namespace PipeCAD.Dialogs
 				this.tbxOffsetX.Text = coord.X.ToString();
 				this.tbxOffsetY.Text = coord.Y.ToString();
 				this.tbxOffsetZ.Text = coord.Z.ToString();
-				this.tbxScale.Text =  this._dxf.Scale.ToString("0.00");
+				this.tbxScale.Text =  this._dxf.Scale.ToString();
 				tbxOpacity.Text = this._dxf.Opacity.ToString("0.0");
 				
 			}
@@ -80,7 +80,11 @@ namespace PipeCAD.Dialogs
 				//redraw objects
                 Pipecad.Singleton.RedrawAllObjects(false);
 			}
-			catch {}
+			catch (Exception ex)
+			{
+				Mouse.OverrideCursor = Cursors.Arrow;
+				MessageBox.Show(ex.Message);
+			}
 			finally
 			{
 				this.Close();
