@@ -248,8 +248,11 @@ namespace PipeCAD.Dialogs
                     Pipecad.Singleton.RefreshWindows(false);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Mouse.OverrideCursor = Cursors.Arrow;
+                MessageBox.Show(ex.Message, this.Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
             }
 
             Close();
