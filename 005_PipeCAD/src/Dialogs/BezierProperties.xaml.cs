@@ -127,8 +127,10 @@ namespace PipeCAD.Dialogs
                 _bezier.MoveEndPosition(c3);
                 Populate3D.Singleton.RefreshDrawing();
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, this.Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
             }
             Close();
         }
