@@ -146,8 +146,10 @@ namespace PipeCAD.Dialogs
                 _burner.HRRPUA = newHrrpua;
                 Pipecad.Singleton.RefreshWindows(false);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, this.Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
             }
             Close();
         }
