@@ -299,8 +299,7 @@ namespace PipeCAD
                         }
                         else
                         {
-                            save.SaveFile(ProjProperties.Singleton.FileName);
-                            if (Common.ProjectChanged) // SaveFile clears it only when the file was written
+                            if (!save.SaveFile(ProjProperties.Singleton.FileName))
                             {
                                 return false;
                             }

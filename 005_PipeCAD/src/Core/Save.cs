@@ -33,7 +33,6 @@ namespace PipeCAD.Core
         private char _comma = ',';
         private int _aspirationspeed;
         private int _version;
-        private bool _saveSucceeded;
 
         #endregion
 
@@ -87,8 +86,7 @@ namespace PipeCAD.Core
                 else
                 {
                     ProjProperties.Singleton.FileName = fileName;
-                    SaveFile(fileName);
-                    if (!_saveSucceeded)
+                    if (!SaveFile(fileName))
                     {
                         return false;
                     }
@@ -103,10 +101,11 @@ namespace PipeCAD.Core
         /// Save file.
         /// </summary>
         /// <param name="file">File path.</param>
-        public void SaveFile(string file)
+        /// <returns>True if the file was written.</returns>
+        public bool SaveFile(string file)
         {
             Mouse.OverrideCursor = Cursors.Wait;
-            _saveSucceeded = false;
+            bool saved = false;
 
             TextWriter tw = null;
             try
@@ -117,7 +116,7 @@ namespace PipeCAD.Core
                 XmlSer.Serialize(tw, PLayout);
                 XmlReader.Singleton.AddFileToRecentFiles(file);
                 Common.ProjectChanged = false;
-                _saveSucceeded = true;
+                saved = true;
             }
             catch (Exception e)
             {
@@ -132,6 +131,7 @@ namespace PipeCAD.Core
                 }
             }
             Mouse.OverrideCursor = Cursors.Arrow;
+            return saved;
         }
 
         /// <summary>
