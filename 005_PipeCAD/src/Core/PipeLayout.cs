@@ -18,6 +18,7 @@ using System.Reflection;
 using HelixToolkit.Wpf;
 using System.Windows.Media.Media3D;
 using CustomDXF;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace PipeCAD.Core
@@ -1154,6 +1155,7 @@ namespace PipeCAD.Core
                     dxfObject.DrawingHeight = floor.dxf.drawingHeight;
                     dxfObject.DrawingDepth = floor.dxf.drawingDepth;
                     BinaryFormatter binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new DxfDocumentBinder();
                     using (MemoryStream memStream = new MemoryStream(floor.dxf.document))
                     {
                         dxfObject.Document = (DxfDocument)binFormatter.Deserialize(memStream);
@@ -1646,6 +1648,29 @@ namespace PipeCAD.Core
                 }
             }
             catch { }
+        }
+
+        /// <summary>
+        /// A stored drawing may name only the DXF library's own types and the lists, arrays and plain
+        /// values that hold them, so a project file can't have the formatter build any other type.
+        /// </summary>
+        private class DxfDocumentBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsDxfType(type))
+                    throw new SerializationException(typeName);
+                return type;
+            }
+
+            private static bool IsDxfType(Type type)
+            {
+                if (type.HasElementType)
+                    return IsDxfType(type.GetElementType());
+                return (type.Assembly == typeof(DxfDocument).Assembly || type.Namespace == "System.Collections.Generic" || type.IsPrimitive || type == typeof(string))
+                    && type.GetGenericArguments().All(IsDxfType);
+            }
         }
     }
 }
