@@ -48,7 +48,11 @@ namespace PipeCAD.CadObjects
 
         public override CadObject Clone()
         {
-            return this;
+            return new DxfObject(StartPosition.Clone(), Layer)
+            {
+                Document = Document, Scale = Scale, EndPosition = EndPosition.Clone(), Opacity = Opacity,
+                DrawingWidth = DrawingWidth, DrawingHeight = DrawingHeight, DrawingDepth = DrawingDepth, Width = Width, Height = Height
+            };
         }
 
         public void MoveScale(double scale)
