@@ -534,7 +534,6 @@ namespace RemoteSW.ViewModels
                         // high, divided by 100. For example Aux2 232 and Aux3 3 give 1000, shown
                         // as 10.
                         aux2 = " " + _translator["EV_AUX_NEW"] + " " + System.Math.Round(((eventMsg.Aux2 + (eventMsg.Aux3 * 256))/100.0),2);
-                        aux3 = " " + _translator["EV_AUX_OLD"] + " " + eventMsg.Aux3.ToString();
                     }
                     else
                         aux2 = " " + _translator["EV_AUX_NEW"] + " " + eventMsg.Aux2.ToString();
