@@ -79,6 +79,7 @@ namespace PipeCAD.Dialogs
 
 				//redraw objects
                 Pipecad.Singleton.RedrawAllObjects(false);
+				Mouse.OverrideCursor = Cursors.Arrow;
 			}
 			catch (Exception ex)
 			{
