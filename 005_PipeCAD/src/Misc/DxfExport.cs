@@ -142,7 +142,8 @@ namespace PipeCAD.Misc
             xx *= (dxf.DrawingWidth * dxf.Scale);
             xx += dxf.StartPosition.X;
             double yy = (vector.Z - dxf.Document.DocSize.MinZ);
-            yy /= dxf.Document.DocSize.Height;//returns 0 to 1
+            if (dxf.Document.DocSize.Height != 0)
+                yy /= dxf.Document.DocSize.Height;//returns 0 to 1
             yy *= dxf.DrawingDepth * dxf.Scale;
             yy += dxf.StartPosition.Y;
             double zz = (dxf.Document.DocSize.MaxY - vector.Y);
@@ -154,11 +155,13 @@ namespace PipeCAD.Misc
         private Vector3 GetCoordinateFromVector(DxfObject dxf, Vector2 vector)
         {
             double xx = (vector.X - dxf.Document.DocSize.MinX) / dxf.Document.DocSize.Width;//returns 0 to 1
-            xx *= (dxf.EndPosition.X - dxf.StartPosition.X);
-            double yy = (vector.Y - dxf.Document.DocSize.MinY);
+            xx *= (dxf.DrawingWidth * dxf.Scale);
+            xx += dxf.StartPosition.X;
+            double yy = (dxf.Document.DocSize.MaxY - vector.Y);
             yy /= dxf.Document.DocSize.Depth;//returns 0 to 1
-            yy *= (dxf.EndPosition.Z - dxf.StartPosition.Z);
-            return new Vector3(xx, 0, yy);
+            yy *= dxf.DrawingHeight * dxf.Scale;
+            yy += dxf.StartPosition.Z;
+            return new Vector3(xx, yy, dxf.StartPosition.Y);
         }
         private void AddLine(DxfObject dxf, Vector3 vStartPoint, Vector3 vEndPoint, List<EntityObject> entityList)
         {
