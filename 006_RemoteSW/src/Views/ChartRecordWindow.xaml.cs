@@ -663,27 +663,27 @@ namespace RemoteSW.Views {
         }
         
         /// <summary>
-        /// Returns an empty string unless 0 &lt; index &lt; count, so a cursor before the first
-        /// point or at or after the last shows no value. Otherwise q1 is the point at index, and
-        /// its Y minus 0.05, rounded to one decimal, is written in the current culture. Example:
-        /// index 2 from the sample above picks X = 30, and Y 42.37 gives 42.32, shown as 42.3. The
+        /// Returns an empty string unless 0 &lt; index &lt;= count, so a cursor before the first
+        /// point shows no value. Otherwise q1 is the last point at or before the cursor, the one
+        /// before index, and its Y, rounded to one decimal, is written in the current culture.
+        /// Example: index 2 from the sample above picks X = 20, and Y 42.37 is shown as 42.4. The
         /// points are sorted again on every call.
         /// </summary>
         private string GetValue(LineGraph line, int index, double xValue) {
             var orderedList = line.DataSource.GetPoints().OrderBy(p => p.X);
             string philoValue = "";
 
-            if (index > 0 && index < orderedList.Count()) {
-                Point q1 = orderedList.ElementAt(index);
+            if (index > 0 && index <= orderedList.Count()) {
+                Point q1 = orderedList.ElementAt(index - 1);
                 Point q2 = orderedList.Last();
-                if (index != orderedList.Count() - 1)
-                    q2 = orderedList.ElementAt(index + 1);
+                if (index != orderedList.Count())
+                    q2 = orderedList.ElementAt(index);
 
                 DateTime pointDate = dateAxis1.ConvertFromDouble(xValue);
                 DateTime q1Date = dateAxis1.ConvertFromDouble(q1.X);
                 var DateRange = dateAxis1.ConvertFromDouble(q2.X) - q1Date;
 
-                philoValue = (Math.Round(q1.Y - 0.05, 1)).ToString();
+                philoValue = (Math.Round(q1.Y, 1)).ToString();
             }
             return philoValue;
         }
