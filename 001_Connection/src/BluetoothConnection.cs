@@ -137,9 +137,10 @@ namespace Connection
 		/// </summary>
 		public void Close()
 		{
-			if (_bluetoothClient.Connected)
+			if (_bluetoothClient != null && _bluetoothClient.Connected)
 			{
 				_bluetoothClient.Close();
+				_bluetoothClient = null;
 			}
 
 			IsPortConnected = false;
