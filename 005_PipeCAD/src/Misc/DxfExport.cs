@@ -154,14 +154,7 @@ namespace PipeCAD.Misc
         }
         private Vector3 GetCoordinateFromVector(DxfObject dxf, Vector2 vector)
         {
-            double xx = (vector.X - dxf.Document.DocSize.MinX) / dxf.Document.DocSize.Width;//returns 0 to 1
-            xx *= (dxf.DrawingWidth * dxf.Scale);
-            xx += dxf.StartPosition.X;
-            double yy = (dxf.Document.DocSize.MaxY - vector.Y);
-            yy /= dxf.Document.DocSize.Depth;//returns 0 to 1
-            yy *= dxf.DrawingHeight * dxf.Scale;
-            yy += dxf.StartPosition.Z;
-            return new Vector3(xx, yy, dxf.StartPosition.Y);
+            return GetCoordinateFromVector(dxf, new Vector3(vector.X, vector.Y, 0));
         }
         private void AddLine(DxfObject dxf, Vector3 vStartPoint, Vector3 vEndPoint, List<EntityObject> entityList)
         {
